@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimateProps : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		BroadcastMessage("Play", null, SendMessageOptions.DontRequireReceiver);
+	}
+}

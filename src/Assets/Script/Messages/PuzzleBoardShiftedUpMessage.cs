@@ -1,0 +1,7 @@
+public class PuzzleBoardShiftedUpMessage : Message 
+{
+	public PuzzleBoardShiftedUpMessage() : base()
+	{
+		Publish();
+	}
+}

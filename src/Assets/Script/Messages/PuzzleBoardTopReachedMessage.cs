@@ -1,0 +1,7 @@
+public class PuzzleBoardTopReachedMessage : Message 
+{
+	public PuzzleBoardTopReachedMessage() : base()
+	{
+		Publish();
+	}
+}

@@ -1,0 +1,7 @@
+public class PuzzleStashClickedMessage : Message 
+{
+	public PuzzleStashClickedMessage() : base()
+	{
+		Publish();
+	}
+}

@@ -1,0 +1,7 @@
+public class PuzzleStashReadyMessage : Message 
+{
+	public PuzzleStashReadyMessage() : base()
+	{
+		Publish();
+	}
+}

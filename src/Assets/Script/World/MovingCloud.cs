@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class MovingCloud : MonoBehaviour 
+{
+	public float moveSpeed = 0;
+	
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+		Vector3 vector = Vector3.right;
+		
+		transform.Translate(vector * moveSpeed * Timer.deltaTime);
+
+		if(transform.position.x < -20)
+		{		
+			Vector3 position = transform.position;
+			position.x = 20;
+			transform.position = position;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class MonsterTalking : CustomGUIComponent {
+
+	public Texture2D monsterImage;
+	
+	private float originalX;
+	
+	// Use this for initialization
+	void Start () {
+		originalX = rect.x;
+	}
+	
+	public void Reset() {
+		SetPosition(originalX, rect.y);
+	}
+	
+	public override void Draw() {
+		Rect myRect = rect;
+		GUI.DrawTexture(myRect, monsterImage);
+	}
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[RequireComponent(typeof(GUIStuffMover))]
+public class ErrorPopup : CustomGUIComponent
+{
+	public Texture2D windowBackground;
+	public Texture2D overlayTexture;
+	public Texture2D warningIcon;
+	public Rect warningIconRect;
+	public ImageButton buttonOk;
+	public TextLabel msgError;
+	
+	GUIStuffMover myGUIMover;
+
+	List<CustomGUIComponent> myComponents = new List<CustomGUIComponent>();
+	
+	float startY = -350;
+	float stopY = 460;
+	float endY = 1400;
+
+	public void Show()
+	{
+		rect = new Rect(rect.x, startY, rect.width, rect.height);
+		Vector2 stopPosition = new Vector2(rect.x, stopY);
+		myGUIMover.Move(stopPosition);
+	}
+
+	public void Hide()
+	{
+		Vector2 stopPosition = new Vector2(rect.x, endY);
+		myGUIMover.Move(stopPosition);
+    }
+
+	public bool IsAnimating()
+	{
+		return myGUIMover.IsAnimating();
+	}
+	
+	public float AnimateDuration()
+	{
+		return myGUIMover.duration;
+	}
+	
+	public override void Draw()
+	{
+		Rect fullScreenRect = rect;
+		
+		if (overlayTexture)
+			GUI.DrawTexture(GUIX.fullScreenRect, overlayTexture);
+		
+		GUI.DrawTexture(fullScreenRect, windowBackground);
+		GUI.BeginGroup(fullScreenRect);
+		if(warningIcon)
+		{
+			GUI.DrawTexture(warningIconRect, warningIcon);	
+		}
+		foreach(IDrawable comp in myComponents)
+		{
+			comp.Draw();
+		}
+		
+		GUI.EndGroup();
+	}
+	
+	public void SetText(string errorTxt)
+	{
+		msgError.text = errorTxt;
+	}
+	
+    void Start()
+    {
+		myComponents.Add(buttonOk);
+		myComponents.Add(msgError);
+		
+		myGUIMover = GetComponent<GUIStuffMover>();
+		
+		InitLocalizedText();
+	}
+	
+	void InitLocalizedText()
+	{
+		buttonOk.text = Localization.GetTranslation(buttonOk.text);
+	}    
+}

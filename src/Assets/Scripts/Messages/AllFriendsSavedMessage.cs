@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AllFriendsSavedMessage : Message {
+
+	public AllFriendsSavedMessage() {
+		Publish();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FriendDiedMessage : Message {
+	public Friend friend;
+	
+	public FriendDiedMessage(Friend friend) {
+		this.friend = friend;
+		Publish();
+	}
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FriendJoinedMessage : Message {
+	public Friend friend;
+	public FriendJoinedMessage(Friend friend) {
+		this.friend = friend;
+		Publish();
+	}
+}

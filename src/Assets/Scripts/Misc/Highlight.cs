@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Highlight : MonoBehaviour
+{
+	public GameObject target;
+
+	// Use this for initialization
+	void Start()
+	{
+	}
+
+	void SetTarget(GameObject target)
+	{
+		this.target = target;
+	}
+	
+	// Update is called once per frame
+	void Update()
+	{
+		if (target != null)
+		{
+			Vector3 p = transform.position;
+			Vector3 t = target.transform.position;
+			p.x = t.x;
+			p.z = target.transform.position.z;
+			transform.position = p;
+		}
+		else
+		{
+			renderer.enabled = false;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BuildingConvertedMessage : Message
+{
+	public Building obj;
+
+	public BuildingConvertedMessage(Building building)
+	{
+		obj = building;
+		Publish();
+	}
+}

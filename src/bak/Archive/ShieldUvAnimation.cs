@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ShieldUvAnimation : MonoBehaviour
+{
+    public GameObject iShield;
+    public float iSpeed;
+
+    private Material mMaterial;
+    private float mTime;
+
+    // Use this for initialization
+    private void Start()
+    {
+        mMaterial = iShield.renderer.material;
+        mTime = 0;
+    }
+
+    // Update is called once per frame
+
+    private void Update()
+    {
+        mTime += Timer.deltaTime*iSpeed;
+        mMaterial.SetFloat("_Offset", Mathf.Repeat(mTime, 1));
+    }
+}

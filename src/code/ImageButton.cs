@@ -1,0 +1,105 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+public class ImageButton : CustomGUIComponent
+{
+	public Texture2D 
+		normalImage,
+		activeImage,
+		hoverImage;
+	public Texture2D lockedImage;
+	public GUIStyle textStyle;
+	public string text;
+	public Rect textRect;
+	public bool useButtonStyle;
+	public GUIStyle buttonStyle;
+	public AudioClip mouseDownSound, mouseHoverSound, mouseErrorSound;
+	public bool isLocked;
+	
+	protected bool _hovered, _clicked;
+	protected bool _visible = true;
+	
+	public bool clicked
+	{
+		get{ return _clicked; }
+		set { _clicked = value; }
+	}
+	
+	public bool visible
+	{
+		get{ return _visible; }
+		set { _visible = value; }
+	}
+	
+	public bool hovered
+	{
+		get{ return _hovered; }
+	}
+	
+	void Start()
+	{
+		if(useButtonStyle) {
+			if(normalImage)
+				buttonStyle.normal.background = normalImage;
+			if(activeImage)
+				buttonStyle.active.background = activeImage;
+			if(hoverImage)
+				buttonStyle.hover.background = hoverImage;
+		}
+	}
+	
+	public override void Draw()
+	{
+		if(!_visible) return;
+		Rect r = rect;
+		if(!useButtonStyle) {
+			if(isLocked) {
+				if(lockedImage)
+					GUI.DrawTexture(r, lockedImage);
+			}
+			else if(activeImage && _clicked) {
+					GUI.DrawTexture(r, activeImage);
+			} else if(OnHover) {
+				if(hoverImage)
+					GUI.DrawTexture(r, hoverImage);
+				if(!_hovered && mouseHoverSound && audio.volume > 0 &&  audio.volume > 0) {
+					audio.PlayOneShot(mouseHoverSound);
+				}
+				_hovered = true;
+			} else {
+				if(normalImage) {
+					GUI.DrawTexture(r, normalImage);
+				}
+				_hovered = false;
+			}
+		} else {
+			if(OnHover) {
+				if(!_hovered && mouseHoverSound && audio.volume > 0 && audio.volume > 0) {
+					audio.PlayOneShot(mouseHoverSound);
+				}
+				_hovered = true;
+			} else {
+				_hovered = false;
+			}
+		}
+		if(!isLocked) {
+			if(GUI.Button(r, "", buttonStyle)) {
+				if(mouseDownSound && audio.volume > 0 && audio.volume > 0) {
+					audio.PlayOneShot(mouseDownSound);
+				}
+				new ButtonClickedMessage(this);
+			}
+		}
+		else {
+			if(mouseErrorSound && GUI.Button(r, "", buttonStyle)) {
+				if(audio.volume > 0 && audio.volume > 0)
+					audio.PlayOneShot(mouseErrorSound);
+			}
+			if(lockedImage)
+					GUI.DrawTexture(r, lockedImage);
+		}
+		GUI.BeginGroup(r);
+			GUI.Label(textRect, text, textStyle);
+		GUI.EndGroup();
+	}
+}
