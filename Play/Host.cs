@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's part that Unity played: it registers the scene builders, loads the first scene,
+/// drives the frame loop and turns typed commands into mouse, keys and text.
+/// Coordinates are GUI pixels from the top left of the 1024x768 screen, as `screen` prints them.
+/// </summary>
+public static class Host
+{
+	public const string Help = "commands: click X Y, down X Y, up X Y, move X Y, type TEXT, key NAME, wait SECONDS, screen, objects, scene, quit";
+
+	private static bool ourRegistered;
+
+	public static bool Quit { get { return Engine.quitRequested; } }
+
+	public static IEnumerable<string> SceneNames()
+	{
+		Register();
+		for (int i = 0; Engine.SceneName(i) != null; i++) yield return Engine.SceneName(i);
+	}
+
+	private static void Register()
+	{
+		if (ourRegistered) return;
+		ourRegistered = true;
+		Scenes.Register();
+	}
+
+	/// <summary>Starts over in the named scene and runs its first frame.</summary>
+	public static bool Start(string scene)
+	{
+		Register();
+		if (!Engine.HasScene(scene)) return false;
+		Engine.Reset();
+		Engine.LoadScene(scene);
+		Engine.Step();
+		return true;
+	}
+
+	/// <summary>Runs one command; returns what it prints.</summary>
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2);
+		string command = words[0].ToLowerInvariant(), rest = words.Length > 1 ? words[1] : "";
+		switch (command)
+		{
+			case "": return "";
+			case "click":
+				Move(rest);
+				Press(true);
+				Press(false);
+				return "";
+			case "down":
+				Move(rest);
+				Press(true);
+				return "";
+			case "up":
+				Move(rest);
+				Press(false);
+				return "";
+			case "move":
+				Move(rest);
+				Engine.Step();
+				return "";
+			case "type":
+				Input.Type(rest);
+				Engine.Step();
+				return "";
+			case "key":
+				KeyCode key;
+				if (!Enum.TryParse(rest.Trim(), true, out key)) return "no key named '" + rest.Trim() + "'; keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode)));
+				Input.SetKey(key, true);
+				Engine.Step();
+				Input.SetKey(key, false);
+				Engine.Step();
+				return "";
+			case "wait":
+				Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+				return "";
+			case "screen": return Screen();
+			case "objects": return Objects();
+			case "scene": return Application.loadedLevelName;
+			case "quit":
+				Engine.quitRequested = true;
+				return "";
+			default: return Help;
+		}
+	}
+
+	public static void Wait(float seconds)
+	{
+		int frames = (int)Math.Ceiling(seconds / Engine.FrameTime - 1e-4);
+		for (int i = 0; i < frames && !Quit; i++) Engine.Step();
+	}
+
+	private static void Move(string xy)
+	{
+		string[] parts = xy.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+		float x = float.Parse(parts[0], CultureInfo.InvariantCulture), y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+		Input.SetMouse(x, UnityEngine.Screen.height - y);
+	}
+
+	private static void Press(bool held)
+	{
+		Input.SetButton(0, held);
+		Engine.Step();
+	}
+
+	/// <summary>What the last frame drew, back to front.</summary>
+	public static string Screen()
+	{
+		return string.Join("\n", GUI.lastFrame.Select(c => c.ToString()));
+	}
+
+	/// <summary>The active objects, with their path, position and components.</summary>
+	public static string Objects()
+	{
+		StringBuilder s = new StringBuilder();
+		foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+			string components = string.Join(", ", go.myComponents.Skip(1).Select(c => c.GetType().Name));
+			s.AppendLine(path + " " + go.transform.position + " [" + components + "]");
+		}
+		return s.ToString().TrimEnd();
+	}
+}
