@@ -137,6 +137,11 @@ public class PuzzleBoard : MonoBehaviour {
 		} // get
 	} // allBlocksInPlay 
 
+	/// <summary>True when the board has finished checking for crashes, drops and collapses and waits for the player again.</summary>
+	public bool IsCheckComplete {
+		get { return myState == State.PlayerControl; }
+	} // IsCheckComplete
+
 
 	//===================================================================================
 	#region State
