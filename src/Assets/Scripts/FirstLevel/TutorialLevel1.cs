@@ -61,7 +61,7 @@ public class TutorialLevel1 : MonoBehaviour {
 	
 	private void OnBlockCrashed(Message message) {
 		BlockCrashedMessage msg = (BlockCrashedMessage)message;
-		if (msg.whatType == BlockType.blue && myFirstTimeCrashingBlue) {
+		if (msg.whatType == Block.Type.Blue && myFirstTimeCrashingBlue) {
 			myFirstTimeCrashingBlue = false;
 			SendMessage("IntroToBooster1");
 		}

@@ -83,7 +83,7 @@ public class FireBlast : TokenEffect {
         for (int i = candi - 2; i <= candi + 2; ++i) {
           block = myBoard.GetBlockAt(i, j);
           if (block) {
-            new BlockCrashedMessage(block.type);
+            new BlockCrashedMessage(block.type, 1, 0);
             myBoard.RemoveBlock(block);
             yield return 0;
           }
