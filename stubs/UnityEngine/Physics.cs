@@ -262,16 +262,21 @@ namespace UnityEngine
 			if (a.Live && b.Live) b.gameObject.CallOnAll(message, a, true);
 		}
 
-		/// <summary>OnMouseEnter, OnMouseOver, OnMouseDown and OnMouseExit for the nearest collider under the mouse.</summary>
+		/// <summary>OnMouseEnter, OnMouseOver, OnMouseDown and OnMouseExit for the nearest collider under the mouse,
+		/// seen by the frontmost camera (highest depth) whose view holds the mouse and that sees one.</summary>
 		internal static void MouseEvents()
 		{
-			Camera cam = Camera.main;
 			GameObject over = null;
-			if (cam != null)
+			foreach (Camera cam in Camera.All().OrderByDescending(c => c.depth))
 			{
+				if (!cam.pixelRect.Contains(Input.mousePosition)) continue;
 				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
-				if (Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers)) over = hit.collider.gameObject;
+				if (Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers))
+				{
+					over = hit.collider.gameObject;
+					break;
+				}
 			}
 			if (ourMouseOver != over)
 			{
@@ -295,18 +300,21 @@ namespace UnityEngine
 		internal float orthographicSize = 5f;
 		internal float nearClipPlane = 0.3f;
 		internal Rect rect = new Rect(0f, 0f, 1f, 1f);
+		internal float depth;
+
+		internal static IEnumerable<Camera> All()
+		{
+			return Engine.SceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled);
+		}
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
 		{
-			get
-			{
-				return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
-					.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-			}
+			get { return All().FirstOrDefault(c => c.tag == "MainCamera"); }
 		}
 
-		private Rect pixelRect
+		/// <summary>The camera's part of the screen in pixels, from the bottom left.</summary>
+		internal Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 		}
