@@ -54,7 +54,7 @@ public class HitFeedback : MonoBehaviour
 
 			// play 'hit' sound
 			int i;
-			if (otherBullet.type == Bullet.Type.Normal)
+			if (otherBullet.type == Bullet.Type.Dot)
 			{
 				i = Random.Range (0, sfxBulletHit.Length);
 				if (audio.volume > 0)

@@ -7,7 +7,7 @@ using UnityEngine;
 ///  en kijkt na of het object op een platform is.
 /// </summary>
 [RequireComponent(typeof(CharacterController))]
-public class Platformer3DController : MonoBehaviour
+public class Platformer3DController : MonoBehaviour, INPCController
 {
 
     /// <summary>
@@ -184,6 +184,17 @@ public class Platformer3DController : MonoBehaviour
     public Transform spawnPoint;
 
     /// <summary>
+    /// Zolang dit true is, blijft het personage stilstaan.
+    /// </summary>
+    [HideInInspector]
+    public bool notYetGoodToGo = false;
+
+    /// <summary>
+    /// Hoe ver het personage rond zijn thuis waakt.
+    /// </summary>
+    public float homeRange = 1.0F;
+
+    /// <summary>
     /// De bewegingssnelheid van het personage.
     /// </summary>
     public PlatformerControllerMovement movement;
@@ -323,6 +334,22 @@ public class Platformer3DController : MonoBehaviour
     {
         horizontalMovement = Mathf.Abs(speed);
         verticalMovement = 0;
+    }
+
+    /// <summary>
+    /// Laat het personage naar links kijken.
+    /// </summary>
+    public void FaceLeft()
+    {
+        movement.direction = -Vector3.right;
+    }
+
+    /// <summary>
+    /// Laat het personage naar rechts kijken.
+    /// </summary>
+    public void FaceRight()
+    {
+        movement.direction = Vector3.right;
     }
 
     /// <summary>
@@ -475,6 +502,9 @@ public class Platformer3DController : MonoBehaviour
     /// </summary>
     void Update()
     {
+        if (notYetGoodToGo)
+            StopMove();
+
 
             UpdateSmoothedMovementDirection();
 
@@ -568,6 +598,30 @@ public class Platformer3DController : MonoBehaviour
             }
         }
 
+    }
+
+    /// <summary>
+    /// De thuispositie van het personage: zijn spawnpunt.
+    /// </summary>
+    public Vector3 HomePosition
+    {
+        get { return spawnPoint.position; }
+    }
+
+    /// <summary>
+    /// De kijkrichting van het personage thuis: die van zijn spawnpunt.
+    /// </summary>
+    public Vector3 HomeDirection
+    {
+        get { return spawnPoint.forward; }
+    }
+
+    /// <summary>
+    /// Hoe ver het personage rond zijn thuis waakt.
+    /// </summary>
+    public float protectionRange
+    {
+        get { return homeRange; }
     }
 
     /// <returns>Geeft de snelheid van het hoofdpersonage terug.</returns>
