@@ -357,7 +357,7 @@ public class Enemy : Target
 		{
 			if (dropsToken)
 			{
-				if (Random.Range(0, 1f) >= chanceToDropToken)
+				if (Random.Range(0, 1f) < chanceToDropToken)
 				{
 					Vector3 spawnPosition = colliderInChildren.bounds.center;
 					Token token = TokenManager.Instance.GetToken();
