@@ -405,6 +405,31 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>What Unity's serializer never leaves null in a script of a scene: strings, arrays, lists and [Serializable] classes.</summary>
+		internal static void FillSerialized(object o, int depth)
+		{
+			if (depth > 7) return;
+			for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(o) != null) continue;
+					Type ft = f.FieldType;
+					object value = null;
+					if (ft == typeof(string)) value = "";
+					else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+					else if ((ft.Attributes & TypeAttributes.Serializable) != 0 && ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft)
+						&& (ft.Assembly == t.Assembly || ft.Assembly == typeof(Engine).Assembly) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						value = Activator.CreateInstance(ft);
+						FillSerialized(value, depth + 1);
+					}
+					if (value != null) f.SetValue(o, value);
+				}
+			}
+		}
+
 		private static bool Serialized(FieldInfo f)
 		{
 			if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.GetCustomAttribute<CompilerGeneratedAttribute>() != null) return false;

@@ -179,6 +179,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.myGameObject = this;
 			myComponents.Add(c);
+			Engine.FillSerialized(c, 0);
 			return c;
 		}
 
