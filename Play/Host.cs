@@ -31,11 +31,12 @@ public static class Host
 		Scenes.Register();
 	}
 
-	/// <summary>Starts over in the named scene and runs its first frame.</summary>
+	/// <summary>Starts over in the named scene, inside the Kongregate page's stand-in, and runs its first frame.</summary>
 	public static bool Start(string scene)
 	{
 		Register();
 		if (!Engine.HasScene(scene)) return false;
+		KongregatePage.Install();
 		Engine.Reset();
 		Engine.LoadScene(scene);
 		Engine.Step();

@@ -550,6 +550,16 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Engine.Behaviours()) Messages.Call(b, "OnApplicationQuit", null, false);
 			Engine.quitRequested = true;
 		}
+
+		/// <summary>The functions of the web page that holds the player, by name, as the host installed them.</summary>
+		internal static readonly Dictionary<string, Action<object[]>> page = new Dictionary<string, Action<object[]>>();
+
+		/// <summary>Calls a function of the web page with the arguments; nothing happens when the page has no such function.</summary>
+		public static void ExternalCall(string functionName, params object[] args)
+		{
+			Action<object[]> function;
+			if (page.TryGetValue(functionName, out function)) function(args);
+		}
 	}
 
 	public static class Screen
