@@ -109,7 +109,7 @@ public class BloodManager : MonoBehaviour
 			{
 				int r = Random.Range(0, bloodSound.Length);
 				myExplosion.audio.clip = bloodSound[r];
-				if(PlayerPrefsManager.MusicSfx > 0) 
+				if(PlayerPrefsManager.VolumeSfx > 0) 
 				{
 					myExplosion.audio.Play();
 				}

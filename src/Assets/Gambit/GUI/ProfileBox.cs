@@ -39,6 +39,11 @@ public class ProfileBox : CustomGUIComponent {
 		return myGUIMover.IsAnimating();
 	}
 	
+	/// <summary>How long the box takes to move in or out.</summary>
+	public float AnimateDuration() {
+		return myGUIMover.duration;
+	}
+	
 	public override void Draw() {
 		if (!this.gameObject.active)
 			return;

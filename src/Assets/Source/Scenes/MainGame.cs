@@ -179,7 +179,7 @@ public class MainGame : MonoBehaviour
 	protected virtual System.Collections.IEnumerator Start()
 	{
 		// save last played state
-		PlayerPrefsManager.level = PlayerPrefsManager.current;
+		PlayerPrefsManager.CurrentLevel = PlayerPrefsManager.CurrentLevel;
 
 		// save player prefs
 		PlayerPrefsManager.SaveToPlayerPrefs();
