@@ -136,4 +136,15 @@ public class HintBoxManager : MonoBehaviour
 		GUIManager.Instance.Remove(hint, hint.guiLayer);
 		hint.gameObject.active = false;
 	}
+
+	/// <summary>
+	/// Removes every hint box that is showing.
+	/// </summary>
+	public void RemoveAllHints()
+	{
+		if(hints == null) return;
+		foreach(HintBox hint in hints) {
+			if(hint.gameObject.active) RemoveHint(hint);
+		}
+	}
 }

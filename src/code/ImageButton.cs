@@ -36,6 +36,31 @@ public class ImageButton : CustomGUIComponent
 		get{ return _hovered; }
 	}
 	
+	/// <summary>
+	/// Takes the place, pictures, text, style and sounds of another button (for buttons made in code from a template);
+	/// the text style is a copy of its own, so that each button can colour its text.
+	/// </summary>
+	public ImageButton Copy(ImageButton source)
+	{
+		_name = source._name;
+		_rect = source._rect;
+		guiLayer = source.guiLayer;
+		normalImage = source.normalImage;
+		activeImage = source.activeImage;
+		hoverImage = source.hoverImage;
+		lockedImage = source.lockedImage;
+		textStyle = new GUIStyle(source.textStyle);
+		text = source.text;
+		textRect = source.textRect;
+		useButtonStyle = source.useButtonStyle;
+		buttonStyle = source.buttonStyle;
+		mouseDownSound = source.mouseDownSound;
+		mouseHoverSound = source.mouseHoverSound;
+		mouseErrorSound = source.mouseErrorSound;
+		isLocked = source.isLocked;
+		return this;
+	}
+	
 	void Start()
 	{
 		if(useButtonStyle) {

@@ -58,6 +58,9 @@ namespace UnityEngine
 		private readonly Dictionary<string, float> myFloats = new Dictionary<string, float>();
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get; set; }
+		public Vector2 mainTextureOffset { get; set; } = Vector2.zero;
+		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
 
 		public Color GetColor(string propertyName)
 		{

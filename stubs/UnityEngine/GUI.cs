@@ -250,6 +250,8 @@ namespace UnityEngine
 	{
 		public Color textColor = Color.white;
 		public Texture2D background;
+
+		internal GUIStyleState Clone() { return (GUIStyleState)MemberwiseClone(); }
 	}
 
 	[Serializable]
@@ -261,6 +263,20 @@ namespace UnityEngine
 		public Font font;
 		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
 		public RectOffset border = new RectOffset(), padding = new RectOffset();
+
+		public GUIStyle() { }
+
+		/// <summary>A copy of the style, with states and offsets of its own.</summary>
+		public GUIStyle(GUIStyle other)
+		{
+			myName = other.myName;
+			font = other.font;
+			normal = other.normal.Clone();
+			hover = other.hover.Clone();
+			active = other.active.Clone();
+			border = other.border.Clone();
+			padding = other.padding.Clone();
+		}
 
 		public static implicit operator GUIStyle(string str) { return new GUIStyle { myName = str }; }
 

@@ -272,6 +272,8 @@ namespace UnityEngine
 
 		public int vertical { get { return top + bottom; } }
 		internal int horizontal { get { return left + right; } }
+
+		internal RectOffset Clone() { return (RectOffset)MemberwiseClone(); }
 	}
 
 	public struct Resolution
@@ -413,6 +415,7 @@ namespace UnityEngine
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Round(float f) { return (float)Math.Round(f); }

@@ -121,9 +121,10 @@ public class EventAttackBuilding : EventBase {
 		// First text
 		Vector3 cameraScreenPosition = Camera.main.WorldToViewportPoint(catController.transform.position);
 		HintBox hint = HintBoxManager.Instance.AddHint(Localization.instance.Get(textKey[0]), 
-																new Vector2(cameraScreenPosition.x,
-																			cameraScreenPosition.y + 0.2f),
-																TextAlignment.Left);
+																new Vector2(cameraScreenPosition.x * GUIX.DefaultScreenWidth,
+																			(1f - cameraScreenPosition.y - 0.2f) * GUIX.DefaultScreenHeight),
+																new Vector2(cameraScreenPosition.x * GUIX.DefaultScreenWidth,
+																			(1f - cameraScreenPosition.y) * GUIX.DefaultScreenHeight), 0);
 		yield return new WaitForSeconds(3f);
 		HintBoxManager.Instance.RemoveHint(hint);
 		
@@ -149,9 +150,10 @@ public class EventAttackBuilding : EventBase {
 		// Second text
 		cameraScreenPosition = Camera.main.WorldToViewportPoint(monsterController.transform.position + monsterController.transform.right*3);
 		hint = HintBoxManager.Instance.AddHint(Localization.instance.Get(textKey[1]), 
-							new Vector2(cameraScreenPosition.x + 0.05f,
-										cameraScreenPosition.y + 0.1f),
-							TextAlignment.Center);
+							new Vector2((cameraScreenPosition.x + 0.05f) * GUIX.DefaultScreenWidth,
+										(1f - cameraScreenPosition.y - 0.1f) * GUIX.DefaultScreenHeight),
+							new Vector2(cameraScreenPosition.x * GUIX.DefaultScreenWidth,
+										(1f - cameraScreenPosition.y) * GUIX.DefaultScreenHeight), 0);
 		// Wait for the bubble to disappear
 		yield return new WaitForSeconds(3f);
 		HintBoxManager.Instance.RemoveHint(hint);
@@ -185,9 +187,10 @@ public class EventAttackBuilding : EventBase {
 			cameraScreenPosition = Camera.main.WorldToViewportPoint(portal.position - Vector3.up);
 			HintBoxManager.Instance.RemoveAllHints();
 			HintBox hint2 = HintBoxManager.Instance.AddHint(Localization.instance.Get(textKey[2]), 
-								new Vector2(cameraScreenPosition.x + 0.1f,
-											cameraScreenPosition.y + 0.1f),
-								TextAlignment.Center);
+								new Vector2((cameraScreenPosition.x + 0.1f) * GUIX.DefaultScreenWidth,
+											(1f - cameraScreenPosition.y - 0.1f) * GUIX.DefaultScreenHeight),
+								new Vector2(cameraScreenPosition.x * GUIX.DefaultScreenWidth,
+											(1f - cameraScreenPosition.y) * GUIX.DefaultScreenHeight), 0);
 			// Wait for the bubble to disappear
 			yield return new WaitForSeconds(3f);
 			HintBoxManager.Instance.RemoveHint(hint2);
@@ -267,8 +270,8 @@ public class EventAttackBuilding : EventBase {
 	
 	IEnumerator ReminderToSaveAFriend() {
 		HintBoxManager.Instance.AddHint(textKey[3],
-										new Vector2(0.1f, 0.1f),
-										TextAlignment.Center);
+										new Vector2(0.1f * GUIX.DefaultScreenWidth, 0.9f * GUIX.DefaultScreenHeight),
+										new Vector2(0.1f * GUIX.DefaultScreenWidth, 0.9f * GUIX.DefaultScreenHeight), 0);
 		
 		return null;
 	}

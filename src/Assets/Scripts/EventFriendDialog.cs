@@ -19,8 +19,8 @@ public class EventFriendDialog : EventBase {
 			
 			yield return new WaitForSeconds(delayBeforeTalk);
 			string text = Localization.instance.Get(textKey);
-			myBubble = HintBoxManager.Instance.AddBubble(text, friend, 400, 
-															SpeechBubble.BubbleTail.BottomRight);
+			myBubble = HintBoxManager.Instance.AddBubble(text, friend, 400, 0);
+			myBubble.tail = SpeechBubble.BubbleTail.BottomRight;
 			myBubble.autoRemove = true;
 			myBubble.SendMessage("Show", duration);
 			

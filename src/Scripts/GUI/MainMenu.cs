@@ -231,13 +231,13 @@ public class MainMenu : CustomGUIComponent
 		switch (monsterType)
 		{
 		case 0:
-			monsterSprite.image = Resources.Load("Textures/Maps/stage1_world1") as Texture2D;
+			monsterSprite.packedSpritesSheet = Resources.Load("Textures/Maps/stage1_world1") as Texture2D;
 			break;
 		case 1:
-			monsterSprite.image = Resources.Load("Textures/Maps/stage4_world1") as Texture2D;
+			monsterSprite.packedSpritesSheet = Resources.Load("Textures/Maps/stage4_world1") as Texture2D;
 			break;
 		case 2:
-			monsterSprite.image = Resources.Load("Textures/Maps/stage8_world1") as Texture2D;
+			monsterSprite.packedSpritesSheet = Resources.Load("Textures/Maps/stage8_world1") as Texture2D;
 			break;
 		}
 		
@@ -274,7 +274,7 @@ public class MainMenu : CustomGUIComponent
 				GUIHelpers.Move(button, new Vector2(button.rect.x, button.rect.y - button.rect.height * 1.3f), 1.0f, 0.2f);
 
 				buttonQuit.enabled = true;
-				buttonQuit.isLocking = true;
+				buttonQuit.isLocked = true;
 				buttonPlayIntro.rect = buttonQuit.rect;
 			}
 		#else
@@ -414,7 +414,7 @@ public class MainMenu : CustomGUIComponent
 				GUIHelpers.Move(button, new Vector2(button.rect.x, button.rect.y - button.rect.height * 1.3f), 1.0f, 0.2f);
 				
 				buttonQuit.enabled = true;
-				buttonQuit.isLocking = true;
+				buttonQuit.isLocked = true;
 				buttonPlayIntro.rect = buttonQuit.rect;
 			}
 		#else

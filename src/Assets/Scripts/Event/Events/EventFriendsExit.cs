@@ -130,8 +130,8 @@ public class EventFriendsExit : EventBase
 		FriendEmoticon monsterEmoticon = GameObject.FindWithTag("Monster").GetComponentInChildren<FriendEmoticon>();
 		monsterEmoticon.state = FriendEmoticon.State.Alert;
 
-		SpeechBubble bubble1 = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_12"), monsterFriend[0], 400);
-		SpeechBubble bubble2 = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_13"), monsterFriend[1], 400);
+		SpeechBubble bubble1 = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_12"), monsterFriend[0], 400, 0);
+		SpeechBubble bubble2 = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_13"), monsterFriend[1], 400, 0);
 
 		yield return new WaitForSeconds(3f);
 

@@ -27,9 +27,9 @@ public class EventOpenPortal : EventBase
 		indicatorPosition.y -= 0.495f;
 		MouseClickHintManager.Instance.PointAt(0, indicatorPosition);
 
-		myCowBubble = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_8"), cow, 400);
+		myCowBubble = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_8"), cow, 400, 0);
 		myCowBubble.SendMessage("Show", SPEECH_BUBBLE_DURATION);
-		myCatBubble = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_9"), cat, 400);
+		myCatBubble = HintBoxManager.Instance.AddBubble(Localization.GetTranslation("TUT_MAIN_9"), cat, 400, 0);
 		myCatBubble.SendMessage("Show", SPEECH_BUBBLE_DURATION);
 		
 		StartCoroutine(ReminderToExit());

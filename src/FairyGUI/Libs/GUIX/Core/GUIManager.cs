@@ -2,6 +2,16 @@ using UnityEngine;
 
 public class GUIManager : MonoBehaviour {
 
+	/// <summary>The top of the virtual screen: the GUI scales to the screen's height, so it starts at 0 down (across, it starts at screenStartX).</summary>
+	public const float BASE_Y = 0f;
+
+	/// <summary>Named GUI layers (0 is the back, 4 the front).</summary>
+	public static class Layer
+	{
+		/// <summary>The front layer, over every screen and popup: the cursor's.</summary>
+		public const int SECONDARY = 4;
+	}
+
 	private static GUIManager instance;
 
 	private float myGUIScale;

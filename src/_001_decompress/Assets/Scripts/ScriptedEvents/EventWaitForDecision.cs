@@ -33,9 +33,9 @@ public class EventWaitForDecision : EventBase
 		cow.GetComponentInChildren<FriendEmoticon> ().state = FriendEmoticon.State.None;
 		myIsStarted = true;
 
-		myCowBubble = HintBoxManager.Instance.AddBubble ("", cow, 400f);
+		myCowBubble = HintBoxManager.Instance.AddBubble ("", cow, 400f, 0);
 		myCowBubble.Hide ();
-		myCatBubble = HintBoxManager.Instance.AddBubble ("", cat, 400f);
+		myCatBubble = HintBoxManager.Instance.AddBubble ("", cat, 400f, 0);
 		myCatBubble.Hide ();
 		yield return 0;
 	}

@@ -13,11 +13,12 @@ public class GUIFadeInOut : CustomGUIComponent
 	// Use this for initialization
 	void Start () {
 		myTexture = fadeOutTexture;
+		GUIManager.Instance.Add(this, GUIManager.Instance.layers.Length - 1);
 	}
 	
 	public override void Draw()
 	{
-		float fadeValue = (float)fadeDir*fadeSpeed*Timer.deltaTime;
+		float fadeValue = (float)fadeDir*fadeSpeed*Time.deltaTime;
 		alpha += fadeValue;
 		alpha = Mathf.Clamp(alpha, minAlpha, maxAlpha);
 		if(alpha > 0.0f && myTexture) {
