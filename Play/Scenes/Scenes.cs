@@ -31,6 +31,44 @@ public static partial class Scenes
 		return c;
 	}
 
+	/// <summary>
+	/// The "GUI" object: the GUIManager with its five GUIStuffLayer layers as children. Layer 0 is at the back and
+	/// layer 4 in front (popups go above screens, the loading screen and the fade above all), so the GUI depth,
+	/// which draws a lower depth over a higher one, goes from 4 for layer 0 down to 0 for layer 4.
+	/// </summary>
+	internal static GUIManager Gui()
+	{
+		GameObject gui = Obj("GUI");
+		GUIManager manager = Add<GUIManager>(gui);
+		for (int i = 0; i < manager.layers.Length; i++)
+		{
+			int depth = manager.layers.Length - 1 - i;
+			manager.layers[i] = Add<GUIStuffLayer>(Obj("Layer " + i, gui.transform), l => l.layerDepth = depth);
+		}
+		return manager;
+	}
+
+	/// <summary>
+	/// The main camera, tagged MainCamera, with the GUIFadeInOut that the scripts send FadeIn, FadeOut, WhiteIn and
+	/// WhiteOut: it covers the screen, starts dark and fades in, and a whole fade takes a second (the scripts wait
+	/// 1.5 seconds or more after one).
+	/// </summary>
+	internal static GameObject MainCamera(float x = 0f, float y = 0f, float z = -10f)
+	{
+		GameObject camera = Obj("Main Camera", null, x, y, z);
+		camera.tag = "MainCamera";
+		Add<Camera>(camera);
+		Add<GUIFadeInOut>(camera, f =>
+		{
+			f.fadeOutTexture = Tex("Fade Black", 16, 16);
+			f.whiteOutTexture = Tex("Fade White", 16, 16);
+			f._rect = GUIX.fullScreenRect;
+			f.maxAlpha = 1f;
+			f.fadeSpeed = 1f;
+		});
+		return camera;
+	}
+
 	/// <summary>A blank placeholder picture.</summary>
 	internal static Texture2D Tex(string name, int width = 64, int height = 64)
 	{
