@@ -274,7 +274,7 @@ public class MainMenu : CustomGUIComponent
 				GUIHelpers.Move(button, new Vector2(button.rect.x, button.rect.y - button.rect.height * 1.3f), 1.0f, 0.2f);
 
 				buttonQuit.enabled = true;
-				buttonQuit.isLocked = true;
+				buttonQuit.isLocking = true;
 				buttonPlayIntro.rect = buttonQuit.rect;
 			}
 		#else
@@ -414,7 +414,7 @@ public class MainMenu : CustomGUIComponent
 				GUIHelpers.Move(button, new Vector2(button.rect.x, button.rect.y - button.rect.height * 1.3f), 1.0f, 0.2f);
 				
 				buttonQuit.enabled = true;
-				buttonQuit.isLocked = true;
+				buttonQuit.isLocking = true;
 				buttonPlayIntro.rect = buttonQuit.rect;
 			}
 		#else
