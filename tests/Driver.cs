@@ -13,6 +13,7 @@ public abstract class Driver : IDisposable
 	protected Driver()
 	{
 		PlayerPrefs.path = myPrefs;
+		Timer.pause = false;
 	}
 
 	protected void Start(string scene)
