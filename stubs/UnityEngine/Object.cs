@@ -393,11 +393,11 @@ namespace UnityEngine
 	/// <summary>Finds and calls engine messages and SendMessage targets by name, public or private.</summary>
 	internal static class Messages
 	{
-		private static readonly Dictionary<string, MethodInfo[]> ourMethods = new Dictionary<string, MethodInfo[]>();
+		private static readonly Dictionary<(Type, string), MethodInfo[]> ourMethods = new Dictionary<(Type, string), MethodInfo[]>();
 
 		internal static MethodInfo[] Find(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (!ourMethods.TryGetValue(key, out found))
 			{
