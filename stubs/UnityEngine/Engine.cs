@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		internal static int frame;
 		internal static bool quitRequested;
+		private static bool ourQuitting;
 		internal static readonly List<string> errors = new List<string>();
 		internal static string loadedLevelName = "";
 		internal static int loadedLevel = -1;
@@ -53,6 +54,7 @@ namespace UnityEngine
 			errors.Clear();
 			frame = 0;
 			quitRequested = false;
+			ourQuitting = false;
 			loadedLevelName = "";
 			loadedLevel = -1;
 			Random.Reset();
@@ -142,8 +144,20 @@ namespace UnityEngine
 			EndOfFrame();
 		}
 
+		/// <summary>Application.Quit: the player quits once the frame is over, and tells the scripts then.</summary>
+		internal static void RequestQuit()
+		{
+			quitRequested = true;
+			ourQuitting = true;
+		}
+
 		private static void EndOfFrame()
 		{
+			if (ourQuitting)
+			{
+				ourQuitting = false;
+				foreach (MonoBehaviour b in Behaviours()) Messages.Call(b, "OnApplicationQuit", null, false);
+			}
 			foreach (KeyValuePair<Object, float> entry in ourDestroyQueue.ToArray())
 			{
 				if (entry.Value > Time.time + 1e-4f) continue;
@@ -572,8 +586,7 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			foreach (MonoBehaviour b in Engine.Behaviours()) Messages.Call(b, "OnApplicationQuit", null, false);
-			Engine.quitRequested = true;
+			Engine.RequestQuit();
 		}
 
 		/// <summary>The functions of the web page that holds the player, by name, as the host installed them.</summary>

@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		private static Vector3 myMouse;
-		private static readonly bool[] myHeld = new bool[3], myWasHeld = new bool[3], myDown = new bool[3], myUp = new bool[3];
+		private static readonly bool[] myHeld = new bool[7], myWasHeld = new bool[7], myDown = new bool[7], myUp = new bool[7];
 		private static readonly HashSet<KeyCode> myKeysHeld = new HashSet<KeyCode>(), myKeysWereHeld = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> myKeysDown = new HashSet<KeyCode>();
 		private static string myPendingText = "";
@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			myMouse = Vector3.zero;
-			for (int i = 0; i < 3; i++) myHeld[i] = myWasHeld[i] = myDown[i] = myUp[i] = false;
+			for (int i = 0; i < myHeld.Length; i++) myHeld[i] = myWasHeld[i] = myDown[i] = myUp[i] = false;
 			myKeysHeld.Clear();
 			myKeysWereHeld.Clear();
 			myKeysDown.Clear();
@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < myHeld.Length; i++)
 			{
 				myDown[i] = myHeld[i] && !myWasHeld[i];
 				myUp[i] = !myHeld[i] && myWasHeld[i];
