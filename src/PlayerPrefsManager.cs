@@ -70,6 +70,7 @@ public static class PlayerPrefsManager
 	public static int PlayerIndex
 	{
 		get { return PlayerPrefs.GetInt("PlayerIndex", 0); }
+		set { PlayerPrefs.SetInt("PlayerIndex", value); }
 	}
 
 	/// <summary>The current player's name.</summary>

@@ -189,6 +189,29 @@ public class MainMenu : CustomGUIComponent
         {
 			StartCoroutine(HideNotificationBox());
         }
+        else if (m.source == profileBox.buttonLoad)
+        {
+			PlayerPrefsManager.PlayerIndex = mySelectedProfile;
+			Application.LoadLevel("MainMenu");
+        }
+        else if (m.source == profileBox.buttonDelete)
+        {
+			PlayerPrefsManager.DeleteFromPlayerPrefs(mySelectedProfile);
+			Application.LoadLevel("MainMenu");
+        }
+        else if (m.source == profileBox.buttonCancel)
+        {
+			StartCoroutine(HideProfileBox());
+        }
+        else if (myButtonProfileTxt != null && myButtonProfileTxt.Contains(m.source as ImageButton))
+        {
+			mySelectedProfile = myButtonProfileTxt.IndexOf((ImageButton)m.source) + 1;
+			foreach (ImageButton b in myButtonProfileTxt)
+			{
+				b.clicked = b == m.source;
+				b.textStyle.normal.textColor = b.clicked ? buttonProfileTxtBase.textStyle.hover.textColor : buttonProfileTxtBase.textStyle.normal.textColor;
+			}
+        }
     }
 
 	//-------------------------------------------------------------
@@ -254,7 +277,6 @@ public class MainMenu : CustomGUIComponent
 			GUIManager.Instance.Add(this, 0);
 			
 			//0
-			GUIManager.Instance.SetLayerEnabled(0, false);
 			GUIManager.Instance.Add(title, 0);
 			GUIManager.Instance.Add(buttonNewGame, 0);
 			GUIManager.Instance.Add(buttonOptions, 0);
@@ -318,10 +340,10 @@ public class MainMenu : CustomGUIComponent
 				}
 
 				myButtonProfileTxt.Add(b);
+				profileBox.AddComponent(b);
 			}
 			
 			//2
-			GUIManager.Instance.SetLayerEnabled(2, false);
 
 			//movin on
 			Transform playerTrans = PlayerPrefsManager.PlayerPrefab.transform;
@@ -341,6 +363,9 @@ public class MainMenu : CustomGUIComponent
 			GUIManager.Instance.Add(welcomeBackBox, 2);
 			GUIManager.Instance.Add(monsterSprite, 2);
 			GUIManager.Instance.Add(buttonChange, 2);
+			txtName.text = PlayerPrefsManager.Name;
+			GUIManager.Instance.Add(txtWelcomeBack, 2);
+			GUIManager.Instance.Add(txtName, 2);
 
 			//localization for a player
 			if (string.IsNullOrEmpty(PlayerPrefsManager.GetPlayerLanguage()))	{
