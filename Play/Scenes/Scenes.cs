@@ -12,6 +12,16 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("Test1", Test1);
 		Engine.RegisterScene("Test2", Test2);
+		Engine.RegisterScene("Splash", Splash);
+		Engine.RegisterScene("KongregateLoader", KongregateLoader);
+		Engine.RegisterScene("MainMenu", MainMenu);
+		Engine.RegisterScene("EnterName", EnterName);
+		Engine.RegisterScene("Options", Options);
+		Engine.RegisterScene("IntroMovie", IntroMovie);
+		Engine.RegisterScene("Credits", Credits);
+		Engine.RegisterScene("Cutscene", Cutscene);
+		Engine.RegisterScene("Ending1", Ending1);
+		Engine.RegisterScene("Ending2", Ending2);
 	}
 
 	/// <summary>A new object in the scene, under the parent if one is given.</summary>
