@@ -268,7 +268,8 @@ public class BoosterTokenSelectionWindow : CustomGUIComponent
 	{
 		Rect start = myOriginalRect;
 		start.y = -rect.height;
-		SendMessage("Move", new Vector2(start.x,  start.y));
+		rect = start;
+		SendMessage("Move", new Vector2(myOriginalRect.x,  myOriginalRect.y));
 	}
 	
 	void SlideOut()
