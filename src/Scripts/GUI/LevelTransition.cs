@@ -32,6 +32,9 @@ public class LevelTransition : CustomGUIComponent
 	//-------------------------------------------------------------
 	IEnumerator Start()
 	{
+		//set stuff (before the first Update, which compares the bar with its full width)
+		myLoadingBarMaxWidth = loadingBar.rect.width;
+		loadingBar._rect.width = 0;
 		//clean up any game
 		yield return null;	//wait one frame to unload and cleanup
 		if (BGM.Instance)
@@ -41,7 +44,6 @@ public class LevelTransition : CustomGUIComponent
 		
 		//prepare some data
 		loadingBarText.text = Localization.GetTranslation("LOADING_LOADING");
-		myLoadingBarMaxWidth = loadingBar.rect.width;
 		
 		//organize the sprites
 		loadingBox.rect = GUIManager.GetCenterRectForDimension(loadingBox.rect.width, loadingBox.rect.height);
@@ -73,8 +75,6 @@ public class LevelTransition : CustomGUIComponent
 		//grab a camera to fade in/out the zone colors
 		myCamera = Camera.main;
 		
-		//set stuff
-		loadingBar._rect.width = 0;
 				
 		//unload resources first before loading the next scene.
 		//peculiarity: requires to be fired on frame0, but DestroyObjectImmediate must be fired on frame 1 or later
