@@ -118,7 +118,7 @@ public static class Host
 		return string.Join("\n", GUI.lastFrame.Select(c => c.ToString()));
 	}
 
-	/// <summary>The active objects, with their path, position and components.</summary>
+	/// <summary>The active objects, with their path, position and components (a disabled one marked off).</summary>
 	public static string Objects()
 	{
 		StringBuilder s = new StringBuilder();
@@ -126,7 +126,8 @@ public static class Host
 		{
 			string path = go.name;
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-			string components = string.Join(", ", go.myComponents.Skip(1).Select(c => c.GetType().Name));
+			string components = string.Join(", ", go.myComponents.Skip(1).Select(c => c.GetType().Name
+				+ ((c is Renderer && !((Renderer)c).enabled) || (c is Behaviour && !((Behaviour)c).enabled) ? " (off)" : "")));
 			s.AppendLine(path + " " + go.transform.position + " [" + components + "]");
 		}
 		return s.ToString().TrimEnd();

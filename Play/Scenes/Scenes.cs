@@ -12,6 +12,10 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("Test1", Test1);
 		Engine.RegisterScene("Test2", Test2);
+		Engine.RegisterScene("LevelSelection 1", () => WorldMap(1));
+		Engine.RegisterScene("LevelSelection 2", () => WorldMap(2));
+		Engine.RegisterScene("LevelSelection 3", () => WorldMap(3));
+		Engine.RegisterScene("LevelTransition", LoadingScreen);
 	}
 
 	/// <summary>A new object in the scene, under the parent if one is given.</summary>

@@ -1,0 +1,367 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>Where the world map's portals stand across, in world units; the camera shows 100 GUI pixels a unit.</summary>
+	private static readonly float[] ourPortalX = { -3.84f, -1.28f, 1.28f, 3.84f };
+
+	/// <summary>
+	/// LevelSelection 1, 2 and 3: the world map of an environment, seen by an orthographic camera at 100 pixels a unit
+	/// (world x = (gui x - 512) / 100, world y = (384 - gui y) / 100). Four portals stand on the ground line at GUI
+	/// (128 + 256 i, 384), each under an invisible 128x128 level button; the UFO hovers above them at GUI y 184.
+	/// The bottom bar holds the three environment tabs at GUI (40 + 200 i, 690, 180, 56) and the menu button at
+	/// (824, 690, 160, 56); the top bar the player's name, the restoration bar and the help button at (952, 8, 56, 48).
+	/// The loadout window (600x440, centred at (212, 164)) and the unlock popup (500x340 at (262, 214)) go on layer 1.
+	/// Under "Objects Layout FOR ARTISTS" each level has a 2D and a 3D set for each conversion step (0, 25, 50, 75, 100),
+	/// and "Level All" one set for the whole map once it is restored; a 2D fly-by and a 3D one (off until then).
+	/// </summary>
+	private static void WorldMap(int env)
+	{
+		Gui();
+		GameObject cameraObject = MainCamera();
+		Camera camera = cameraObject.GetComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 3.84f;
+		GameObject bgm = Obj("BGM");
+		Add<AudioSource>(bgm, a => { a.clip = new AudioClip { name = "Map Music", myLength = 60f }; a.loop = true; });
+		Add<BGM>(bgm);
+
+		GameObject mapObject = Obj("Level Selection");
+		Transform map = mapObject.transform;
+		Add<AudioSource>(mapObject);
+		LevelSelection selection = Add<LevelSelection>(mapObject, s =>
+		{
+			s._rect = GUIX.fullScreenRect;
+			s.overlayTexture = Tex("Overlay", 16, 16);
+			s.sfxLevelUnlocked = new AudioClip { name = "Level Unlocked" };
+			s.sfxLevelConvert = new AudioClip { name = "Level Convert" };
+			s.sfxNewUnlocked = new AudioClip { name = "New Unlocked" };
+			s.sfxConvert = new List<AudioClip> { new AudioClip { name = "Convert 1" }, new AudioClip { name = "Convert 2" } };
+			s.topUI = Add<GUIStaticSprite>(Obj("Top Bar", map), p => { p._rect = new Rect(0, 0, 1024, 64); p.image = Tex("Map Top Bar", 1024, 64); });
+			s.nameText = MapLabel("Player Name", map, 16, 24, "");
+			s.buttonHelp = MapButton("Help Button", map, new Rect(952, 8, 56, 48), "Help");
+			s.iconGo = MapSprite("Go Icon", map, new Rect(0, 250, 64, 64));
+			s.toolTip = MapButton("Conversion Tooltip", map, new Rect(0, 220, 160, 28), "");
+			s.newHintMain = MapSprite("New Hint", map, new Rect(0, 260, 48, 48));
+			for (int i = 0; i < PlayerPrefsManager.MAX_ENV; i++)
+			{
+				ImageButton tab = MapButton("Environment Tab " + (i + 1), map, new Rect(40 + 200 * i, 690, 180, 56), "");
+				tab.activeImage = Tex("Tab Active", 180, 56);
+				tab.lockedImage = Tex("Tab Locked", 180, 56);
+				s.buttonEnv.Add(tab);
+				s.bottomLabel.Add(TabLabel("Environment Label " + (i + 1), map, tab.rect));
+			}
+			s.buttonMainMenu = MapButton("Main Menu Button", map, new Rect(824, 690, 160, 56), "");
+			s.bottomLabel.Add(TabLabel("Main Menu Label", map, s.buttonMainMenu.rect));
+			for (int i = 0; i < PlayerPrefsManager.LEVELS_PER_ENV; i++)
+			{
+				ImageButton level = MapButton("Level Button " + (i + 1), map, new Rect(64 + 256 * i, 320, 128, 128), "");
+				level.normalImage = null;
+				level.lockedImage = Tex("Portal Locked", 128, 128);
+				s.buttonLevel.Add(level);
+			}
+		});
+
+		// the restoration bar in the top bar
+		GameObject barObject = Obj("World Restoration Bar", map);
+		Transform bar = barObject.transform;
+		selection.worldBar = Add<WorldRestorationBar>(barObject, b =>
+		{
+			b._rect = new Rect(312, 8, 400, 48);
+			b.progressBarTitle = MapLabel("Bar Title", bar, 0, 0, "World Restoration");
+			b.effectFlash = MapSprite("Bar Flash", bar, new Rect(0, 16, 400, 32));
+			b.effectBubble = MapSprite("Bar Bubble", bar, new Rect(0, 16, 32, 32));
+			b.effectStar = MapSprite("Bar Star", bar, new Rect(368, 16, 32, 32));
+			b.arrowBarYellow = Add<GUIStaticSprite>(Obj("Bar Full", bar), p => { p._rect = new Rect(0, 24, 400, 20); p.image = Tex("Bar Yellow", 400, 20); });
+			b.arrowBarPurple = Tex("Bar Purple", 400, 20);
+			b.tooltip = Add<GUITooltip>(Obj("Bar Tooltip", bar), t =>
+			{
+				t._rect = new Rect(0, 48, 0, 0);
+				t.style = new GUIStyle();
+				t.text = "Save friends to restore the world";
+			});
+		});
+
+		selection.windowPopup = UnlockPopupWindow(env);
+		selection.errorPopup = MapErrorPopup();
+		selection.btsWindow = LoadoutWindow();
+
+		// the UFO, the portals and the unlock effect
+		GameObject ufo = Obj("UFO", null, ourPortalX[0], 2f, 0f);
+		Add<MeshRenderer>(ufo);
+		Add<AudioSource>(ufo, a => a.clip = new AudioClip { name = "UFO Fly", myLength = 1.5f });
+		selection.ufo = ufo;
+		for (int i = 0; i < PlayerPrefsManager.LEVELS_PER_ENV; i++)
+		{
+			GameObject portal = Obj("Portal " + (i + 1), null, ourPortalX[i], 0f, 0f);
+			Add<MeshRenderer>(portal);
+			Add<MeshRenderer>(Obj("Portal Glow", portal.transform));
+			selection.portal.Add(portal);
+		}
+		GameObject fx = Obj("Portal Unlock FX", null, 0f, 0f, -0.5f);
+		Add<MeshRenderer>(fx);
+		Add<PlaneSpriteAnimator>(fx, a => { a.columns = 4; a.rows = 2; a.frameCount = 8; a.fps = 10f; });
+		selection.portalUnlockFx = fx;
+		selection.portalUnlockParticles = Particles("Portal Unlock Particles");
+		selection.conversionParticles = Particles("Conversion Particles");
+		selection.worldConversionParticles = Particles("World Conversion Particles");
+
+		// the 2D and 3D sets, one pair for each level and conversion step, and one for the whole map
+		Transform layout = Obj("Objects Layout FOR ARTISTS").transform;
+		for (int i = 0; i <= PlayerPrefsManager.LEVELS_PER_ENV; i++)
+		{
+			Transform level = Obj("Level " + ProgressManager.SECTION[i], layout, i < PlayerPrefsManager.LEVELS_PER_ENV ? ourPortalX[i] : 0f, -1.5f, 0f).transform;
+			if (i == PlayerPrefsManager.LEVELS_PER_ENV)
+			{
+				Scenery(level, "Map");
+				continue;
+			}
+			foreach (int step in ProgressManager.CompletionLimit)
+			{
+				Scenery(Obj(step.ToString(), level, (step - 50) / 50f, 0f, 0f).transform, "Scenery " + (i + 1) + "-" + step);
+			}
+		}
+
+		// the fly-bys: the 3D one flies once the map is restored
+		selection.flyByObject2D.Add(FlyBy("Fly-by 2D", "Paper Plane"));
+		GameObject flyBy3D = FlyBy("Fly-by 3D", "Jet");
+		flyBy3D.active = false;
+		selection.flyByObject3D.Add(flyBy3D);
+
+		HelpOverlay();
+	}
+
+	/// <summary>A 2D and a 3D version of a piece of scenery under the folder.</summary>
+	private static void Scenery(Transform folder, string name)
+	{
+		Add<MeshRenderer>(Obj(name + " 2D", Obj("2D", folder).transform));
+		Add<MeshRenderer>(Obj(name + " 3D", Obj("3D", folder).transform));
+	}
+
+	/// <summary>A prefab of a particle burst.</summary>
+	private static GameObject Particles(string name)
+	{
+		GameObject prefab = Engine.NewPrefab(name);
+		prefab.AddComponent<ParticleEmitter>();
+		return prefab;
+	}
+
+	/// <summary>A fly-by that sends a plane across the sky now and then.</summary>
+	private static GameObject FlyBy(string name, string plane)
+	{
+		GameObject prefab = Engine.NewPrefab(plane);
+		prefab.AddComponent<MeshRenderer>();
+		prefab.AddComponent<AudioSource>();
+		GameObject flyBy = Obj(name);
+		Add<FlyByObject>(flyBy, f =>
+		{
+			f.flyingObjectPrefab = prefab;
+			f.minStartPosition = new Vector3(-7f, 2.5f, 1f);
+			f.maxStartPosition = new Vector3(7f, 3.2f, 1f);
+			f.minSpeed = 0.04f;
+			f.maxSpeed = 0.08f;
+			f.defaultImageFacing = FlyByObject.Direction.Left;
+			f.flightDirection = FlyByObject.Direction.DoNotCare;
+			f.startDelay = 2f;
+			f.minWaitDelay = 4f;
+			f.maxWaitDelay = 8f;
+			f.sinMotionAmplitude = 0.2f;
+		});
+		return flyBy;
+	}
+
+	/// <summary>
+	/// The popup that announces a new friend, ability, power-up or environment: 500x340 at (262, 214), its OK button
+	/// at (432, 484, 160, 48) and its help button at (282, 484, 120, 48) on screen.
+	/// </summary>
+	private static UnlockPopup UnlockPopupWindow(int env)
+	{
+		GameObject popupObject = Obj("Unlock Popup");
+		Transform popup = popupObject.transform;
+		return Add<UnlockPopup>(popupObject, p =>
+		{
+			p._rect = new Rect(262, 214, 500, 340);
+			p.window = Tex("Popup Window", 500, 340);
+			p.lockGraphic = Tex("Popup Lock", 32, 32);
+			foreach (string name in new[] { "Cow", "Cat", "Monkey", "Bear" }) p.friendIcon.Add(Tex("Friend " + name, 100, 100));
+			foreach (string name in new[] { "Speed", "Attack", "Shield", "Heal Friends" }) p.boosterIcon.Add(Tex("Ability " + name, 100, 100));
+			foreach (string name in new[] { "Fire Blast", "Wild Card", "Infinite", "Slow" }) p.skillIcon.Add(Tex("Power-up " + name, 100, 100));
+			for (int i = 1; i <= PlayerPrefsManager.MAX_ENV; i++) p.stageIcon.Add(Tex("Environment " + i, 200, 120));
+			p.buttonPopupOk = MapButton("OK Button", popup, new Rect(170, 270, 160, 48), "");
+			p.buttonHelp = MapButton("Help Button", popup, new Rect(20, 270, 120, 48), "Help");
+			p.textTitle = MapLabel("Title", popup, 20, 16, "");
+			p.textTitle.autoSize = false;
+			p.textTitle._rect = new Rect(20, 16, 460, 24);
+			p.textDescription = MapLabel("Description", popup, 140, 60, "");
+			p.textDescription.autoSize = false;
+			p.textDescription._rect = new Rect(140, 60, 340, 180);
+			p.textHelpHint = MapLabel("Help Hint", popup, 150, 240, "");
+			p.overlayTexture = Tex("Overlay", 16, 16);
+			p.inventoryRect = new Rect(20, 60, 100, 100);
+			p.stageRect = new Rect(20, 60, 200, 120);
+			p.lockRectLeft = new Rect(8, 8, 32, 32);
+			p.lockRectRight = new Rect(460, 8, 32, 32);
+		});
+	}
+
+	/// <summary>The error popup that the map keeps ready (it never shows it).</summary>
+	private static ErrorPopup MapErrorPopup()
+	{
+		GameObject popupObject = Obj("Error Popup");
+		return Add<ErrorPopup>(popupObject, p =>
+		{
+			p._rect = new Rect(262, 264, 500, 240);
+			p.windowBackground = Tex("Error Window", 500, 240);
+			p.buttonOk = MapButton("OK Button", popupObject.transform, new Rect(170, 180, 160, 48), "MENU_BTN_OK");
+			p.msgError = MapLabel("Message", popupObject.transform, 20, 40, "");
+		});
+	}
+
+	/// <summary>
+	/// The loadout window, 600x440 and centred: abilities at window (30 + 64 i, 90, 56, 56), power-ups at
+	/// (320 + 64 i, 90, 56, 56), each with its tooltip below, Cancel at (100, 360, 160, 48) and Start at (340, 360, 160, 48).
+	/// On screen the abilities' centres are (270 + 64 i, 282), the power-ups' (560 + 64 i, 282), Cancel (392, 548), Start (632, 548).
+	/// </summary>
+	private static BoosterTokenSelectionWindow LoadoutWindow()
+	{
+		GameObject windowObject = Obj("Loadout Window");
+		Transform window = windowObject.transform;
+		Add<GUIStuffMover>(windowObject);
+		string[] boosters = { "Speed", "Attack", "Shield", "Heal Friends" }, tokens = { "Fire Blast", "Wild Card", "Infinite", "Slow" };
+		return Add<BoosterTokenSelectionWindow>(windowObject, w =>
+		{
+			w._rect = new Rect(0, 0, 600, 440);
+			w.windowBackground = Tex("Loadout Window", 600, 440);
+			w.overlayTexture = Tex("Overlay", 16, 16);
+			w.windowTitle = MapLabel("Title", window, 20, 16, "");
+			w.boosterLabel = MapLabel("Ability Label", window, 30, 64, "");
+			w.tokenLabel = MapLabel("Power-up Label", window, 320, 64, "");
+			w.boosterDescription = MapLabel("Ability Name", window, 30, 156, "");
+			w.tokenDescription = MapLabel("Power-up Name", window, 320, 156, "");
+			w.buttonCancel = MapButton("Cancel Button", window, new Rect(100, 360, 160, 48), "");
+			w.buttonStart = MapButton("Start Button", window, new Rect(340, 360, 160, 48), "");
+			w.tooltips = new BoosterTokenTooltip[8];
+			for (int i = 0; i < 4; i++)
+			{
+				w.boosters[i] = Toggle("Ability " + boosters[i], window, new Rect(30 + 64 * i, 90, 56, 56));
+				w.tokens[i] = Toggle("Power-up " + tokens[i], window, new Rect(320 + 64 * i, 90, 56, 56));
+				w.tooltips[i] = LoadoutTooltip("Power-up Tooltip " + (i + 1), window, new Rect(310, 184, 280, 160));
+				w.tooltips[i + 4] = LoadoutTooltip("Ability Tooltip " + (i + 1), window, new Rect(20, 184, 280, 160));
+			}
+			w.newHints[0] = MapSprite("Power-up New Hint", window, new Rect(0, 0, 40, 40));
+			w.newHints[1] = MapSprite("Ability New Hint", window, new Rect(0, 0, 40, 40));
+		});
+	}
+
+	/// <summary>An ability or power-up button that stays pressed when chosen.</summary>
+	private static ToggleImageButton Toggle(string name, Transform parent, Rect rect)
+	{
+		return Add<ToggleImageButton>(Obj(name, parent), b =>
+		{
+			b._rect = rect;
+			b.normalImage = Tex(name, 56, 56);
+			b.hoverImage = Tex(name + " Hover", 56, 56);
+			b.activeImage = Tex(name + " Chosen", 56, 56);
+			b.lockedImage = Tex("Locked", 56, 56);
+		});
+	}
+
+	/// <summary>The description that shows while the mouse is over an ability or a power-up.</summary>
+	private static BoosterTokenTooltip LoadoutTooltip(string name, Transform parent, Rect rect)
+	{
+		GameObject tooltip = Obj(name, parent);
+		return Add<BoosterTokenTooltip>(tooltip, t =>
+		{
+			t._rect = rect;
+			t.background = Tex("Tooltip", 280, 160);
+			t.text = MapLabel("Text", tooltip.transform, 8, 8, "");
+			t.text.autoSize = false;
+			t.text._rect = new Rect(8, 8, 264, 144);
+		});
+	}
+
+	/// <summary>
+	/// The help overlay (HelpUI, kept across scenes): three topics with two pages each, the entry buttons at
+	/// (130, 160 + 50 i, 200, 40), previous and next at (360, 600) and (480, 600), Back at (780, 620, 110, 40).
+	/// </summary>
+	internal static HelpUI HelpOverlay()
+	{
+		GameObject helpObject = Obj("Help UI");
+		Transform help = helpObject.transform;
+		return Add<HelpUI>(helpObject, h =>
+		{
+			h.overlayTexture = Tex("Overlay", 16, 16);
+			h.topicBase = Tex("Help Base", 800, 600);
+			h.deco = Tex("Help Deco", 800, 24);
+			h.topicBaseRect = new Rect(112, 84, 800, 600);
+			h.pageImageRect = new Rect(360, 200, 520, 300);
+			h.decoRect = new Rect(112, 60, 800, 24);
+			h.slidesBase = MapLabel("Entry Title", help, 360, 160, "");
+			h.title = MapLabel("Title", help, 130, 100, "");
+			h.topicBattlefield = MapLabel("Battlefield Topic", help, 130, 140, "");
+			h.topicPuzzle = MapLabel("Puzzle Topic", help, 130, 290, "");
+			h.topicMisc = MapLabel("Special Topic", help, 130, 440, "");
+			h.prevButton = MapButton("Previous Button", help, new Rect(360, 600, 100, 40), "<");
+			h.nextButton = MapButton("Next Button", help, new Rect(480, 600, 100, 40), ">");
+			h.backButton = MapButton("Back Button", help, new Rect(780, 620, 110, 40), "");
+			string[] entries = { "BATTLE", "PUZZLE", "SPECIAL" };
+			for (int i = 0; i < entries.Length; i++)
+			{
+				h.entryButton.Add(MapButton("Entry Button " + (i + 1), help, new Rect(130, 160 + 150 * i, 200, 40), ""));
+				GameObject entryObject = Obj("Entry " + entries[i], help);
+				HelpTopicEntry entry = Add<HelpTopicEntry>(entryObject, e => e.entryName = "HELP_ENTRY_" + entries[i]);
+				for (int page = 1; page <= 2; page++)
+				{
+					HelpTopicPage p = new HelpTopicPage();
+					p.textBox.Add(MapLabel("Page " + page, entryObject.transform, 360, 520, "HELP_ENTRY_" + entries[i] + "_" + page));
+					p.image.Add(Add<GUIStaticSprite>(Obj("Page " + page + " Picture", entryObject.transform), s =>
+					{
+						s._rect = new Rect(360, 200, 520, 300);
+						s.image = Tex("Help " + entries[i] + " " + page, 520, 300);
+					}));
+					entry.page.Add(p);
+				}
+				h.entry.Add(entry);
+			}
+		});
+	}
+
+	/// <summary>A text label at a place on its group.</summary>
+	private static TextLabel MapLabel(string name, Transform parent, float x, float y, string text)
+	{
+		return Add<TextLabel>(Obj(name, parent), l => { l._rect = new Rect(x, y, 0, 0); l._text = text; });
+	}
+
+	/// <summary>A button with blank normal, hover and pressed pictures and a text across it.</summary>
+	private static ImageButton MapButton(string name, Transform parent, Rect rect, string text)
+	{
+		return Add<ImageButton>(Obj(name, parent), b =>
+		{
+			b._rect = rect;
+			b.normalImage = Tex(name, (int)rect.width, (int)rect.height);
+			b.hoverImage = Tex(name + " Hover", (int)rect.width, (int)rect.height);
+			b.text = text;
+			b.textRect = new Rect(0, 0, rect.width, rect.height);
+		});
+	}
+
+	/// <summary>The name written across a tab of the bottom bar (a button without pictures, under the tab's own).</summary>
+	private static ImageButton TabLabel(string name, Transform parent, Rect rect)
+	{
+		ImageButton label = MapButton(name, parent, rect, "");
+		label.normalImage = label.hoverImage = null;
+		label.textRect = new Rect(20, 18, rect.width - 40, 20);
+		return label;
+	}
+
+	/// <summary>A one-frame sprite.</summary>
+	private static GUIAnimatedSprite MapSprite(string name, Transform parent, Rect rect)
+	{
+		return Add<GUIAnimatedSprite>(Obj(name, parent), s =>
+		{
+			s._rect = rect;
+			s.packedSpritesSheet = Tex(name, (int)rect.width, (int)rect.height);
+		});
+	}
+}
