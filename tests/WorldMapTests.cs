@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The world map (LevelSelection) and the loading screen (LevelTransition), then the rules the map stands on:
+/// the next level's unlock as the map shows it, the 2D-to-3D conversion steps, and where its exits lead.
+/// Portals are clicked at (128 + 256 i, 384); in the loadout window the abilities sit at (270 + 64 i, 282),
+/// the power-ups at (560 + 64 i, 282), Cancel at (392, 548) and Start at (632, 548); the popup's OK at (512, 508).
+/// </summary>
+public class WorldMapTests : Driver
+{
+	private const string Layout = "Objects Layout FOR ARTISTS/";
+
+	[Fact]
+	public void PortalClickFliesTheUfoThereAndTheLoadoutStartsTheLevel()
+	{
+		NewProfile(3); // levels 1-1 and 1-2
+		SpecialEventsList.DoUnlockSkillsAndBoosters(0, 1); // speed
+		SpecialEventsList.DoUnlockSkillsAndBoosters(0, 2); // attack and fire blast
+		Start("LevelSelection 1");
+		Run("wait 1");
+		Run("click 980 32");
+		Run("wait 0.1");
+		Assert.Contains("\"( Battlefield )\"", Run("screen"));
+		Run("click 835 640");
+		Run("click 640 384"); // portal 3 is shut
+		Run("click 384 384");
+		Run("wait 1");
+		Assert.InRange(GameObject.Find("UFO").transform.position.x, -3.84f, -1.3f);
+		Run("wait 2");
+
+		string window = Run("screen");
+		Assert.Contains("\"Choose your equipment\"", window);
+		Assert.Contains("\"Ability New Hint\"", window);
+		Assert.Contains("\"Power-up New Hint\"", window);
+		Assert.False(PlayerPrefsManager.IsBoosterNewAtIndex(1) || PlayerPrefsManager.IsTokenNewAtIndex(0));
+		Run("click 398 282"); // shield: locked
+		Run("click 334 282"); // attack
+		Run("move 560 282");
+		Run("wait 0.1");
+		string chosen = Run("screen");
+		Assert.Contains("\"Ability Attack Chosen\"", chosen);
+		Assert.Contains("\"Ability Speed\"", chosen);
+		Assert.Contains("\"Attack Up\"", chosen);
+		Assert.Contains(Localization.GetTranslation("POWERUP_DESC_FIREBLAST"), chosen);
+
+		Run("click 392 548"); // Cancel
+		Run("wait 1.1");
+		Assert.DoesNotContain("Choose your equipment", Run("screen"));
+		Run("click 384 384"); // the UFO is there already
+		Run("wait 1.1");
+		Run("click 632 548"); // Start
+		Run("wait 2.1");
+		Assert.Equal("LevelTransition", Run("scene"));
+		Assert.Equal(2, PlayerPrefsManager.CurrentLevel);
+		Assert.Equal(1, PlayerPrefsManager.boosterLastUsed);
+		Assert.Equal(0, PlayerPrefsManager.tokenLastUsed);
+	}
+
+	[Fact]
+	public void LoadingScreenLoadsTheLevelUnderItThenAClickGoesOn()
+	{
+		NewProfile(3);
+		PlayerPrefsManager.CurrentLevel = 2;
+		StandIn("Level1-2", () => { Scenes.MainCamera(); });
+		Start("LevelTransition");
+		Camera screenCamera = Camera.main;
+		Run("wait 0.5");
+		Run("click 512 300"); // not loaded yet: no effect
+		Run("wait 1");
+		string loading = Run("screen");
+		Assert.Contains("\"Level 1-2\"", loading);
+		Assert.Contains("\"Loading...\"", loading);
+		Assert.Contains(Enumerable.Range(1, 6), i => loading.Contains("Label [112,560,480,16] \"" + Localization.GetTranslation("TRIVIA_" + i) + "\""));
+
+		Run("wait 2");
+		Assert.Contains("Texture [322,454,380,20] \"Loading Bar\"", Run("screen"));
+		Assert.Contains("\"Click to continue\"", Run("screen"));
+		Assert.True(Timer.pause);
+		Assert.True(screenCamera == null && Camera.main != null); // the level's camera took over
+		Run("click 512 300");
+		Run("wait 2");
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(LevelTransition)));
+		Assert.False(Timer.pause);
+		Assert.Equal("LevelTransition", Run("scene")); // the level came in additively
+	}
+
+	[Fact]
+	public void NextLevelUnlockAsTheMapShowsIt()
+	{
+		// as a won 1-2 leaves it: 1-3 unlocked, with its attack ability and fire blast power-up
+		NewProfile(7);
+		PlayerPrefsManager.HasNewLevel = 3;
+		PlayerPrefsManager.HasNew = true;
+		PlayerPrefsManager.UnlockEnv = 1;
+		PlayerPrefsManager.UnlockLvl = 3;
+		SpecialEventsList.DoUnlockSkillsAndBoosters(0, 2);
+		Start("LevelSelection 1");
+		Run("wait 0.1");
+		Assert.False(Shown("Portal 3"));
+		Assert.Equal(3, PlayerPrefsManager.CurrentLevel); // the UFO waits there
+		Assert.Equal(1.28f, GameObject.Find("UFO").transform.position.x, 2);
+		Run("wait 0.6");
+		Assert.True(Shown("Portal Unlock FX"));
+		Assert.Equal(1.28f, GameObject.Find("Portal Unlock FX").transform.position.x, 3);
+		Assert.False(Shown("Portal 3"));
+		Run("wait 1");
+		Assert.True(Shown("Portal 3") && Shown("Portal 3/Portal Glow"));
+		Assert.False(Shown("Portal 4"));
+		Assert.Equal(-1, PlayerPrefsManager.HasNewLevel);
+		Run("wait 2.2");
+		string popup = Run("screen");
+		Assert.Contains("\"New ability!\"", popup);
+		Assert.Contains("\"Ability Attack\"", popup);
+		Run("click 512 508");
+		Run("wait 2.3");
+		popup = Run("screen");
+		Assert.Contains("\"New power-up!\"", popup);
+		Assert.Contains("\"Fire Blast!", popup);
+		Run("click 512 508");
+		Run("wait 1.5");
+		Assert.DoesNotContain("Popup Window", Run("screen"));
+		Assert.False(PlayerPrefsManager.HasNew);
+		Run("click 640 384"); // the new portal is open
+		Run("wait 0.1");
+		Assert.Contains("\"Choose your equipment\"", Run("screen"));
+
+		// as a won 1-4 leaves it: the city opens, with the cat, announced on the countryside's map
+		NewProfile(31);
+		PlayerPrefsManager.HasNewLevel = 1;
+		PlayerPrefsManager.HasNew = true;
+		PlayerPrefsManager.UnlockEnv = 2;
+		PlayerPrefsManager.UnlockLvl = 1;
+		Start("LevelSelection 1");
+		Run("wait 2");
+		Assert.Contains("\"New friend!\"", Run("screen"));
+		Run("click 512 508");
+		Run("wait 2.3");
+		Assert.Contains("\"New stage unlocked!\"", Run("screen"));
+		Assert.Contains("\"City!\"", Run("screen"));
+		Run("click 512 508");
+		Run("wait 1.5");
+		Assert.Contains("Label [260,708,140,20] \"City\"", Run("screen"));
+		Assert.Contains("Label [460,708,140,20] \"???\"", Run("screen"));
+		Run("click 330 718");
+		Run("wait 2.1");
+		Assert.Equal("LevelSelection 2", Run("scene"));
+		Run("wait 0.1");
+		Assert.True(Shown("Portal 1"));
+		Assert.False(Shown("Portal 2"));
+	}
+
+	[Fact]
+	public void ConversionTurnsTheLevelTo3DOneStepASecondAndTheLastOneRestoresTheWorld()
+	{
+		// level 1-2 won with all its friends, after a best of 25%
+		NewProfile(7);
+		Save("Completion0_1", 100);
+		Convert(1, 2, 25, 100);
+		Start("LevelSelection 1");
+		Run("wait 0.1");
+		Assert.True(Shown(Layout + "Level 2/25/3D/Scenery 2-25 3D") && Shown(Layout + "Level 2/0/3D/Scenery 2-0 3D"));
+		Assert.True(Shown(Layout + "Level 2/50/2D/Scenery 2-50 2D"));
+		Assert.False(Shown(Layout + "Level 2/50/3D/Scenery 2-50 3D"));
+		Assert.True(Shown(Layout + "Level 1/100/2D/Scenery 1-100 2D")); // level 1 not played
+
+		Dictionary<int, float> converted = new Dictionary<int, float>();
+		for (int frame = 0; frame < 500 && PlayerPrefsManager.DoConvert > 0; frame++)
+		{
+			Run("wait 0.02");
+			if (frame == 60) Assert.Contains("\"Bar Bubble\"", Run("screen"));
+			foreach (int step in new[] { 50, 75, 100 })
+			{
+				if (!converted.ContainsKey(step) && Shown(Layout + "Level 2/" + step + "/3D/Scenery 2-" + step + " 3D")
+					&& !Shown(Layout + "Level 2/" + step + "/2D/Scenery 2-" + step + " 2D"))
+				{
+					converted[step] = Time.time;
+				}
+			}
+		}
+		Assert.Equal(0, PlayerPrefsManager.DoConvert);
+		Assert.Equal(new[] { 50, 75, 100 }, converted.OrderBy(c => c.Value).Select(c => c.Key));
+		Assert.InRange(converted[75] - converted[50], 1f, 1.2f);
+		Assert.InRange(converted[100] - converted[75], 1f, 1.2f);
+		Assert.False(Shown(Layout + "Level All/3D/Map 3D"));
+		Run("wait 0.1");
+		Assert.True(GUIManager.Instance.IsLayerEnabled(0));
+		Assert.Equal("LevelSelection 1", Run("scene"));
+
+		// the last level of the last environment, every other level restored and every boss beaten
+		NewProfile(4095);
+		Save("Bosses", 7);
+		for (int i = 0; i < 12; i++) Save("Completion" + i / 4 + "_" + i % 4, 100);
+		PlayerPrefsManager.CurrentEnv = 3;
+		PlayerPrefsManager.CurrentLevel = 4;
+		Convert(3, 4, 50, 100);
+		StandIn("Ending2", () => { });
+		Start("LevelSelection 3");
+		Run("wait 0.1");
+		Assert.Null(GameObject.Find("Fly-by 2D"));
+		Assert.Null(GameObject.Find("Fly-by 3D"));
+		Assert.True(Shown(Layout + "Level All/2D/Map 2D"));
+		Run("wait 12");
+		Assert.True(Shown(Layout + "Level All/3D/Map 3D"));
+		Assert.False(Shown(Layout + "Level All/2D/Map 2D"));
+		Assert.NotNull(GameObject.Find("Fly-by 3D"));
+		Run("wait 7");
+		Assert.Equal("Ending2", Run("scene"));
+	}
+
+	[Fact]
+	public void StartGoesThroughTheBossCutsceneUntilTheBossIsBeatenAndANewGameToThePrologue()
+	{
+		StandIn("Cutscene", () => { });
+		NewProfile(15);
+		PlayerPrefsManager.SetBoosterLockedAtIndex(0, false);
+		Start("LevelSelection 1");
+		Run("wait 1");
+		Run("click 896 384");
+		Run("wait 3");
+		Run("click 632 548");
+		Run("wait 2.1");
+		Assert.Equal("Cutscene", Run("scene"));
+		Assert.True(BGM.Instance == null);
+
+		Save("Bosses", 1);
+		Start("LevelSelection 1");
+		Run("wait 1");
+		Run("click 896 384");
+		Run("wait 1.1");
+		Run("click 632 548");
+		Run("wait 2.1");
+		Assert.Equal("LevelTransition", Run("scene"));
+
+		// no ability or power-up yet: no loadout window, straight on
+		NewProfile(3);
+		Start("LevelSelection 1");
+		Run("wait 1");
+		Run("click 384 384");
+		Run("wait 4");
+		Assert.Equal("LevelTransition", Run("scene"));
+		Assert.Equal(-1, PlayerPrefsManager.boosterLastUsed);
+
+		// a new game: the UFO flies in and the prologue follows
+		NewProfile(1);
+		PlayerPrefsManager.justStartedNew = true;
+		Start("LevelSelection 1");
+		Run("wait 5.5");
+		Assert.Equal("LevelTransition", Run("scene"));
+		Assert.False(PlayerPrefsManager.justStartedNew);
+		Assert.Equal("Prologue", PlayerPrefsManager.GetCurrLevelName());
+	}
+
+	/// <summary>A new profile, the current one, with these levels unlocked (bits of PlayerPrefsManager.GetLevelBit).</summary>
+	private static void NewProfile(int levels)
+	{
+		PlayerPrefsManager.CreateNewPlayer("Player " + (PlayerPrefsManager.PlayerCount + 1));
+		Save("Levels", levels);
+	}
+
+	/// <summary>A growth of a level's completion, as a won round leaves it for the map to show.</summary>
+	private static void Convert(int env, int lvl, int from, int to)
+	{
+		Save("ConversionEnv", env);
+		Save("ConversionLvl", lvl);
+		Save("ConversionOld", from);
+		Save("ConversionNew", to);
+		PlayerPrefsManager.DoConvert = 1;
+	}
+
+	/// <summary>Sets a value of the current profile that only a won round sets.</summary>
+	private static void Save(string key, int value)
+	{
+		PlayerPrefs.SetInt("Player" + PlayerPrefsManager.PlayerIndex + "_" + key, value);
+	}
+
+	/// <summary>Whether the object at that path is drawn.</summary>
+	private static bool Shown(string path)
+	{
+		return GameObject.Find(path).GetComponent<Renderer>().enabled;
+	}
+
+	/// <summary>A blank scene under the name of one that this checkout does not build.</summary>
+	private static void StandIn(string scene, Action build)
+	{
+		if (!Host.SceneNames().Contains(scene)) Engine.RegisterScene(scene, build);
+	}
+}
