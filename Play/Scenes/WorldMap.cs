@@ -283,7 +283,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The help overlay (HelpUI, kept across scenes): three topics with two pages each, the entry buttons at
-	/// (130, 160 + 50 i, 200, 40), previous and next at (360, 600) and (480, 600), Back at (780, 620, 110, 40).
+	/// (130, 160 + 150 i, 200, 40), previous and next at (360, 600) and (480, 600), Back at (780, 620, 110, 40).
 	/// </summary>
 	internal static HelpUI HelpOverlay()
 	{
