@@ -103,9 +103,9 @@ public static partial class Scenes
 		Add<MeshRenderer>(fx);
 		Add<PlaneSpriteAnimator>(fx, a => { a.columns = 4; a.rows = 2; a.frameCount = 8; a.fps = 10f; });
 		selection.portalUnlockFx = fx;
-		selection.portalUnlockParticles = Particles("Portal Unlock Particles");
-		selection.conversionParticles = Particles("Conversion Particles");
-		selection.worldConversionParticles = Particles("World Conversion Particles");
+		selection.portalUnlockParticles = MapParticles("Portal Unlock Particles");
+		selection.conversionParticles = MapParticles("Conversion Particles");
+		selection.worldConversionParticles = MapParticles("World Conversion Particles");
 
 		// the 2D and 3D sets, one pair for each level and conversion step, and one for the whole map
 		Transform layout = Obj("Objects Layout FOR ARTISTS").transform;
@@ -114,18 +114,18 @@ public static partial class Scenes
 			Transform level = Obj("Level " + ProgressManager.SECTION[i], layout, i < PlayerPrefsManager.LEVELS_PER_ENV ? ourPortalX[i] : 0f, -1.5f, 0f).transform;
 			if (i == PlayerPrefsManager.LEVELS_PER_ENV)
 			{
-				Scenery(level, "Map");
+				MapScenery(level, "Map");
 				continue;
 			}
 			foreach (int step in ProgressManager.CompletionLimit)
 			{
-				Scenery(Obj(step.ToString(), level, (step - 50) / 50f, 0f, 0f).transform, "Scenery " + (i + 1) + "-" + step);
+				MapScenery(Obj(step.ToString(), level, (step - 50) / 50f, 0f, 0f).transform, "Scenery " + (i + 1) + "-" + step);
 			}
 		}
 
 		// the fly-bys: the 3D one flies once the map is restored
-		selection.flyByObject2D.Add(FlyBy("Fly-by 2D", "Paper Plane"));
-		GameObject flyBy3D = FlyBy("Fly-by 3D", "Jet");
+		selection.flyByObject2D.Add(MapFlyBy("Fly-by 2D", "Paper Plane"));
+		GameObject flyBy3D = MapFlyBy("Fly-by 3D", "Jet");
 		flyBy3D.active = false;
 		selection.flyByObject3D.Add(flyBy3D);
 
@@ -133,14 +133,14 @@ public static partial class Scenes
 	}
 
 	/// <summary>A 2D and a 3D version of a piece of scenery under the folder.</summary>
-	private static void Scenery(Transform folder, string name)
+	private static void MapScenery(Transform folder, string name)
 	{
 		Add<MeshRenderer>(Obj(name + " 2D", Obj("2D", folder).transform));
 		Add<MeshRenderer>(Obj(name + " 3D", Obj("3D", folder).transform));
 	}
 
 	/// <summary>A prefab of a particle burst.</summary>
-	private static GameObject Particles(string name)
+	private static GameObject MapParticles(string name)
 	{
 		GameObject prefab = Engine.NewPrefab(name);
 		prefab.AddComponent<ParticleEmitter>();
@@ -148,7 +148,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>A fly-by that sends a plane across the sky now and then.</summary>
-	private static GameObject FlyBy(string name, string plane)
+	private static GameObject MapFlyBy(string name, string plane)
 	{
 		GameObject prefab = Engine.NewPrefab(plane);
 		prefab.AddComponent<MeshRenderer>();
@@ -244,8 +244,8 @@ public static partial class Scenes
 			w.tooltips = new BoosterTokenTooltip[8];
 			for (int i = 0; i < 4; i++)
 			{
-				w.boosters[i] = Toggle("Ability " + boosters[i], window, new Rect(30 + 64 * i, 90, 56, 56));
-				w.tokens[i] = Toggle("Power-up " + tokens[i], window, new Rect(320 + 64 * i, 90, 56, 56));
+				w.boosters[i] = LoadoutToggle("Ability " + boosters[i], window, new Rect(30 + 64 * i, 90, 56, 56));
+				w.tokens[i] = LoadoutToggle("Power-up " + tokens[i], window, new Rect(320 + 64 * i, 90, 56, 56));
 				w.tooltips[i] = LoadoutTooltip("Power-up Tooltip " + (i + 1), window, new Rect(310, 184, 280, 160));
 				w.tooltips[i + 4] = LoadoutTooltip("Ability Tooltip " + (i + 1), window, new Rect(20, 184, 280, 160));
 			}
@@ -255,7 +255,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>An ability or power-up button that stays pressed when chosen.</summary>
-	private static ToggleImageButton Toggle(string name, Transform parent, Rect rect)
+	private static ToggleImageButton LoadoutToggle(string name, Transform parent, Rect rect)
 	{
 		return Add<ToggleImageButton>(Obj(name, parent), b =>
 		{
