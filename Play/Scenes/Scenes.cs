@@ -10,8 +10,6 @@ public static partial class Scenes
 	/// <summary>Registers every scene builder, in build order.</summary>
 	public static void Register()
 	{
-		Engine.RegisterScene("Test1", Test1);
-		Engine.RegisterScene("Test2", Test2);
 		Engine.RegisterScene("Splash", Splash);
 		Engine.RegisterScene("KongregateLoader", KongregateLoader);
 		Engine.RegisterScene("MainMenu", MainMenu);
@@ -22,6 +20,12 @@ public static partial class Scenes
 		Engine.RegisterScene("Cutscene", Cutscene);
 		Engine.RegisterScene("Ending1", Ending1);
 		Engine.RegisterScene("Ending2", Ending2);
+		Engine.RegisterScene("LevelSelection 1", () => WorldMap(1));
+		Engine.RegisterScene("LevelSelection 2", () => WorldMap(2));
+		Engine.RegisterScene("LevelSelection 3", () => WorldMap(3));
+		Engine.RegisterScene("LevelTransition", LoadingScreen);
+		Engine.RegisterScene("Test1", Test1);
+		Engine.RegisterScene("Test2", Test2);
 	}
 
 	/// <summary>A new object in the scene, under the parent if one is given.</summary>
