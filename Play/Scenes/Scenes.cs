@@ -12,6 +12,7 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("Test1", Test1);
 		Engine.RegisterScene("Test2", Test2);
+		RegisterLevels();
 	}
 
 	/// <summary>A new object in the scene, under the parent if one is given.</summary>

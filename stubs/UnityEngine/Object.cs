@@ -167,7 +167,8 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (GetComponent(req.myType) == null) AddComponent(req.myType);
+				// an abstract requirement (a base class) cannot be added; the component that asks for it may fill it
+				if (GetComponent(req.myType) == null && !req.myType.IsAbstract) AddComponent(req.myType);
 			}
 			Component c = AddComponentInternal(componentType);
 			if (myInScene) Engine.ComponentAdded(c);

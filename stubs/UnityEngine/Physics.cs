@@ -19,13 +19,15 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 half = Vector3.Scale(size3, transform.lossyScale) * 0.5f;
+				Vector3 position, scale;
+				Quaternion r;
+				transform.World(out position, out r, out scale);
+				Vector3 half = Vector3.Scale(size3, scale) * 0.5f;
 				half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
-				Quaternion r = transform.rotation;
 				Vector3 ax = r * new Vector3(half.x, 0f, 0f), ay = r * new Vector3(0f, half.y, 0f), az = r * new Vector3(0f, 0f, half.z);
 				Vector3 extents = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
 					Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-				return new Bounds(transform.TransformPoint(center), extents * 2f);
+				return new Bounds(position + r * Vector3.Scale(scale, center), extents * 2f);
 			}
 		}
 
@@ -83,15 +85,17 @@ namespace UnityEngine
 			myFlags = CollisionFlags.None;
 			List<ControllerColliderHit> hits = new List<ControllerColliderHit>();
 			List<Collider> solids = Physics.Colliders().Where(c => c != this && !c.isTrigger && !Physics.Ignores(gameObject.layer, c.gameObject.layer)).ToList();
+			Bounds[] solidBounds = solids.Select(c => c.bounds).ToArray();   // nothing else moves during the move
 			for (int axis = 0; axis < 3; axis++)
 			{
 				int a = axis == 0 ? 1 : (axis == 1 ? 0 : 2);   // y first, then x, then z
 				float d = Get(motion, a);
 				if (Math.Abs(d) < 1e-7f) continue;
 				Bounds b = bounds;
-				foreach (Collider c in solids)
+				for (int i = 0; i < solids.Count; i++)
 				{
-					Bounds o = c.bounds;
+					Collider c = solids[i];
+					Bounds o = solidBounds[i];
 					if (Physics.Overlap(b, o)) continue;   // started inside: let it go
 					Bounds moved = new Bounds(b.center + Axis(a) * d, b.extents * 2f);
 					if (!Physics.Overlap(moved, o)) continue;
@@ -234,14 +238,20 @@ namespace UnityEngine
 			}
 			List<Collider> all = Colliders();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
+			// what each pair needs, worked out once a collider (no script runs while the pairs are checked)
+			bool[] trigger = all.Select(c => c.isTrigger).ToArray();
+			bool[] hasBody = all.Select(c => c.HasBody).ToArray();
+			Bounds?[] bounds = new Bounds?[all.Count];
 			for (int i = 0; i < all.Count; i++)
 			{
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if (!(a.isTrigger || b.isTrigger) || !(a.HasBody || b.HasBody)) continue;
+					if (!(trigger[i] || trigger[j]) || !(hasBody[i] || hasBody[j])) continue;
 					if (a.transform.root == b.transform.root && a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null && !(a is CharacterController) && !(b is CharacterController)) continue;
-					if (Overlap(a.bounds, b.bounds)) now.Add(Tuple.Create(a, b));
+					if (bounds[i] == null) bounds[i] = a.bounds;
+					if (bounds[j] == null) bounds[j] = b.bounds;
+					if (Overlap(bounds[i].Value, bounds[j].Value)) now.Add(Tuple.Create(a, b));
 				}
 			}
 			foreach (Tuple<Collider, Collider> pair in now.ToList())

@@ -64,9 +64,34 @@ namespace UnityEngine
 			get { return myParent == null ? myLocalScale : Vector3.Scale(myParent.lossyScale, myLocalScale); }
 		}
 
+		/// <summary>Position, rotation and scale in the world, in one walk up the parents (the same sums as the properties).</summary>
+		internal void World(out Vector3 worldPosition, out Quaternion worldRotation, out Vector3 worldScale)
+		{
+			if (myParent == null)
+			{
+				worldPosition = myLocalPosition;
+				worldRotation = myLocalRotation;
+				worldScale = myLocalScale;
+				return;
+			}
+			Vector3 p, s;
+			Quaternion r;
+			myParent.World(out p, out r, out s);
+			worldPosition = p + r * Vector3.Scale(s, myLocalPosition);
+			worldRotation = r * myLocalRotation;
+			worldScale = Vector3.Scale(s, myLocalScale);
+		}
+
 		public Vector3 position
 		{
-			get { return myParent == null ? myLocalPosition : myParent.TransformPoint(myLocalPosition); }
+			get
+			{
+				if (myParent == null) return myLocalPosition;
+				Vector3 p, s;
+				Quaternion r;
+				myParent.World(out p, out r, out s);
+				return p + r * Vector3.Scale(s, myLocalPosition);
+			}
 			set { myLocalPosition = myParent == null ? value : myParent.InverseTransformPoint(value); }
 		}
 

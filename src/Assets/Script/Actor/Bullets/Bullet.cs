@@ -74,8 +74,8 @@ public class Bullet : MonoBehaviour
         transform.position = Vector3.zero;
         transform.parent = BulletManager.Instance.gameObject.transform;
 
-        gameObject.active = false;
         ((Renderer)GetComponentInChildren(typeof(Renderer))).enabled = false;
+        gameObject.active = false;
 
         myDuration = 0;
     }
