@@ -21,13 +21,13 @@ public static partial class Scenes
 	};
 
 	/// <summary>The building places (x, z), left to right along the back of the ground, the last one in front.</summary>
-	private static readonly Vector2[] ourBuildingPlaces = { new Vector2(-1f, 3.5f), new Vector2(0.8f, 3.5f), new Vector2(2.6f, 3.5f), new Vector2(3.2f, 1.2f) };
+	private static readonly Vector2[] ourBuildingPlaces = { new Vector2(-1.2f, 3.5f), new Vector2(0.8f, 3.5f), new Vector2(2.8f, 3.5f), new Vector2(3.2f, 1.2f) };
 
 	/// <summary>
 	/// The battlefield of a level, seen by the main camera on the right of the screen (x from 480): an orthographic
 	/// view looking down 30 degrees, 64 pixels a world unit. The ground is 8.5 wide (x -4.25 to 4.25) and 5 deep
 	/// (z -0.5 to 4.5), its top at y 0; a ground point (x, 0, z) is at (752 + 64 x, 725 - 32 z) on the screen.
-	/// The monster starts at the left, with the portal and the portal monster behind it; the buildings stand at the
+	/// The monster starts at the left, with the portal at its left and the portal monster behind that; the buildings stand at the
 	/// back (friends, tokens, enemy groups), the enemies come from the right, and the house, the cow and the tree
 	/// stand behind the ground.
 	/// </summary>
@@ -103,7 +103,7 @@ public static partial class Scenes
 			f.style = new GUIStyle();
 		});
 
-		Monster(-2.5f, 1.5f);
+		Monster(-1.8f, 1.2f);
 		Portal(drops.Length);
 
 		// the entities: buildings and the enemies' spawners
@@ -217,7 +217,7 @@ public static partial class Scenes
 	/// <summary>The portal that the friends go through, and the portal monster that takes the monster home.</summary>
 	private static void Portal(int uses)
 	{
-		GameObject portal = Obj("Portal", null, -3.4f, 0f, 3.4f);
+		GameObject portal = Obj("Portal", null, -3.2f, 0f, 1f);
 		Transform p = portal.transform;
 		portal.tag = "Portal";
 		portal.layer = PortalLayer;
@@ -231,7 +231,7 @@ public static partial class Scenes
 			s.sfxPortalIndicator = Clip("Portal Indicator");
 			s.maxUse = uses;
 		});
-		GameObject portalMonster = Obj("Portal Monster", null, -3.4f, 0f, 1.2f);
+		GameObject portalMonster = Obj("Portal Monster", null, -3.5f, 0f, 3.9f);
 		portalMonster.tag = "PortalMonster";
 		Box(portalMonster, 0.8f, 1.5f, 0.8f, 0f, 0.75f, 0f, true);
 		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f));
@@ -258,7 +258,7 @@ public static partial class Scenes
 		Add<Building>(building, s => { s.hitPoints = 5; s.droppable = drop; s.maxTokenToSpawn = 2; });
 		GameObject zone = Obj("Zone", b);
 		zone.layer = Physics.IgnoreRaycastLayer;
-		Box(zone, 2.4f, 3f, 2.4f, 0f, 1.5f, 0f, true);
+		Box(zone, 1.8f, 3f, 1.8f, 0f, 1.5f, 0f, true);
 		Add<BuildingCollisionHandler>(zone);
 		GameObject body = Obj("Body", b);
 		body.tag = "Building";
@@ -421,7 +421,7 @@ public static partial class Scenes
 		Box(cow, 0.5f, 0.6f, 0.4f, 0f, 0.3f, 0f);
 		Add<StormTheCow>(cow, c => { c.flyingCowPrefab = flyingCow; c.smokePrefab = smoke; });
 
-		GameObject tree = Plane("Tree", scenery, 3.7f, 0f, 5.2f);
+		GameObject tree = Plane("Tree", scenery, 3.9f, 0f, 5.2f);
 		Box(tree, 0.8f, 2f, 0.8f, 0f, 1f, 0f);
 		Add<AudioSource>(tree);
 		Add<StormTheTree>(tree, t =>
