@@ -1,0 +1,217 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battlefield half of a level (jobs 12 to 14 and 18) and its rules, through Play's level scenes.</summary>
+public class BattlefieldTests : Driver
+{
+	/// <summary>Where the ground point (x, 0, z) is on the screen, as "x y".</summary>
+	private static string Ground(float x, float z)
+	{
+		return (752f + 64f * x) + " " + (725.1f - 32f * z);
+	}
+
+	/// <summary>The body of building 1, 2 or 3 on the screen.</summary>
+	private static string BuildingAt(int number)
+	{
+		return (new[] { 675, 803, 931 }[number - 1]) + " 566";
+	}
+
+	private const string PortalAt = "547 682";
+
+	private Monster myMonster;
+
+	/// <summary>Starts the level with no loadout and waits for the end of the countdown.</summary>
+	private void StartRound(string level = "Level1-1")
+	{
+		PlayerPrefsManager.boosterLastUsed = -1;
+		PlayerPrefsManager.tokenLastUsed = (int)Token.Type.FireBlast;
+		PlayerPrefsManager.SetSeenHowToUsePowerUp(true);
+		Start(level);
+		Run("wait 8.5");
+		myMonster = GameObject.FindWithTag("Monster").GetComponent<Monster>();
+		Assert.True(ControlManager.Instance.controlCharacterEnabled);
+	}
+
+	private static Building Building(int number)
+	{
+		return GameObject.Find("Entities/Buildings/Building " + number).GetComponent<Building>();
+	}
+
+	private static T[] Active<T>() where T : Object
+	{
+		return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+	}
+
+	[Fact]
+	public void AClickOnTheGroundWalksTheMonsterAndOneOnABuildingAttacksIt()
+	{
+		StartRound();
+		Run("click " + Ground(0f, 1.5f));
+		Run("wait 1.5");
+		Assert.Equal(0f, myMonster.transform.position.x, 0);
+		Assert.Equal(1.5f, myMonster.transform.position.z, 0);
+		Run("click " + BuildingAt(2));
+		Run("wait 2");
+		Assert.Equal(Monster.State.Attack, myMonster.state);
+		Assert.True(Building(2).hitPoints < 5);
+	}
+
+	[Fact]
+	public void ABeatenBuildingFreesItsFriendWhoFollowsIntoTheOpenPortalAndIsCounted()
+	{
+		StartRound();
+		Run("click " + BuildingAt(1));
+		Run("wait 5");
+		Assert.Equal(global::Building.State.Peaceful, Building(1).CurrentState);
+		Friend friend = Active<Friend>().Single();
+		Assert.Equal(Friend.State.Follow, friend.state);
+		Assert.Equal(Portal.State.Usable, GameObject.FindWithTag("Portal").GetComponent<Portal>().state);
+		Run("click " + PortalAt);
+		Run("wait 4");
+		Assert.Equal(1, FriendsSavedCounter.Instance.savedCount);
+		Assert.Contains("1/2", Run("screen"));
+	}
+
+	[Fact]
+	public void EnemiesComeInWavesHuntTheMonsterAndDieDroppingTokensAndACarrierDropsMore()
+	{
+		StartRound("Level2-1");
+		Run("wait 4");
+		MeleeEnemy police = Active<MeleeEnemy>().First(e => e.type == Enemy.Type.City_Police);
+		Assert.Equal(Enemy.State.Hunt, police.state);
+		Assert.Contains(Active<MeleeEnemy>(), e => e.type == Enemy.Type.City_SWAT);
+		police.chanceToDropToken = 1f;
+		MonsterEnergy energy = myMonster.GetComponent<MonsterEnergy>();
+		int killed = 0, dropped = 0;
+		Messenger.Listen(typeof(EnemyKilledMessage), m => { if (((EnemyKilledMessage)m).source == police) killed++; });
+		Messenger.Listen(typeof(TokenDroppedMessage), m => dropped++);
+		Run("wait 8");
+		Assert.True(energy.currentEnergy < 100);
+		Assert.True(killed > 0);
+		Assert.True(dropped >= killed);
+	}
+
+	[Fact]
+	public void TheMonstersEnergyRunningOutEndsTheRound()
+	{
+		StartRound();
+		myMonster.GetComponent<MonsterEnergy>().currentEnergy = 0;
+		Run("wait 0.5");
+		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
+		Assert.False(myMonster.enabled);
+		Assert.True(BGM.Instance == null);
+		Run("click " + Ground(0f, 1.5f));
+		Run("wait 1");
+		Assert.Equal(-1.8f, myMonster.transform.position.x, 1);
+	}
+
+	[Fact]
+	public void TheHouseTheCowAndTheTreePlayTheirGags()
+	{
+		StartRound();
+		Run("click 598 514");
+		Run("click 861 542");
+		Run("click 1002 503");
+		Run("wait 0.1");
+		string objects = Run("objects");
+		Assert.Contains("Running Man(Clone)", objects);
+		Assert.Contains("Flying Cow(Clone)", objects);
+		Assert.DoesNotContain("Scenery/Cow ", objects);
+		Assert.Contains("Note ", objects);
+	}
+
+	[Fact]
+	public void BuildingsEnemiesAndFriendsTakeDamageUntilTheyDie()
+	{
+		StartRound();
+		Building token = Building(2);
+		token.ApplyDamage(4);
+		Assert.Equal(global::Building.State.Hostile, token.CurrentState);
+		token.ApplyDamage(1);
+		Assert.Equal(global::Building.State.Peaceful, token.CurrentState);
+		Assert.Equal(2, Active<Token>().Length);
+		token.ApplyDamage(1);
+		Assert.Equal(0, token.hitPoints);
+
+		Building(1).ApplyDamage(5);
+		Run("wait 0.1");
+		Friend friend = Active<Friend>().Single();
+		friend.ApplyDamage(10);
+		Run("wait 1.5");
+		Assert.False(friend.gameObject.active);
+		Assert.Equal(1, FriendsSavedCounter.Instance.deathCount);
+
+		EnemySpawnPoint spawner = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
+		MeleeEnemy farmer = (MeleeEnemy)spawner.Spawn();
+		Run("wait 0.1");
+		farmer.chanceToDropToken = 0f;
+		farmer.ApplyDamage(farmer.hitPoints);
+		Assert.Equal(Enemy.State.Dead, farmer.state);
+		Run("wait 0.1");
+		Assert.False(farmer.gameObject.active);
+		Assert.Equal(2, Active<Token>().Length);
+		farmer = (MeleeEnemy)spawner.Spawn();
+		Run("wait 0.1");
+		farmer.chanceToDropToken = 1f;
+		farmer.ApplyDamage(farmer.hitPoints);
+		Run("wait 0.1");
+		Assert.Equal(3, Active<Token>().Length);
+	}
+
+	[Fact]
+	public void FriendsFollowOnlyANearMonsterAndGetLostWhenItGoesFar()
+	{
+		StartRound();
+		Building(1).ApplyDamage(5);
+		Friend friend = Active<Friend>().Single();
+		myMonster.transform.position = new Vector3(3.5f, 0f, 0.5f);
+		Run("wait 0.5");
+		Assert.Equal(Friend.State.Idle, friend.state);
+		myMonster.transform.position = new Vector3(-1.2f, 0f, 1.5f);
+		Run("wait 0.5");
+		Assert.Equal(Friend.State.Follow, friend.state);
+		Run("click " + Ground(3.5f, 0.5f));
+		Run("wait 0.5");
+		Assert.Equal(Friend.State.Follow, friend.state);
+		myMonster.transform.position = new Vector3(4f, 0f, 0f);
+		myMonster.StopMove();
+		friend.transform.position = new Vector3(-3.5f, 0f, 3f);
+		Run("wait 0.2");
+		Assert.Equal(Friend.State.Idle, friend.state);
+		Assert.Equal(0, FriendManager.Instance.GetNumberOfFollowers());
+	}
+
+	[Fact]
+	public void AnAbilityActsOnItsTargetsAndIsUndoneWhenItsTimeIsUp()
+	{
+		PlayerPrefsManager.SetSeenHowToUseAbility(true);
+		PlayerPrefsManager.boosterLastUsed = (int)Block.Type.Green;
+		Start("Level1-1");
+		Run("wait 8.5");
+		Building(1).ApplyDamage(5);
+		Friend friend = Active<Friend>().Single();
+		friend.ApplyDamage(8);
+		BoosterEnergyManager.Instance.Add(Block.Type.Blue, 100);
+		Assert.Equal(0, BoosterEnergyManager.Instance.FindBoosterEnergyOfType(Block.Type.Blue).energy);
+		BoosterEnergyManager.Instance.Add(Block.Type.Green, 30);
+		Run("wait 2");
+		Assert.Equal(7, friend.hitPoints);
+		Assert.Single(Active<BoosterHealFriends>());
+		Run("wait 10");
+		Assert.Empty(Active<BoosterHealFriends>());
+
+		Assert.Empty(Engine.errors);
+		PlayerPrefsManager.boosterLastUsed = (int)Block.Type.Yellow;
+		Start("Level1-1");
+		Run("wait 8.5");
+		MonsterEnergy energy = GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>();
+		BoosterEnergyManager.Instance.Add(Block.Type.Yellow, 30);
+		Run("wait 2");
+		energy.SendMessage("ApplyDamage", 10);
+		Assert.Equal(100, energy.currentEnergy);
+		Run("wait 10");
+		energy.SendMessage("ApplyDamage", 10);
+		Assert.Equal(90, energy.currentEnergy);
+	}
+}
