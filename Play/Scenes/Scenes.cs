@@ -26,6 +26,7 @@ public static partial class Scenes
 		Engine.RegisterScene("LevelTransition", LoadingScreen);
 		Engine.RegisterScene("Test1", Test1);
 		Engine.RegisterScene("Test2", Test2);
+		RegisterLevels();
 	}
 
 	/// <summary>A new object in the scene, under the parent if one is given.</summary>
