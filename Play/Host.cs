@@ -53,6 +53,7 @@ public static class Host
 			case "": return "";
 			case "click":
 				Move(rest);
+				Engine.Step();   // the pointer arrives, then presses
 				Press(true);
 				Press(false);
 				return "";

@@ -82,7 +82,7 @@ public class WorldMapTests : Driver
 		Assert.True(Timer.pause);
 		Assert.True(screenCamera == null && Camera.main != null); // the level's camera took over
 		Run("click 512 300");
-		Run("wait 2");
+		Run("wait 5"); // the loading screen fades out and lets the timer go; the level's round then takes it for its intro
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(LevelTransition)));
 		Assert.False(Timer.pause);
 		Assert.Equal("LevelTransition", Run("scene")); // the level came in additively
