@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// The Kongregate page around the game: "kongregateUnitySupport.initAPI" signs the user in and answers the
 /// named loader object with SendMessage(callback, "userId|userName|authToken"); "kongregate.stats.submit"
-/// keeps the stat's value. The user is the KONGREGATE_USER setting; with none, the sign-in is never answered.
+/// keeps the stat's value and writes it out, as the page's console would. The user is the KONGREGATE_USER setting; with none, the sign-in is never answered.
 /// </summary>
 public static class KongregatePage
 {
@@ -36,5 +36,6 @@ public static class KongregatePage
 		string stat = (string)args[0];
 		if (!scores.ContainsKey(stat)) scores[stat] = new List<uint>();
 		scores[stat].Add(Convert.ToUInt32(args[1]));
+		Console.WriteLine("kongregate.stats.submit " + stat + " " + args[1]);
 	}
 }
