@@ -166,7 +166,7 @@ public class MeleeEnemy : Enemy
 	void OnGameClear(Message message)
 	{
 		// Clear state.
-		Kill();
+		if (alive) Kill();
 	}
 
 	void Start () 
