@@ -49,7 +49,7 @@ public static partial class Scenes
 			c._rect = new Rect(0, 0, 32, 32);
 			c.images = new[] { Tex("Cursor Up", 32, 32), Tex("Cursor Down", 32, 32), Tex("Cursor Special", 32, 32) };
 		});
-		Round(env == 0 || demo);
+		Round(env, level, env == 0 || demo);
 		GameObject bgm = Obj("BGM");
 		bgm.tag = "Music";
 		Add<AudioSource>(bgm, a => { a.clip = Clip("Music Level " + env, 60f); a.loop = true; });
@@ -58,86 +58,6 @@ public static partial class Scenes
 		Transform managers = Obj("Managers").transform;
 		PuzzleHalf(env, managers);
 		Battlefield(env, level, demo, managers);
-	}
-
-	/// <summary>
-	/// The round: MainGame with the objective text, the 3-2-1 countdown digits and the how-to popups of the ability and
-	/// the power-up; the pause screen that it enables after the countdown.
-	/// </summary>
-	private static void Round(bool tutorial)
-	{
-		GameObject round = Obj("Main Game");
-		Transform t = round.transform;
-		Add<AudioSource>(round);
-		TextLabel objective = Label("Friends To Save", t, new Rect(212, 300, 600, 24), "");
-		GUIStaticSprite[] digits = new GUIStaticSprite[3];
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject digit = Obj("Countdown " + (i + 1), t);
-			int n = i + 1;
-			digits[i] = Add<GUIStaticSpriteWithAlpha>(digit, d =>
-			{
-				d._rect = new Rect(448, 320, 128, 128);
-				d.image = Tex("Countdown " + n, 128, 128);
-				d._tint = Color.white;
-			});
-			Add<GUIRectAnimator>(digit, a => a.duration = 0.5f);
-			Add<GUIAlphaAnimator>(digit, a => { a.duration = 0.5f; a.startAlpha = 0f; a.endAlpha = 1f; });
-		}
-		UsagePopup ability = Popup("Popup Ability", t, "INGAME_HOWTO_ABILITY", "HELP_ENTRY_SPECIAL_1");
-		UsagePopup powerUp = Popup("Popup Power-up", t, "INGAME_HOWTO_POWERUP", "HELP_ENTRY_SPECIAL_2");
-		System.Action<MainGame> init = m =>
-		{
-			m.textFriendsToSave = objective;
-			m.countdownDigit = digits;
-			m.sfxReady = Clip("Ready Go");
-			m.sfxCount = Clip("Count");
-			m.popupAbility = ability;
-			m.popupPowerUp = powerUp;
-		};
-		if (tutorial) Add<MainGameTutorial>(round, init); else Add<MainGame>(round, init);
-		Add<PauseScreen>(Obj("Pause Screen"), p => p.overlayTexture = Tex("Pause Overlay", 16, 16));
-	}
-
-	/// <summary>A text label of the GUI, its text a Localization key or blank.</summary>
-	private static TextLabel Label(string name, Transform parent, Rect rect, string text)
-	{
-		return Add<TextLabel>(Obj(name, parent), l =>
-		{
-			l._rect = rect;
-			l._text = text;
-			l.textStyle = new GUIStyle();
-		});
-	}
-
-	/// <summary>A how-to popup: title and description keys, an OK button; it slides in from above the screen.</summary>
-	private static UsagePopup Popup(string name, Transform parent, string title, string description)
-	{
-		GameObject popup = Obj(name, parent);
-		Transform p = popup.transform;
-		return Add<UsagePopup>(popup, u =>
-		{
-			u._rect = new Rect(0, 0, 600, 360);
-			u.windowBackground = Tex(name, 600, 360);
-			u.overlayTexture = Tex("Popup Overlay", 16, 16);
-			u.arrowImage = Tex("Popup Arrow", 32, 32);
-			u.arrowRect = new Rect(10, 150, 32, 32);
-			u.title = Label("Title", p, new Rect(40, 20, 520, 24), title);
-			u.subtitle = Label("Subtitle", p, new Rect(40, 50, 520, 24), "");
-			u.description = Label("Description", p, new Rect(40, 100, 520, 96), description);
-			u.helpHint = Label("Help Hint", p, new Rect(40, 220, 520, 24), "COMMON_USE_HELP_HINT");
-			u.buttonOk = Add<ImageButton>(Obj("Button OK", p), b =>
-			{
-				b._rect = new Rect(236, 280, 128, 48);
-				b.normalImage = Tex("Button OK", 128, 48);
-				b.hoverImage = Tex("Button OK Hover", 128, 48);
-				b.activeImage = Tex("Button OK Active", 128, 48);
-				b.textRect = new Rect(0, 0, 128, 48);
-				b.textStyle = new GUIStyle();
-				b.buttonStyle = new GUIStyle();
-			});
-			popup.GetComponent<GUIStuffMover>().duration = 0.5f;
-		});
 	}
 
 	/// <summary>A blank placeholder sound of that length.</summary>
