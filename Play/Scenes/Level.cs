@@ -58,6 +58,7 @@ public static partial class Scenes
 		Transform managers = Obj("Managers").transform;
 		PuzzleHalf(env, managers);
 		Battlefield(env, level, demo, managers);
+		LevelEvents(env, level, demo);
 	}
 
 	/// <summary>

@@ -266,6 +266,7 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("(x:{0:F0}, y:{1:F0}, width:{2:F0}, height:{3:F0})", x, y, width, height); }
 	}
 
+	[Serializable]
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
