@@ -36,6 +36,13 @@ public class EventsTests : Driver
 		return GameObject.Find(path);
 	}
 
+	/// <summary>Runs the game a tenth of a second at a time until the condition holds (at most that many seconds); says whether it came.</summary>
+	private bool WaitFor(System.Func<bool> condition, float seconds)
+	{
+		for (float t = 0f; t < seconds && !condition(); t += 0.1f) Run("wait 0.1");
+		return condition();
+	}
+
 	private static ScriptedEventManager Events { get { return ScriptedEventManager.Instance; } }
 
 	/// <summary>The main chain's current event (its number).</summary>
@@ -74,7 +81,7 @@ public class EventsTests : Driver
 		Assert.True(energy.currentEnergy < 100);
 		Assert.Contains("fill your energy bar again", Run("screen"));
 
-		Lay("BBBBBBYYYYY");
+		Lay("YYYYYYGGGGG");
 		Run("move " + Cell(0, 0));
 		Run("click " + Cell(0, 0));
 		Run("wait 1");
@@ -87,5 +94,109 @@ public class EventsTests : Driver
 		Assert.True(ControlManager.Instance.controlCharacterEnabled);
 		Assert.DoesNotContain("fill your energy bar again", Run("screen"));
 		Assert.Equal(2, Current());
+	}
+
+	/// <summary>Starts the prologue where the cow's lesson has left it: the puzzle learnt and its board running.</summary>
+	private void StartAfterPuzzleLesson()
+	{
+		StartPrologue();
+		Events.doneTutorialSpaceship = true;
+		PuzzleBoard.Instance.enabled = PuzzleStash.Instance.enabled = true;
+		PuzzleBoard.Instance.playerControlEnabled = PuzzleStash.Instance.playerControlEnabled = true;
+	}
+
+	[Fact]
+	public void TheCatsLessonBringsInABuildingWhoseBeatingFreesAFriendAndEndsTheChoice()
+	{
+		StartAfterPuzzleLesson();
+		Building building = Find("Entities/Buildings/Building 1").GetComponent<Building>();
+		Assert.False(building.visible);
+		Run("click " + Cat);
+		Run("wait 2");
+		Assert.True(Events.IsPlayingTutorialBattle);
+		Assert.Contains("Follow me, I'll show you how to fight!", Run("screen"));
+		Run("wait 26");
+		Assert.True(building.visible);
+		Assert.Contains("Click the building to smash it and free our friend!", Run("screen"));
+		Run("click " + Ground(-1.2f, 3.5f, 0.8f));
+		Run("wait 6");
+		Friend freed = Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>().Single(f => f.name != "Cow" && f.name != "Cat");
+		Assert.Equal(Friend.State.Follow, freed.state);
+		Assert.True(Events.doneTutorialBattle);
+		Assert.Equal(3, Current());
+	}
+
+	[Fact]
+	public void AfterTheLessonsThePortalsTeleportIsInterruptedTheScientistTakesTheFriendsAndTheSurvivalLeadsToTheIntro()
+	{
+		StartAfterPuzzleLesson();
+		Events.doneTutorialBattle = true;
+		Run("wait 2");
+		Assert.Contains("Click a group of 3 or more blocks of one colour.", Run("screen"));
+		Lay("GGG");
+		Run("move " + Cell(0, 0));
+		Run("click " + Cell(0, 0));
+		Run("wait 8");
+		Assert.Equal(4, Current());
+		string screen = Run("screen");
+		Assert.Contains("The portal is open! Let's go home!", screen);
+		Assert.Contains("Click Hint Hand", screen);
+
+		Monster monster = GameObject.FindWithTag("Monster").GetComponent<Monster>();
+		GameObject cow = Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>().Single(f => f.name == "Cow").gameObject;
+		Run("click 528 585");
+		Assert.True(WaitFor(() => Current() == 5, 5));
+		Assert.Equal(Monster.State.StandBy, monster.state);
+		Run("wait 1.1");
+		Assert.Equal("Music Boss", BGM.Instance.audio.clip.name);
+		Assert.NotNull(monster);
+		Assert.True(WaitFor(() => Current() == 6, 5));
+		Assert.InRange(monster.transform.position.x, -2f, -1f);
+		Assert.True(WaitFor(() => Current() == 7, 5));
+		Assert.Equal(0f, Find("Scientist UFO").transform.position.x, 1);
+		Assert.True(WaitFor(() => Run("screen").Contains("Wait for us!"), 5));
+		Assert.True(WaitFor(() => Current() == 8, 10));
+		Assert.True(cow == null);
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>(), f => f.name == "Cat");
+		Assert.True(WaitFor(() => Run("screen").Contains("Survive as long as you can!"), 1));
+
+		Assert.True(WaitFor(() => ControlManager.Instance.controlCharacterEnabled, 7));
+		Assert.True(PuzzleBoard.Instance.playerControlEnabled);
+		Assert.Equal(Enemy.State.Hunt, Find("Scientist").GetComponent<Enemy>().state);
+		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
+		Assert.True(timer.m_bIsTiming);
+		monster.GetComponent<MonsterEnergy>().currentEnergy = 0;
+		Run("wait 4");
+		Assert.Equal("IntroMovie", Run("scene"));
+		Assert.Equal(1, PlayerPrefsManager.CurrentEnv);
+		Assert.True(PlayerPrefsManager.justFinishedTutorial);
+	}
+
+	[Fact]
+	public void TheInsaneDemoPansStopsTheMonsterFliesTheScientistInAndItsSurvivalLeadsToTheLoadingScreen()
+	{
+		Start("DemoInsaneLevel");
+		Transform camera = Camera.main.transform;
+		Run("wait 1");
+		Assert.True(camera.position.x > 0.5f);
+		Assert.True(WaitFor(() => Current() == 1, 3));
+		Assert.Equal(0f, camera.position.x, 1);
+		Assert.False(ControlManager.Instance.controlCharacterEnabled);
+		Assert.True(WaitFor(() => Current() == 2, 10));
+		Assert.Equal("Music Boss", BGM.Instance.audio.clip.name);
+		GameObject ufo = Find("Scientist UFO");
+		Assert.True(WaitFor(() => Current() == 3, 10));
+		Assert.Equal(0f, ufo.transform.position.x, 1);
+		Assert.True(WaitFor(() => ufo.transform.position.y > 10f, 3));
+		Assert.True(WaitFor(() => ControlManager.Instance.controlCharacterEnabled, 10));
+		Assert.Equal(Enemy.State.Hunt, Find("Scientist").GetComponent<Enemy>().state);
+		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
+		Run("wait 2");
+		GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>().currentEnergy = 0;
+		Run("wait 0.1");
+		Assert.False(timer.m_bIsTiming);
+		Assert.True(timer.ElapsedTime > 2f);
+		Run("wait 4");
+		Assert.Equal("LevelTransition", Run("scene"));
 	}
 }

@@ -117,7 +117,8 @@ public static partial class Scenes
 	/// so the board shows 270 pixels higher) and drops the monster left of the field; the cow and the cat wait in the field and each gives a lesson: the cow the puzzle
 	/// (the board opens, a bomber hits the monster, crashes refill its energy), the cat the battle (a building is
 	/// beaten to free a friend). Then one more crash, the portal, the interrupted teleport, the scientist, the friends
-	/// taken away and the survival finale, which leads to the intro movie.
+	/// taken away and the survival finale, which leads to the intro movie. The evil flower, whose enemies come out before
+	/// the game goes back to the main menu, is the chain's old ending: it follows the finale, which leaves the level first.
 	/// </summary>
 	private static void PrologueEvents()
 	{
@@ -132,6 +133,7 @@ public static partial class Scenes
 			prefab.transform.Find("HP Sensor").gameObject.layer = Physics.IgnoreRaycastLayer;
 		}
 
+		FirstTutorial();
 		GameObject monster = GameObject.FindWithTag("Monster");
 		Poses(monster.transform);
 		GameObject cow = FieldFriend(Friend.Type.Cow, -0.5f, 0.5f), cat = FieldFriend(Friend.Type.Cat, 1.5f, 0.5f);
@@ -267,8 +269,59 @@ public static partial class Scenes
 				e.enemyWave3 = new[] { wave3 };
 				e.sfxCount = Clip("Count");
 				e.gameTimer = RoundTimer();
+			}),
+			Step<EventEvilFlower>(e =>
+			{
+				e.evilFlower = Plane("Evil Flower", null, 2.6f, 0f, 4.6f);
+				BuildingObject("Evil Flower Building", null, new Vector2(2.6f, 4.6f), Building.Droppable.Token, Friend.Type.Cow, Enemy.Type.Town_Farmer);
+				e.evilFlowerReplacement = GameObject.Find("Evil Flower Building").GetComponent<Building>();
+				e.evilFlowerReplacement.gameObject.active = false;
+				e.numberOfEnemies = 3;
+				e.explosionPrefab = Effect("Flower Explosion");
+				e.cutsceneMusic = Clip("Music Cutscene", 10f);
 			}));
 		Add<ScriptedEventManager>(events, m => { m.tutorialSpaceship = spaceship; m.tutorialBattlefield = battle; });
+	}
+
+	/// <summary>
+	/// The first tutorial: once the round is set up a welcome popup (OK closes it); the first blue crash brings a
+	/// two-page popup on the ability meter with an arrow, the first dropped token one on tokens (Next, then OK).
+	/// </summary>
+	private static void FirstTutorial()
+	{
+		GameObject tutorial = Obj("First Tutorial");
+		GameObject popup = Engine.NewPrefab("Tutorial Popup");
+		PopUpDialog dialog = Add<PopUpDialog>(popup, d =>
+		{
+			d._rect = new Rect(0, 0, 400, 110);
+			d.cardBox = Tex("Tutorial Card", 400, 110);
+			d.textRect = new Rect(10, 10, 380, 48);
+			d.textStyle = new GUIStyle();
+			d.buttonNext = Button("Button Next", popup.transform, 300, 62, 90, 40, "OK");
+		});
+		GameObject arrow = Engine.NewPrefab("Tutorial Arrow");
+		GUIAnimatedSprite pointing = Add<GUIAnimatedSprite>(arrow, a =>
+		{
+			a._rect = new Rect(0, 0, 48, 48);
+			a.packedSpritesSheet = Tex("Tutorial Arrow", 96, 48);
+			a.spriteWidth = a.spriteHeight = 48;
+			a.numberOfColumn = a.numberOfFrames = 2;
+			a.fps = 4;
+		});
+		Add<TutorialLevel1>(tutorial, t => { t.popUpPrefab = dialog; t.arrowPointingPrefab = pointing; });
+		ErrorPopup intro = ErrorPopup(), message = ErrorPopup();
+		intro._rect.y = message._rect.y = 260;
+		intro.msgError.text = "Welcome! Your friends need you. Get ready...";
+		Add<TutorialBase>(tutorial, t =>
+		{
+			t.introPopup = intro;
+			t.messagePopup = message;
+			t.arrowPointingPrefab = Add<GUIAnimatedSprite>(Obj("Tutorial Base Arrow", tutorial.transform), a =>
+			{
+				a._rect = new Rect(0, 0, 48, 48);
+				a.packedSpritesSheet = Tex("Tutorial Arrow", 48, 48);
+			});
+		});
 	}
 
 	/// <summary>The round's timer (the round's own where it has one).</summary>
@@ -286,15 +339,77 @@ public static partial class Scenes
 	/// <summary>The insane demo: the camera pans over the field, the monster is stopped, the scientist comes and the survival finale follows, which leads to the loading screen.</summary>
 	private static void DemoEvents()
 	{
+		GameObject camera = GameObject.FindWithTag("MainCamera");
+		Vector3 home = camera.transform.position;
+		Add<PositionAnimator>(camera, a => { a.fromPosition = home + new Vector3(6f, 0f, 0f); a.toPosition = home; });
+		GameObject[] ufos = ScientistUfos(0);
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		EnemySpawnPoint wave1 = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
+		EnemySpawnPoint wave2 = GameObject.Find("Entities/Enemies/Enemy Spawner 2").GetComponent<EnemySpawnPoint>();
+		wave1.enabled = wave2.enabled = false;
+		MainGame round = GameObject.Find("Main Game").GetComponent<MainGame>();
+		GameObject events = Chain("Scripted Events",
+			Step<EventPanCamera>(e => e.duration = 2f),
+			Step<EventInterrupted>(e =>
+			{
+				e.WaitBeforeInterrupt = 1f;
+				e.WaitBeforeMove = 0.5f;
+				e.WaitBeforeEnd = 1f;
+				e.moveToPosition = new[] { new Vector3(-1f, 0f, 1.5f) };
+				e.bossMusic = Clip("Music Boss", 60f);
+			}),
+			Step<EventScientistEntry>(e =>
+			{
+				e.ufo = ufos;
+				e.scientist = scientist.gameObject;
+				e.ufoSpeedMultiplier = 0.5f;
+				e.scientistLaugh = Clip("Scientist Laugh");
+			}),
+			Step<EventReleaseEnemies>(e =>
+			{
+				Add<AudioSource>(e.gameObject);
+				e.textFriendsToSave = round.textFriendsToSave;
+				e.countdownDigit = round.countdownDigit;
+				e.scientist = scientist;
+				e.waitBeforeFade = 2f;
+				e.enemyWave1 = new[] { wave1 };
+				e.enemyWave2 = new[] { wave2 };
+				e.enemyWave3 = new FlyByObject[0];
+				e.sfxCount = Clip("Count");
+				e.gameTimer = RoundTimer();
+			}));
+		Add<ScriptedEventManager>(events);
 	}
 
-	/// <summary>The farm's chickens: a spawner of Town_Chicken enemies, and their cry when the level is cleared.</summary>
+	/// <summary>The farm's chickens: a coop that lets out Town_Chicken enemies, and their death cry when the level is cleared.</summary>
 	private static void Chickens()
 	{
+		Enemy chicken = EnemyPrefab(Enemy.Type.Town_Chicken, false, 1);
+		Add<Chicken>(chicken.gameObject);
+		EnemyManager manager = GameObject.Find("Managers/Enemy Manager").GetComponent<EnemyManager>();
+		Enemy[] prefabs = manager.prefabs;
+		Array.Resize(ref prefabs, prefabs.Length + 1);
+		prefabs[prefabs.Length - 1] = chicken;
+		manager.prefabs = prefabs;
+		GameObject coop = Obj("Chicken Coop", GameObject.Find("Entities/Enemies").transform, 4f, 0f, 3.5f);
+		coop.tag = "EnemySpawner";
+		Add<EnemySpawnPoint>(coop, s => { s.enemyType = Enemy.Type.Town_Chicken; s.spawnInterval = 3f; s.waveInterval = 20f; s.maxGroupCount = 2; });
+		GameObject cry = Obj("Chicken Cry");
+		Add<AudioSource>(cry);
+		Add<ChickenDeathOnClear>(cry, c => c.sfxDie = Clip("Chicken Die"));
 	}
 
 	/// <summary>The last level's finale: once all friends are saved, the scientist comes in his UFO, which flies away, and the enemies' spawners wake.</summary>
 	private static void ScientistFinale()
 	{
+		GameObject[] ufos = ScientistUfos(0);
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Add<EventScientistEntryFinale>(Obj("Scientist Finale"), e =>
+		{
+			e.ufo = ufos;
+			e.scientist = scientist.gameObject;
+			e.ufoSpeedMultiplier = 0.5f;
+			e.scientistLaugh = Clip("Scientist Laugh");
+		});
 	}
 }

@@ -251,6 +251,8 @@ namespace UnityEngine
 					if (a.transform.root == b.transform.root && a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null && !(a is CharacterController) && !(b is CharacterController)) continue;
 					if (bounds[i] == null) bounds[i] = a.bounds;
 					if (bounds[j] == null) bounds[j] = b.bounds;
+					// a box shrunk to no size has no shape left to touch (PhysX keeps none)
+					if (bounds[i].Value.extents == Vector3.zero || bounds[j].Value.extents == Vector3.zero) continue;
 					if (Overlap(bounds[i].Value, bounds[j].Value)) now.Add(Tuple.Create(a, b));
 				}
 			}
