@@ -199,4 +199,88 @@ public class EventsTests : Driver
 		Run("wait 4");
 		Assert.Equal("LevelTransition", Run("scene"));
 	}
+
+	[Fact]
+	public void TheLastLevelsScientistComesOnceAllFriendsAreSaved()
+	{
+		PlayerPrefsManager.CurrentEnv = 3;
+		PlayerPrefsManager.CurrentLevel = 4;
+		PlayerPrefsManager.SetSeenHowToUsePowerUp(true);
+		Start("Level3-4");
+		Run("wait 8.5");
+		GameObject ufo = Find("Scientist UFO");
+		Assert.Equal(15f, ufo.transform.position.x, 1);
+		new AllFriendsSavedMessage();
+		Assert.True(WaitFor(() => ufo.transform.position.x < 0.1f, 3));
+		Enemy scientist = Find("Scientist").GetComponent<Enemy>();
+		Assert.Equal(Enemy.State.Hunt, scientist.state);
+		Assert.True(WaitFor(() => ufo.transform.position.y > 10f, 4));
+		Assert.True(Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>().enabled);
+	}
+
+	[Fact]
+	public void TheFarmsChickensCryWhenTheLevelIsCleared()
+	{
+		PlayerPrefsManager.SetSeenHowToUsePowerUp(true);
+		Start("Level1-1");
+		AudioSource cry = Find("Chicken Cry").GetComponent<AudioSource>();
+		Run("wait 14");
+		Assert.Contains(Find("Entities/Enemies/Chicken Coop").GetComponentsInChildren<Chicken>(), c => c.gameObject.activeInHierarchy);
+		new GameClearMessage(true);
+		new GameClearMessage(true);
+		Assert.Equal(1, cry.oneShots);
+	}
+
+	[Fact]
+	public void TheEvilFlowerAfterTheProloguesFinaleLetsItsEnemiesOutAndGoesBackToTheMenu()
+	{
+		PlayerPrefsManager.CreateNewPlayer("Ann");
+		Start("Prologue");
+		ScriptedEventCounter counter = Find("Scripted Events").GetComponent<ScriptedEventCounter>();
+		Run("wait 0.1");
+		Assert.Equal(10, counter.GetEventList().Count);
+		counter.SkipEventsBefore(9);
+		counter.SetToAndStart(9);
+		PlayerPrefsManager.CurrentEnv = PlayerPrefsManager.CurrentLevel = 1;
+		Run("wait 3.1");
+		Assert.Null(Find("Evil Flower"));
+		Assert.NotNull(Find("Evil Flower Building"));
+		Assert.Contains("Flower Explosion(Clone)", Run("objects"));
+		Run("wait 4");
+		Assert.NotEmpty(Find("Scripted Events/9").GetComponentsInChildren<Enemy>());
+		Run("wait 4");
+		Assert.Equal("MainMenu", Run("scene"));
+	}
+
+	[Fact]
+	public void TheFirstTutorialWelcomesAndExplainsTheAbilityMeterOnTheFirstBlueCrash()
+	{
+		Start("Prologue");
+		Run("wait 4");
+		Assert.Contains("Welcome! Your friends need you.", Run("screen"));
+		Run("click 512 465");
+		Run("wait 0.1");
+		Assert.DoesNotContain("Welcome!", Run("screen"));
+		Run("wait 8");
+		Run("click " + Cow);
+		Run("wait 6");
+		Lay("BBBYYYYYYYY");
+		Run("move " + Cell(0, 0));
+		Run("click " + Cell(0, 0));
+		Run("wait 0.5");
+		string screen = Run("screen");
+		Assert.Contains("Booster energy accumulates if you crash same color consecutively.", screen);
+		Assert.Contains("Tutorial Arrow", screen);
+		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
+		Monster monster = GameObject.FindWithTag("Monster").GetComponent<Monster>();
+		Assert.False(monster.enabled);
+		Run("click 657 737");
+		Run("wait 0.1");
+		Assert.Contains("Currently only blue booster is activated", Run("screen"));
+		Run("click 657 737");
+		Run("wait 0.1");
+		Assert.DoesNotContain("Currently only blue booster", Run("screen"));
+		Assert.True(PuzzleBoard.Instance.playerControlEnabled);
+		Assert.True(monster.enabled);
+	}
 }
