@@ -201,7 +201,7 @@ public class EventsTests : Driver
 	}
 
 	[Fact]
-	public void TheLastLevelsScientistComesOnceAllFriendsAreSaved()
+	public void TheLastLevelsScientistComesOnceAllFriendsAreSavedAndBeatingHimLeadsToTheEnding()
 	{
 		PlayerPrefsManager.CurrentEnv = 3;
 		PlayerPrefsManager.CurrentLevel = 4;
@@ -216,6 +216,10 @@ public class EventsTests : Driver
 		Assert.Equal(Enemy.State.Hunt, scientist.state);
 		Assert.True(WaitFor(() => ufo.transform.position.y > 10f, 4));
 		Assert.True(Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>().enabled);
+		scientist.ApplyDamage(scientist.hitPoints);
+		Run("wait 6");
+		Assert.Equal("Ending1", Run("scene"));
+		Assert.True(PlayerPrefsManager.HasSeenEnding());
 	}
 
 	[Fact]

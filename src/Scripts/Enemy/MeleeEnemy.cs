@@ -60,6 +60,7 @@ public class MeleeEnemy : Enemy
 	//! Enemy has been killed. Notify the manager about the kill.
 	public override void Kill()
 	{
+		myState = State.Dead;
 		base.Kill();
 		
 		currentAnim.Stop();
@@ -166,7 +167,8 @@ public class MeleeEnemy : Enemy
 	void OnGameClear(Message message)
 	{
 		// Clear state.
-		Kill();
+		if (state != State.Dead)
+			Kill();
 	}
 
 	void Start () 
