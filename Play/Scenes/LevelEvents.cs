@@ -35,27 +35,9 @@ public static partial class Scenes
 		return t => Add<T>(t.gameObject, init);
 	}
 
-	/// <summary>The hint boxes and speech bubbles that the events hand out, and the blinking click pointers.</summary>
+	/// <summary>The blinking click pointers of the tutorial (its hint boxes and speech bubbles come with the round).</summary>
 	private static void Hints()
 	{
-		GameObject hint = Engine.NewPrefab("Hint Box");
-		Add<AudioSource>(hint);
-		HintBox hintBox = Add<HintBox>(hint, h =>
-		{
-			h._rect = new Rect(0, 0, 50, 50);
-			h.style = new GUIStyle();
-			h.backgroundImage = Tex("Hint Box", 64, 64);
-			h.arrowImage = new[] { Tex("Hint Arrow Up", 32, 32), Tex("Hint Arrow Right", 32, 32), Tex("Hint Arrow Down", 32, 32), Tex("Hint Arrow Left", 32, 32) };
-		});
-		hint.GetComponent<GUISizeAnimator>().duration = 0.3f;
-		GameObject bubble = Engine.NewPrefab("Speech Bubble");
-		SpeechBubble speech = Add<SpeechBubble>(bubble, b =>
-		{
-			b.style = new GUIStyle();
-			b.tailImage = Tex("Bubble Tail", 16, 16);
-			b.sourceOffset = new Vector3(0f, 1.6f, 0f);
-		});
-		Add<HintBoxManager>(Obj("Hint Box Manager"), m => { m.hintPrefab = hintBox; m.bubblePrefab = speech; });
 		GameObject pointer = Engine.NewPrefab("Mouse Click Hint");
 		Add<GUIStaticSprite>(pointer, s => { s._rect = new Rect(0, 0, 48, 48); s.image = Tex("Click Hint Ring", 48, 48); });
 		Add<GUIAnimatedSprite>(pointer, s =>

@@ -173,6 +173,7 @@ public static partial class Scenes
 		{
 			h._rect = new Rect(0, 0, 50, 50);
 			h.style = new GUIStyle();
+			h.backgroundImage = Tex("Hint Box", 64, 64);
 			string[] arrows = { "Up", "Right", "Down", "Left" };
 			for (int i = 0; i < 4; i++) h.arrowImage[i] = Tex("Hint Arrow " + arrows[i], 32, 32);
 			h.popupSound = Clip("Hint Popup");
