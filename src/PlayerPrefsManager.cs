@@ -37,6 +37,9 @@ public static class PlayerPrefsManager
 
 	private static bool myJustFinishedTutorial;
 
+	// the prologue is played but never saved: a game quit in it goes on from the last saved environment and level
+	private static bool myInPrologue;
+
 	// the current profile's values, kept as "Player{index}_{name}"
 	private static readonly string[] myProfileStrings = { "Name", "Language" };
 	private static readonly string[] myProfileInts = {
@@ -70,7 +73,11 @@ public static class PlayerPrefsManager
 	public static int PlayerIndex
 	{
 		get { return PlayerPrefs.GetInt("PlayerIndex", 0); }
-		set { PlayerPrefs.SetInt("PlayerIndex", value); }
+		set
+		{
+			myInPrologue = false;
+			PlayerPrefs.SetInt("PlayerIndex", value);
+		}
 	}
 
 	/// <summary>The current player's name.</summary>
@@ -105,7 +112,7 @@ public static class PlayerPrefsManager
 
 		int index = PlayerCount + 1;
 		PlayerPrefs.SetInt("PlayerCount", index);
-		PlayerPrefs.SetInt("PlayerIndex", index);
+		PlayerIndex = index;
 		PlayerPrefs.SetString(Key(index, "Name"), name);
 	}
 
@@ -149,18 +156,22 @@ public static class PlayerPrefsManager
 		PlayerPrefs.SetString(Key(PlayerIndex, "Language"), language);
 	}
 
-	/// <summary>The environment played (0 is the prologue, 1 when there is no profile yet).</summary>
+	/// <summary>The environment played (0 is the prologue, which is not saved; 1 when there is no profile yet).</summary>
 	public static int CurrentEnv
 	{
-		get { return GetInt("CurrentEnv", 1); }
-		set { SetInt("CurrentEnv", value); }
+		get { return myInPrologue ? 0 : GetInt("CurrentEnv", 1); }
+		set
+		{
+			myInPrologue = value == 0;
+			if (!myInPrologue) SetInt("CurrentEnv", value);
+		}
 	}
 
 	/// <summary>The level played in the current environment (0 in the prologue).</summary>
 	public static int CurrentLevel
 	{
-		get { return GetInt("CurrentLevel", 1); }
-		set { SetInt("CurrentLevel", value); }
+		get { return myInPrologue ? 0 : GetInt("CurrentLevel", 1); }
+		set { if (!myInPrologue) SetInt("CurrentLevel", value); }
 	}
 
 	/// <summary>The unlocked levels: bit GetLevelBit(env, lvl) is set for each; a new game has the first level.</summary>

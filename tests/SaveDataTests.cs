@@ -69,6 +69,21 @@ public class SaveDataTests : Driver
 	}
 
 	[Fact]
+	public void TheProloguePlaysUnsavedSoAGameLeftInItGoesOnFromTheSavedEnvironment()
+	{
+		PlayerPrefsManager.CreateNewPlayer("Ann");
+		PlayerPrefsManager.CurrentEnv = 0; // the world map starts the prologue
+		PlayerPrefsManager.CurrentLevel = 0;
+		Assert.Equal("Prologue", PlayerPrefsManager.GetCurrLevelName());
+
+		PlayerPrefsManager.PlayerIndex = 1; // the profile loaded again
+		Start("MainMenu"); // its background is the saved environment's
+		Run("wait 2");
+		Assert.Equal("Level1-1", PlayerPrefsManager.GetCurrLevelName());
+		Assert.Contains("\"Ann\"", Run("screen"));
+	}
+
+	[Fact]
 	public void SavedGameComesBackFromTheFile()
 	{
 		PlayerPrefsManager.CreateNewPlayer("Ann");
