@@ -239,19 +239,7 @@ public static partial class Scenes
 				e.monsterFriendSpeedMultiplier = 1f;
 				e.waitBeforeEnd = 1f;
 			}),
-			Step<EventReleaseEnemies>(e =>
-			{
-				Add<AudioSource>(e.gameObject);
-				e.textFriendsToSave = round.textFriendsToSave;
-				e.countdownDigit = round.countdownDigit;
-				e.scientist = scientist;
-				e.waitBeforeFade = 2f;
-				e.enemyWave1 = new[] { wave1 };
-				e.enemyWave2 = new[] { wave2 };
-				e.enemyWave3 = new[] { wave3 };
-				e.sfxCount = Clip("Count");
-				e.gameTimer = RoundTimer();
-			}),
+			Survival(round, scientist, wave1, wave2, new[] { wave3 }),
 			Step<EventEvilFlower>(e =>
 			{
 				e.evilFlower = Plane("Evil Flower", null, 2.6f, 0f, 4.6f);
@@ -347,20 +335,26 @@ public static partial class Scenes
 				e.ufoSpeedMultiplier = 0.5f;
 				e.scientistLaugh = Clip("Scientist Laugh");
 			}),
-			Step<EventReleaseEnemies>(e =>
-			{
-				Add<AudioSource>(e.gameObject);
-				e.textFriendsToSave = round.textFriendsToSave;
-				e.countdownDigit = round.countdownDigit;
-				e.scientist = scientist;
-				e.waitBeforeFade = 2f;
-				e.enemyWave1 = new[] { wave1 };
-				e.enemyWave2 = new[] { wave2 };
-				e.enemyWave3 = new FlyByObject[0];
-				e.sfxCount = Clip("Count");
-				e.gameTimer = RoundTimer();
-			}));
+			Survival(round, scientist, wave1, wave2, new FlyByObject[0]));
 		Add<ScriptedEventManager>(events);
+	}
+
+	/// <summary>The survival finale: the round's countdown, then the enemy waves, timed by the round's timer.</summary>
+	private static Func<Transform, EventBase> Survival(MainGame round, Enemy scientist, EnemySpawnPoint wave1, EnemySpawnPoint wave2, FlyByObject[] wave3)
+	{
+		return Step<EventReleaseEnemies>(e =>
+		{
+			Add<AudioSource>(e.gameObject);
+			e.textFriendsToSave = round.textFriendsToSave;
+			e.countdownDigit = round.countdownDigit;
+			e.scientist = scientist;
+			e.waitBeforeFade = 2f;
+			e.enemyWave1 = new[] { wave1 };
+			e.enemyWave2 = new[] { wave2 };
+			e.enemyWave3 = wave3;
+			e.sfxCount = Clip("Count");
+			e.gameTimer = RoundTimer();
+		});
 	}
 
 	/// <summary>The farm's chickens: a coop that lets out Town_Chicken enemies, and their death cry when the level is cleared.</summary>
