@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The host's part that Unity played: it registers the scene builders, loads the first scene,
 /// drives the frame loop and turns typed commands into mouse, keys and text.
-/// Coordinates are GUI pixels from the top left of the 1024x768 screen, as `screen` prints them.
+/// Coordinates are GUI pixels from the top left of the 1920x1200 screen, as `screen` prints them.
 /// </summary>
 public static class Host
 {

@@ -283,7 +283,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The help overlay (HelpUI, kept across scenes): three topics with two pages each, the entry buttons at
-	/// (130, 160 + 150 i, 200, 40), previous and next at (360, 600) and (480, 600), Back at (780, 620, 110, 40).
+	/// (245, 250 + 235 i, 375, 60), previous and next at (675, 940) and (900, 940), Back at (1460, 970, 210, 60).
 	/// </summary>
 	internal static HelpUI HelpOverlay()
 	{
@@ -292,33 +292,33 @@ public static partial class Scenes
 		return Add<HelpUI>(helpObject, h =>
 		{
 			h.overlayTexture = Tex("Overlay", 16, 16);
-			h.topicBase = Tex("Help Base", 800, 600);
-			h.deco = Tex("Help Deco", 800, 24);
-			h.topicBaseRect = new Rect(112, 84, 800, 600);
-			h.pageImageRect = new Rect(360, 200, 520, 300);
-			h.decoRect = new Rect(112, 60, 800, 24);
-			h.slidesBase = MapLabel("Entry Title", help, 360, 160, "");
-			h.title = MapLabel("Title", help, 130, 100, "");
-			h.topicBattlefield = MapLabel("Battlefield Topic", help, 130, 140, "");
-			h.topicPuzzle = MapLabel("Puzzle Topic", help, 130, 290, "");
-			h.topicMisc = MapLabel("Special Topic", help, 130, 440, "");
-			h.prevButton = MapButton("Previous Button", help, new Rect(360, 600, 100, 40), "<");
-			h.nextButton = MapButton("Next Button", help, new Rect(480, 600, 100, 40), ">");
-			h.backButton = MapButton("Back Button", help, new Rect(780, 620, 110, 40), "");
+			h.topicBase = Tex("Help Base", 1500, 940);
+			h.deco = Tex("Help Deco", 1500, 36);
+			h.topicBaseRect = new Rect(210, 130, 1500, 940);
+			h.pageImageRect = new Rect(675, 310, 975, 470);
+			h.decoRect = new Rect(210, 94, 1500, 36);
+			h.slidesBase = MapLabel("Entry Title", help, 675, 250, "");
+			h.title = MapLabel("Title", help, 245, 155, "");
+			h.topicBattlefield = MapLabel("Battlefield Topic", help, 245, 220, "");
+			h.topicPuzzle = MapLabel("Puzzle Topic", help, 245, 455, "");
+			h.topicMisc = MapLabel("Special Topic", help, 245, 690, "");
+			h.prevButton = MapButton("Previous Button", help, new Rect(675, 940, 190, 60), "<");
+			h.nextButton = MapButton("Next Button", help, new Rect(900, 940, 190, 60), ">");
+			h.backButton = MapButton("Back Button", help, new Rect(1460, 970, 210, 60), "");
 			string[] entries = { "BATTLE", "PUZZLE", "SPECIAL" };
 			for (int i = 0; i < entries.Length; i++)
 			{
-				h.entryButton.Add(MapButton("Entry Button " + (i + 1), help, new Rect(130, 160 + 150 * i, 200, 40), ""));
+				h.entryButton.Add(MapButton("Entry Button " + (i + 1), help, new Rect(245, 250 + 235 * i, 375, 60), ""));
 				GameObject entryObject = Obj("Entry " + entries[i], help);
 				HelpTopicEntry entry = Add<HelpTopicEntry>(entryObject, e => e.entryName = "HELP_ENTRY_" + entries[i]);
 				for (int page = 1; page <= 2; page++)
 				{
 					HelpTopicPage p = new HelpTopicPage();
-					p.textBox.Add(MapLabel("Page " + page, entryObject.transform, 360, 520, "HELP_ENTRY_" + entries[i] + "_" + page));
+					p.textBox.Add(MapLabel("Page " + page, entryObject.transform, 675, 815, "HELP_ENTRY_" + entries[i] + "_" + page));
 					p.image.Add(Add<GUIStaticSprite>(Obj("Page " + page + " Picture", entryObject.transform), s =>
 					{
-						s._rect = new Rect(360, 200, 520, 300);
-						s.image = Tex("Help " + entries[i] + " " + page, 520, 300);
+						s._rect = new Rect(675, 310, 975, 470);
+						s.image = Tex("Help " + entries[i] + " " + page, 975, 470);
 					}));
 					entry.page.Add(p);
 				}

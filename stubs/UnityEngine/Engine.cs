@@ -602,8 +602,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get { return 1024; } }
-		public static int height { get { return 768; } }
+		public static int width { get { return 1920; } }
+		public static int height { get { return 1200; } }
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }

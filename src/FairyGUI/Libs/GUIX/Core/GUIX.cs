@@ -7,10 +7,10 @@ using UnityEngine;
 public static class GUIX
 {
 	/// <summary>The width of the virtual screen, in GUI pixels.</summary>
-	public const float DefaultScreenWidth = 1024f;
+	public const float DefaultScreenWidth = 1920f;
 
 	/// <summary>The height of the virtual screen, in GUI pixels.</summary>
-	public const float DefaultScreenHeight = 768f;
+	public const float DefaultScreenHeight = 1200f;
 
 	private static float myScaleFactor;
 	private static float myScreenStartX;
