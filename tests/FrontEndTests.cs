@@ -49,7 +49,7 @@ public class FrontEndTests : Driver, IDisposable
 			Assert.Contains("Kongregate sign in timed out.", Run("screen"));
 			Run("wait 3");
 			Assert.Equal("KongregateLoader", Run("scene"));
-			Run("click 512 400");
+			Run("click 960 600");
 			Run("wait 2");
 			Assert.Equal("MainMenu", Run("scene"));
 			Assert.False(StatisticsManager.Instance.IsOnKongregate);
@@ -63,7 +63,7 @@ public class FrontEndTests : Driver, IDisposable
 	[Fact]
 	public void FirstTimeMenuButtonsOpenTheirScenesAndQuitAsksFirst()
 	{
-		string[,] buttons = { { "512 90", "EnterName" }, { "400 305", "Options" }, { "624 305", "Credits" }, { "400 385", "IntroMovie" } };
+		string[,] buttons = { { "960 135", "EnterName" }, { "750 480", "Options" }, { "1170 480", "Credits" }, { "750 600", "IntroMovie" } };
 		for (int i = 0; i < buttons.GetLength(0); i++)
 		{
 			Start("MainMenu");
@@ -75,11 +75,11 @@ public class FrontEndTests : Driver, IDisposable
 
 		Start("MainMenu");
 		Run("wait 2");
-		Run("click 400 465");
+		Run("click 750 720");
 		Run("wait 1");
 		Assert.Contains("\"Do you really want to quit?\"", Run("screen"));
 		Assert.False(Host.Quit);
-		Run("click 387 665");
+		Run("click 730 750");
 		Assert.True(Host.Quit);
 	}
 
@@ -99,13 +99,13 @@ public class FrontEndTests : Driver, IDisposable
 		Assert.Equal(0.02f, RenderSettings.fogDensity, 4);
 		Assert.Equal("Skybox 2", Camera.main.GetComponent<SetSkyboxControl>().skybox.name);
 
-		Run("click 512 90");
+		Run("click 960 135");
 		Run("wait 1");
 		Assert.Contains("\"Start a new game? Your saved game will be deleted.\"", Run("screen"));
-		Run("click 637 665");
+		Run("click 1190 750");
 		Run("wait 1");
 		Assert.DoesNotContain("Your saved game", Run("screen"));
-		Run("click 312 90");
+		Run("click 580 135");
 		Run("wait 1");
 		Assert.True(Asked("LevelSelection 2"));
 	}
@@ -117,26 +117,26 @@ public class FrontEndTests : Driver, IDisposable
 		PlayerPrefsManager.CreateNewPlayer("Bob");
 		Start("MainMenu");
 		Run("wait 2");
-		Run("click 512 445");
+		Run("click 960 695");
 		Run("wait 1");
-		Run("click 960 180");
-		Run("click 290 605");
+		Run("click 1010 215");
+		Run("click 550 890");
 		Run("wait 2");
 		Assert.Equal(1, PlayerPrefsManager.PlayerIndex);
 		Assert.Contains("\"Ann\"", Run("screen"));
 
-		Run("click 512 445");
+		Run("click 960 695");
 		Run("wait 1");
-		Run("click 960 230");
-		Run("click 510 605");
+		Run("click 1010 265");
+		Run("click 960 890");
 		Run("wait 2");
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
 		Assert.Equal("Ann", PlayerPrefsManager.Name);
 
-		Run("click 512 445");
+		Run("click 960 695");
 		Run("wait 1");
 		Assert.Contains("\"Profile Box\"", Run("screen"));
-		Run("click 730 605");
+		Run("click 1370 890");
 		Run("wait 1");
 		Assert.DoesNotContain("\"Profile Box\"", Run("screen"));
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
@@ -148,13 +148,13 @@ public class FrontEndTests : Driver, IDisposable
 		Start("EnterName");
 		Run("wait 1");
 		for (int i = 0; i < "Player".Length; i++) Run("key Backspace");
-		Run("click 637 479");
+		Run("click 1190 750");
 		Run("wait 2");
 		Assert.Equal(0, PlayerPrefsManager.PlayerCount);
 		Assert.Contains("\"Letters, digits and spaces only, up to 12.\"", Run("screen"));
 
 		Run("type Bob");
-		Run("click 637 479");
+		Run("click 1190 750");
 		Run("wait 2");
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
 		Assert.Equal("Bob", PlayerPrefsManager.Name);
@@ -168,24 +168,24 @@ public class FrontEndTests : Driver, IDisposable
 		Run("wait 1");
 		AudioSource music = GameObject.Find("BGM").audio;
 		AudioSource preview = GameObject.Find("Options Screen").audio;
-		Run("down 507 265");
-		Run("up 507 265");
+		Run("down 950 412");
+		Run("up 950 412");
 		Assert.Equal(0.25f, music.volume, 2);
-		Run("down 582 345");
-		Run("move 582 345");
+		Run("down 1090 537");
+		Run("move 1090 537");
 		Assert.Equal(0.5f, preview.volume, 2);
 		Assert.True(preview.isPlaying);
-		Run("up 582 345");
-		Run("click 402 575");
+		Run("up 1090 537");
+		Run("click 760 900");
 		Run("wait 1");
 		Assert.Equal("MainMenu", Run("scene"));
 
 		Start("Options");
 		Run("wait 1");
-		Run("down 432 265");
-		Run("up 432 265");
+		Run("down 810 412");
+		Run("up 810 412");
 		Assert.Equal(0f, PlayerPrefsManager.VolumeBgm);
-		Run("click 622 575");
+		Run("click 1160 900");
 		Run("wait 1");
 		Assert.Equal("MainMenu", Run("scene"));
 		Assert.Equal(0.25f, PlayerPrefsManager.VolumeBgm, 2);
@@ -207,14 +207,14 @@ public class FrontEndTests : Driver, IDisposable
 
 		Start("IntroMovie");
 		Run("wait 0.5");
-		Run("click 512 384");
+		Run("click 960 600");
 		Run("wait 0.5");
 		Assert.False(Asked("LevelSelection 1"));
 		Start("MainMenu");
 		Run("wait 2");
-		Run("click 400 385");
+		Run("click 750 600");
 		Run("wait 1");
-		Run("click 512 384");
+		Run("click 960 600");
 		Run("wait 0.5");
 		Assert.True(Asked("LevelSelection 1"));
 	}
