@@ -22,8 +22,8 @@ public class FrameworkTests : Driver
 		Start("Test1");
 		Run("wait 1.5");
 		string screen = Run("screen");
-		foreach (string drawn in new[] { "Texture [100,100,128,48] \"Button Normal\"", "Texture [300,100,64,64] \"Static Sprite\"",
-			"\"Sprite Sheet\"", "Label [100,200,104,16] \"Animated text\"", "Box [512,269,200,32] \"Hello!\"" })
+		foreach (string drawn in new[] { "Texture [190,155,240,80] \"Button Normal\"", "Texture [560,155,120,100] \"Static Sprite\"",
+			"\"Sprite Sheet\"", "Label [190,310,104,16] \"Animated text\"", "Box [960,448,200,32] \"Hello!\"" })
 		{
 			Assert.Contains(drawn, screen);
 		}
@@ -36,7 +36,7 @@ public class FrameworkTests : Driver
 		{
 			// The singleton's scene switch takes any press; hold it off so that the button sees the release.
 			TestSingleton.Instance.enabled = false;
-			Run("click 164 124");
+			Run("click 310 195");
 		}
 		finally
 		{
@@ -82,7 +82,7 @@ public class FrameworkTests : Driver
 		{
 			Camera.main.SendMessage("FadeOut", 1f);
 			Run("wait 1.5");
-			Assert.Equal("Texture [0,0,1024,768] \"Fade Black\"", Run("screen").Split('\n').Last());
+			Assert.Equal("Texture [0,0,1920,1200] \"Fade Black\"", Run("screen").Split('\n').Last());
 			Camera.main.SendMessage("WhiteIn", 1f);
 			Run("wait 1.5");
 			Assert.DoesNotContain("Fade", Run("screen"));

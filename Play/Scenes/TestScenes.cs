@@ -5,7 +5,7 @@ public static partial class Scenes
 	/// <summary>
 	/// Test1: a TestSingleton, kept across loads; a click goes to Test2. It also holds the GUI widget test
 	/// (TestGUIScript): a button, a static sprite, an animated sprite, an animated text label and a speech bubble
-	/// over a speaker, all on GUI layer 0.
+	/// over a speaker, all on GUI layer 0; the button at (190, 155, 240, 80).
 	/// </summary>
 	private static void Test1()
 	{
@@ -19,35 +19,37 @@ public static partial class Scenes
 		{
 			s.imageButton1 = Add<ImageButton>(Obj("Button", t), b =>
 			{
-				b._rect = new Rect(100, 100, 128, 48);
-				b.normalImage = Tex("Button Normal", 128, 48);
-				b.hoverImage = Tex("Button Hover", 128, 48);
-				b.activeImage = Tex("Button Active", 128, 48);
+				b._rect = new Rect(190, 155, 240, 80);
+				b.normalImage = Tex("Button Normal", 240, 80);
+				b.hoverImage = Tex("Button Hover", 240, 80);
+				b.activeImage = Tex("Button Active", 240, 80);
 				b.text = "Button";
-				b.textRect = new Rect(0, 0, 128, 48);
+				b.textRect = new Rect(0, 0, 240, 80);
 				b.textStyle = new GUIStyle();
 				b.buttonStyle = new GUIStyle();
 			});
 			s.staticSprite1 = Add<GUIStaticSprite>(Obj("Static Sprite", t), p =>
 			{
-				p._rect = new Rect(300, 100, 64, 64);
-				p.image = Tex("Static Sprite");
+				p._rect = new Rect(560, 155, 120, 100);
+				p.image = Tex("Static Sprite", 120, 100);
 			});
 			s.animatedSprite1 = Add<GUIAnimatedSprite>(Obj("Animated Sprite", t), p =>
 			{
-				p._rect = new Rect(400, 100, 64, 64);
-				p.packedSpritesSheet = Tex("Sprite Sheet", 128, 128);
+				p._rect = new Rect(750, 155, 120, 100);
+				p.packedSpritesSheet = Tex("Sprite Sheet", 240, 200);
 				p.numberOfColumn = 2;
 				p.numberOfFrames = 4;
+				p.spriteWidth = 120;
+				p.spriteHeight = 100;
 				p.fps = 4;
 				p.animate = true;
 			});
 			s.animatedTextLabel1 = Add<AnimatedTextLabel>(Obj("Animated Text Label", t), l =>
 			{
-				l._rect = new Rect(100, 200, 104, 16);
+				l._rect = new Rect(190, 310, 104, 16);
 				l._text = "Animated text";
 				l.textStyle = new GUIStyle();
-				l.toPosition = new Vector2(300, 200);
+				l.toPosition = new Vector2(560, 310);
 			});
 			s.speechBubbleA = Add<SpeechBubble>(Obj("Speech Bubble", t), b =>
 			{
