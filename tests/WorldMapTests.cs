@@ -7,8 +7,8 @@ using Xunit;
 /// <summary>
 /// The world map (LevelSelection) and the loading screen (LevelTransition), then the rules the map stands on:
 /// the next level's unlock as the map shows it, the 2D-to-3D conversion steps, and where its exits lead.
-/// Portals are clicked at (128 + 256 i, 384); in the loadout window the abilities sit at (270 + 64 i, 282),
-/// the power-ups at (560 + 64 i, 282), Cancel at (392, 548) and Start at (632, 548); the popup's OK at (512, 508).
+/// Portals are clicked at (360 + 400 i, 600); in the loadout window the abilities sit at (508 + 120 i, 439),
+/// the power-ups at (1052 + 120 i, 439), Cancel at (735, 855) and Start at (1185, 855); the popup's OK at (960, 793).
 /// </summary>
 public class WorldMapTests : Driver
 {
@@ -22,14 +22,15 @@ public class WorldMapTests : Driver
 		SpecialEventsList.DoUnlockSkillsAndBoosters(0, 2); // attack and fire blast
 		Start("LevelSelection 1");
 		Run("wait 1");
-		Run("click 980 32");
+		Run("click 1835 50");
 		Run("wait 0.1");
 		Assert.Contains("\"( Battlefield )\"", Run("screen"));
-		Run("click 835 640");
-		Run("click 640 384"); // portal 3 is shut
-		Run("click 384 384");
+		Run("click 1565 1000");
+		Run("click 1160 600"); // portal 3 is shut
+		Run("click 760 600");
 		Run("wait 1");
 		Assert.InRange(GameObject.Find("UFO").transform.position.x, -3.84f, -1.3f);
+		Assert.InRange(Camera.main.WorldToScreenPoint(GameObject.Find("Portal 2").transform.position).x, 690f, 830f); // under its go icon, at 290 + 400 i
 		Run("wait 2");
 
 		string window = Run("screen");
@@ -37,9 +38,9 @@ public class WorldMapTests : Driver
 		Assert.Contains("\"Ability New Hint\"", window);
 		Assert.Contains("\"Power-up New Hint\"", window);
 		Assert.False(PlayerPrefsManager.IsBoosterNewAtIndex(1) || PlayerPrefsManager.IsTokenNewAtIndex(0));
-		Run("click 398 282"); // shield: locked
-		Run("click 334 282"); // attack
-		Run("move 560 282");
+		Run("click 748 439"); // shield: locked
+		Run("click 628 439"); // attack
+		Run("move 1052 439");
 		Run("wait 0.1");
 		string chosen = Run("screen");
 		Assert.Contains("\"Ability Attack Chosen\"", chosen);
@@ -47,12 +48,12 @@ public class WorldMapTests : Driver
 		Assert.Contains("\"Attack Up\"", chosen);
 		Assert.Contains(Localization.GetTranslation("POWERUP_DESC_FIREBLAST"), chosen);
 
-		Run("click 392 548"); // Cancel
+		Run("click 735 855"); // Cancel
 		Run("wait 1.1");
 		Assert.DoesNotContain("Choose your equipment", Run("screen"));
-		Run("click 384 384"); // the UFO is there already
+		Run("click 760 600"); // the UFO is there already
 		Run("wait 1.1");
-		Run("click 632 548"); // Start
+		Run("click 1185 855"); // Start
 		Run("wait 2.1");
 		Assert.Equal("LevelTransition", Run("scene"));
 		Assert.Equal(2, PlayerPrefsManager.CurrentLevel);
@@ -69,19 +70,19 @@ public class WorldMapTests : Driver
 		Start("LevelTransition");
 		Camera screenCamera = Camera.main;
 		Run("wait 0.5");
-		Run("click 512 300"); // not loaded yet: no effect
+		Run("click 960 600"); // not loaded yet: no effect
 		Run("wait 1");
 		string loading = Run("screen");
 		Assert.Contains("\"Level 1-2\"", loading);
 		Assert.Contains("\"Loading...\"", loading);
-		Assert.Contains(Enumerable.Range(1, 6), i => loading.Contains("Label [112,560,480,16] \"" + Localization.GetTranslation("TRIVIA_" + i) + "\""));
+		Assert.Contains(Enumerable.Range(1, 6), i => loading.Contains("Label [210,875,480,16] \"" + Localization.GetTranslation("TRIVIA_" + i) + "\""));
 
 		Run("wait 2");
-		Assert.Contains("Texture [322,454,380,20] \"Loading Bar\"", Run("screen"));
+		Assert.Contains("Texture [604,708,712,32] \"Loading Bar\"", Run("screen"));
 		Assert.Contains("\"Click to continue\"", Run("screen"));
 		Assert.True(Timer.pause);
 		Assert.True(screenCamera == null && Camera.main != null); // the level's camera took over
-		Run("click 512 300");
+		Run("click 960 600");
 		Run("wait 5"); // the loading screen fades out and lets the timer go; the level's round then takes it for its intro
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(LevelTransition)));
 		Assert.False(Timer.pause);
@@ -115,16 +116,16 @@ public class WorldMapTests : Driver
 		string popup = Run("screen");
 		Assert.Contains("\"New ability!\"", popup);
 		Assert.Contains("\"Ability Attack\"", popup);
-		Run("click 512 508");
+		Run("click 960 793");
 		Run("wait 2.3");
 		popup = Run("screen");
 		Assert.Contains("\"New power-up!\"", popup);
 		Assert.Contains("\"Fire Blast!", popup);
-		Run("click 512 508");
+		Run("click 960 793");
 		Run("wait 1.5");
 		Assert.DoesNotContain("Popup Window", Run("screen"));
 		Assert.False(PlayerPrefsManager.HasNew);
-		Run("click 640 384"); // the new portal is open
+		Run("click 1160 600"); // the new portal is open
 		Run("wait 0.1");
 		Assert.Contains("\"Choose your equipment\"", Run("screen"));
 
@@ -137,15 +138,15 @@ public class WorldMapTests : Driver
 		Start("LevelSelection 1");
 		Run("wait 2");
 		Assert.Contains("\"New friend!\"", Run("screen"));
-		Run("click 512 508");
+		Run("click 960 793");
 		Run("wait 2.3");
 		Assert.Contains("\"New stage unlocked!\"", Run("screen"));
 		Assert.Contains("\"City!\"", Run("screen"));
-		Run("click 512 508");
+		Run("click 960 793");
 		Run("wait 1.5");
-		Assert.Contains("Label [260,708,140,20] \"City\"", Run("screen"));
-		Assert.Contains("Label [460,708,140,20] \"???\"", Run("screen"));
-		Run("click 330 718");
+		Assert.Contains("Label [670,968,336,20] \"City\"", Run("screen"));
+		Assert.Contains("Label [1070,968,336,20] \"???\"", Run("screen"));
+		Run("click 838 994");
 		Run("wait 2.1");
 		Assert.Equal("LevelSelection 2", Run("scene"));
 		Run("wait 0.1");
@@ -219,9 +220,9 @@ public class WorldMapTests : Driver
 		PlayerPrefsManager.SetBoosterLockedAtIndex(0, false);
 		Start("LevelSelection 1");
 		Run("wait 1");
-		Run("click 896 384");
+		Run("click 1560 600");
 		Run("wait 3");
-		Run("click 632 548");
+		Run("click 1185 855");
 		Run("wait 2.1");
 		Assert.Equal("Cutscene", Run("scene"));
 		Assert.True(BGM.Instance == null);
@@ -229,9 +230,9 @@ public class WorldMapTests : Driver
 		Save("Bosses", 1);
 		Start("LevelSelection 1");
 		Run("wait 1");
-		Run("click 896 384");
+		Run("click 1560 600");
 		Run("wait 1.1");
-		Run("click 632 548");
+		Run("click 1185 855");
 		Run("wait 2.1");
 		Assert.Equal("LevelTransition", Run("scene"));
 
@@ -239,7 +240,7 @@ public class WorldMapTests : Driver
 		NewProfile(3);
 		Start("LevelSelection 1");
 		Run("wait 1");
-		Run("click 384 384");
+		Run("click 760 600");
 		Run("wait 4");
 		Assert.Equal("LevelTransition", Run("scene"));
 		Assert.Equal(-1, PlayerPrefsManager.boosterLastUsed);

@@ -4,8 +4,8 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// LevelTransition: the loading screen on GUI layer 3. It loads the current level additively under it, with the bar
-	/// in a 400x80 box centred just below the middle of the screen (bar at (322, 454, 380, 20)), the level's number above it
-	/// and a trivia line at (112, 560); a click anywhere goes on once the bar is full. It keeps the cursor, which the level uses.
+	/// in a 750x124 box centred just below the middle of the screen (bar at (604, 708, 712, 32)), the level's number above it
+	/// and a trivia line at (210, 875); a click anywhere goes on once the bar is full. It keeps the cursor, which the level uses.
 	/// </summary>
 	private static void LoadingScreen()
 	{
@@ -20,13 +20,13 @@ public static partial class Scenes
 		Transform t = loading.transform;
 		Add<LevelTransition>(loading, l =>
 		{
-			l.backgroundImage = Tex("Loading Background", 1024, 768);
-			l.loadingBox = MapSprite("Loading Box", t, new Rect(0, 0, 400, 80));
-			l.loadingBar = MapSprite("Loading Bar", t, new Rect(10, 30, 380, 20));
-			l.twitterBird = MapSprite("Twitter Bird", t, new Rect(0, 0, 64, 64));
-			l.loadingBarText = MapLabel("Loading Text", t, 150, 6, "");
+			l.backgroundImage = Tex("Loading Background", 1920, 1200);
+			l.loadingBox = MapSprite("Loading Box", t, new Rect(0, 0, 750, 124));
+			l.loadingBar = MapSprite("Loading Bar", t, new Rect(19, 46, 712, 32));
+			l.twitterBird = MapSprite("Twitter Bird", t, new Rect(0, 0, 120, 100));
+			l.loadingBarText = MapLabel("Loading Text", t, 281, 9, "");
 			l.levelNumber = MapLabel("Level Number", t, 0, 0, "");
-			l.levelHint = MapLabel("Trivia", t, 112, 560, "");
+			l.levelHint = MapLabel("Trivia", t, 210, 875, "");
 			l.triviaKeys = new[] { "TRIVIA_1", "TRIVIA_2", "TRIVIA_3", "TRIVIA_4", "TRIVIA_5", "TRIVIA_6" };
 		});
 	}

@@ -3,16 +3,18 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Where the world map's portals stand across, in world units; the camera shows 100 GUI pixels a unit.</summary>
+	/// <summary>Where the world map's portals stand across, in world units; the camera shows 156.25 GUI pixels a unit.</summary>
 	private static readonly float[] ourPortalX = { -3.84f, -1.28f, 1.28f, 3.84f };
 
 	/// <summary>
-	/// LevelSelection 1, 2 and 3: the world map of an environment, seen by an orthographic camera at 100 pixels a unit
-	/// (world x = (gui x - 512) / 100, world y = (384 - gui y) / 100). Four portals stand on the ground line at GUI
-	/// (128 + 256 i, 384), each under an invisible 128x128 level button; the UFO hovers above them at GUI y 184.
-	/// The bottom bar holds the three environment tabs at GUI (40 + 200 i, 690, 180, 56) and the menu button at
-	/// (824, 690, 160, 56); the top bar the player's name, the restoration bar and the help button at (952, 8, 56, 48).
-	/// The loadout window (600x440, centred at (212, 164)) and the unlock popup (500x340 at (262, 214)) go on layer 1.
+	/// LevelSelection 1, 2 and 3: the world map of an environment, seen by an orthographic camera at 156.25 pixels a unit
+	/// (world x = (gui x - 960) / 156.25, world y = (600 - gui y) / 156.25). Four portals stand on the ground line at GUI
+	/// (360 + 400 i, 600), each under an invisible 200x200 level button, its go icon (290 + 400 i, 390, 140, 100), its
+	/// tooltip (265 + 400 i, 344, 190, 44) and its new hint (300 + 400 i, 406, 120, 75), as LevelSelection moves them;
+	/// the UFO hovers above them at GUI y 287.5. The bottom bar holds the three environment tabs at GUI
+	/// (250 + 400 i, 950, 376, 88), under the new environment's hint at (778, 867) or (1180, 867), and the menu button at
+	/// (1545, 950, 300, 88); the top bar the player's name, the restoration bar and the help button at (1780, 12, 110, 76).
+	/// The loadout window (1120x690, centred at (400, 255)) and the unlock popup (940x530 at (490, 335)) go on layer 1.
 	/// Under "Objects Layout FOR ARTISTS" each level has a 2D and a 3D set for each conversion step (0, 25, 50, 75, 100),
 	/// and "Level All" one set for the whole map once it is restored; a 2D fly-by and a 3D one (off until then).
 	/// </summary>
@@ -38,27 +40,27 @@ public static partial class Scenes
 			s.sfxLevelConvert = new AudioClip { name = "Level Convert" };
 			s.sfxNewUnlocked = new AudioClip { name = "New Unlocked" };
 			s.sfxConvert = new List<AudioClip> { new AudioClip { name = "Convert 1" }, new AudioClip { name = "Convert 2" } };
-			s.topUI = Add<GUIStaticSprite>(Obj("Top Bar", map), p => { p._rect = new Rect(0, 0, 1024, 64); p.image = Tex("Map Top Bar", 1024, 64); });
-			s.nameText = MapLabel("Player Name", map, 16, 24, "");
-			s.buttonHelp = MapButton("Help Button", map, new Rect(952, 8, 56, 48), "Help");
-			s.iconGo = MapSprite("Go Icon", map, new Rect(0, 250, 64, 64));
-			s.toolTip = MapButton("Conversion Tooltip", map, new Rect(0, 220, 160, 28), "");
-			s.newHintMain = MapSprite("New Hint", map, new Rect(0, 260, 48, 48));
+			s.topUI = Add<GUIStaticSprite>(Obj("Top Bar", map), p => { p._rect = new Rect(0, 0, 1920, 100); p.image = Tex("Map Top Bar", 1920, 100); });
+			s.nameText = MapLabel("Player Name", map, 30, 38, "");
+			s.buttonHelp = MapButton("Help Button", map, new Rect(1780, 12, 110, 76), "Help");
+			s.iconGo = MapSprite("Go Icon", map, new Rect(0, 390, 140, 100));
+			s.toolTip = MapButton("Conversion Tooltip", map, new Rect(0, 344, 190, 44), "");
+			s.newHintMain = MapSprite("New Hint", map, new Rect(0, 406, 120, 75));
 			for (int i = 0; i < PlayerPrefsManager.MAX_ENV; i++)
 			{
-				ImageButton tab = MapButton("Environment Tab " + (i + 1), map, new Rect(40 + 200 * i, 690, 180, 56), "");
-				tab.activeImage = Tex("Tab Active", 180, 56);
-				tab.lockedImage = Tex("Tab Locked", 180, 56);
+				ImageButton tab = MapButton("Environment Tab " + (i + 1), map, new Rect(250 + 400 * i, 950, 376, 88), "");
+				tab.activeImage = Tex("Tab Active", 376, 88);
+				tab.lockedImage = Tex("Tab Locked", 376, 88);
 				s.buttonEnv.Add(tab);
 				s.bottomLabel.Add(TabLabel("Environment Label " + (i + 1), map, tab.rect));
 			}
-			s.buttonMainMenu = MapButton("Main Menu Button", map, new Rect(824, 690, 160, 56), "");
+			s.buttonMainMenu = MapButton("Main Menu Button", map, new Rect(1545, 950, 300, 88), "");
 			s.bottomLabel.Add(TabLabel("Main Menu Label", map, s.buttonMainMenu.rect));
 			for (int i = 0; i < PlayerPrefsManager.LEVELS_PER_ENV; i++)
 			{
-				ImageButton level = MapButton("Level Button " + (i + 1), map, new Rect(64 + 256 * i, 320, 128, 128), "");
+				ImageButton level = MapButton("Level Button " + (i + 1), map, new Rect(260 + 400 * i, 500, 200, 200), "");
 				level.normalImage = null;
-				level.lockedImage = Tex("Portal Locked", 128, 128);
+				level.lockedImage = Tex("Portal Locked", 200, 200);
 				s.buttonLevel.Add(level);
 			}
 		});
@@ -68,16 +70,16 @@ public static partial class Scenes
 		Transform bar = barObject.transform;
 		selection.worldBar = Add<WorldRestorationBar>(barObject, b =>
 		{
-			b._rect = new Rect(312, 8, 400, 48);
+			b._rect = new Rect(585, 12, 750, 76);
 			b.progressBarTitle = MapLabel("Bar Title", bar, 0, 0, "World Restoration");
-			b.effectFlash = MapSprite("Bar Flash", bar, new Rect(0, 16, 400, 32));
-			b.effectBubble = MapSprite("Bar Bubble", bar, new Rect(0, 16, 32, 32));
-			b.effectStar = MapSprite("Bar Star", bar, new Rect(368, 16, 32, 32));
-			b.arrowBarYellow = Add<GUIStaticSprite>(Obj("Bar Full", bar), p => { p._rect = new Rect(0, 24, 400, 20); p.image = Tex("Bar Yellow", 400, 20); });
-			b.arrowBarPurple = Tex("Bar Purple", 400, 20);
+			b.effectFlash = MapSprite("Bar Flash", bar, new Rect(0, 25, 750, 50));
+			b.effectBubble = MapSprite("Bar Bubble", bar, new Rect(0, 25, 60, 50));
+			b.effectStar = MapSprite("Bar Star", bar, new Rect(690, 25, 60, 50));
+			b.arrowBarYellow = Add<GUIStaticSprite>(Obj("Bar Full", bar), p => { p._rect = new Rect(0, 38, 750, 30); p.image = Tex("Bar Yellow", 750, 30); });
+			b.arrowBarPurple = Tex("Bar Purple", 750, 30);
 			b.tooltip = Add<GUITooltip>(Obj("Bar Tooltip", bar), t =>
 			{
-				t._rect = new Rect(0, 48, 0, 0);
+				t._rect = new Rect(0, 75, 0, 0);
 				t.style = new GUIStyle();
 				t.text = "Save friends to restore the world";
 			});
@@ -172,8 +174,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The popup that announces a new friend, ability, power-up or environment: 500x340 at (262, 214), its OK button
-	/// at (432, 484, 160, 48) and its help button at (282, 484, 120, 48) on screen.
+	/// The popup that announces a new friend, ability, power-up or environment: 940x530 at (490, 335), its OK button
+	/// at (810, 755, 300, 76) and its help button at (528, 755, 226, 76) on screen.
 	/// </summary>
 	private static UnlockPopup UnlockPopupWindow(int env)
 	{
@@ -181,47 +183,48 @@ public static partial class Scenes
 		Transform popup = popupObject.transform;
 		return Add<UnlockPopup>(popupObject, p =>
 		{
-			p._rect = new Rect(262, 214, 500, 340);
-			p.window = Tex("Popup Window", 500, 340);
-			p.lockGraphic = Tex("Popup Lock", 32, 32);
-			foreach (string name in new[] { "Cow", "Cat", "Monkey", "Bear" }) p.friendIcon.Add(Tex("Friend " + name, 100, 100));
-			foreach (string name in new[] { "Speed", "Attack", "Shield", "Heal Friends" }) p.boosterIcon.Add(Tex("Ability " + name, 100, 100));
-			foreach (string name in new[] { "Fire Blast", "Wild Card", "Infinite", "Slow" }) p.skillIcon.Add(Tex("Power-up " + name, 100, 100));
-			for (int i = 1; i <= PlayerPrefsManager.MAX_ENV; i++) p.stageIcon.Add(Tex("Environment " + i, 200, 120));
-			p.buttonPopupOk = MapButton("OK Button", popup, new Rect(170, 270, 160, 48), "");
-			p.buttonHelp = MapButton("Help Button", popup, new Rect(20, 270, 120, 48), "Help");
-			p.textTitle = MapLabel("Title", popup, 20, 16, "");
+			p._rect = new Rect(490, 335, 940, 530);
+			p.window = Tex("Popup Window", 940, 530);
+			p.lockGraphic = Tex("Popup Lock", 60, 50);
+			foreach (string name in new[] { "Cow", "Cat", "Monkey", "Bear" }) p.friendIcon.Add(Tex("Friend " + name, 188, 156));
+			foreach (string name in new[] { "Speed", "Attack", "Shield", "Heal Friends" }) p.boosterIcon.Add(Tex("Ability " + name, 188, 156));
+			foreach (string name in new[] { "Fire Blast", "Wild Card", "Infinite", "Slow" }) p.skillIcon.Add(Tex("Power-up " + name, 188, 156));
+			for (int i = 1; i <= PlayerPrefsManager.MAX_ENV; i++) p.stageIcon.Add(Tex("Environment " + i, 376, 188));
+			p.buttonPopupOk = MapButton("OK Button", popup, new Rect(320, 420, 300, 76), "");
+			p.buttonHelp = MapButton("Help Button", popup, new Rect(38, 420, 226, 76), "Help");
+			p.textTitle = MapLabel("Title", popup, 38, 25, "");
 			p.textTitle.autoSize = false;
-			p.textTitle._rect = new Rect(20, 16, 460, 24);
-			p.textDescription = MapLabel("Description", popup, 140, 60, "");
+			p.textTitle._rect = new Rect(38, 25, 864, 38);
+			p.textDescription = MapLabel("Description", popup, 262, 94, "");
 			p.textDescription.autoSize = false;
-			p.textDescription._rect = new Rect(140, 60, 340, 180);
-			p.textHelpHint = MapLabel("Help Hint", popup, 150, 240, "");
+			p.textDescription._rect = new Rect(262, 94, 640, 282);
+			p.textHelpHint = MapLabel("Help Hint", popup, 282, 375, "");
 			p.overlayTexture = Tex("Overlay", 16, 16);
-			p.inventoryRect = new Rect(20, 60, 100, 100);
-			p.stageRect = new Rect(20, 60, 200, 120);
-			p.lockRectLeft = new Rect(8, 8, 32, 32);
-			p.lockRectRight = new Rect(460, 8, 32, 32);
+			p.inventoryRect = new Rect(38, 94, 188, 156);
+			p.stageRect = new Rect(38, 94, 376, 188);
+			p.lockRectLeft = new Rect(15, 13, 60, 50);
+			p.lockRectRight = new Rect(865, 13, 60, 50);
 		});
 	}
 
-	/// <summary>The error popup that the map keeps ready (it never shows it).</summary>
+	/// <summary>The error popup that the map keeps ready (it never shows it), at the y 460 that ErrorPopup slides it to.</summary>
 	private static ErrorPopup MapErrorPopup()
 	{
 		GameObject popupObject = Obj("Error Popup");
 		return Add<ErrorPopup>(popupObject, p =>
 		{
-			p._rect = new Rect(262, 264, 500, 240);
-			p.windowBackground = Tex("Error Window", 500, 240);
-			p.buttonOk = MapButton("OK Button", popupObject.transform, new Rect(170, 180, 160, 48), "MENU_BTN_OK");
-			p.msgError = MapLabel("Message", popupObject.transform, 20, 40, "");
+			p._rect = new Rect(490, 460, 940, 376);
+			p.windowBackground = Tex("Error Window", 940, 376);
+			p.buttonOk = MapButton("OK Button", popupObject.transform, new Rect(320, 280, 300, 76), "MENU_BTN_OK");
+			p.msgError = MapLabel("Message", popupObject.transform, 38, 62, "");
 		});
 	}
 
 	/// <summary>
-	/// The loadout window, 600x440 and centred: abilities at window (30 + 64 i, 90, 56, 56), power-ups at
-	/// (320 + 64 i, 90, 56, 56), each with its tooltip below, Cancel at (100, 360, 160, 48) and Start at (340, 360, 160, 48).
-	/// On screen the abilities' centres are (270 + 64 i, 282), the power-ups' (560 + 64 i, 282), Cancel (392, 548), Start (632, 548).
+	/// The loadout window, 1120x690 and centred: abilities at window (56 + 120 i, 140, 104, 88), power-ups at
+	/// (600 + 120 i, 140, 104, 88), each with its tooltip below, Cancel at (185, 562, 300, 76) and Start at (635, 562, 300, 76).
+	/// On screen the abilities' centres are (508 + 120 i, 439), the power-ups' (1052 + 120 i, 439), Cancel (735, 855),
+	/// Start (1185, 855); a new one's hint goes at window (x + 80, y - 50) of its button, as the window puts it.
 	/// </summary>
 	private static BoosterTokenSelectionWindow LoadoutWindow()
 	{
@@ -231,26 +234,26 @@ public static partial class Scenes
 		string[] boosters = { "Speed", "Attack", "Shield", "Heal Friends" }, tokens = { "Fire Blast", "Wild Card", "Infinite", "Slow" };
 		return Add<BoosterTokenSelectionWindow>(windowObject, w =>
 		{
-			w._rect = new Rect(0, 0, 600, 440);
-			w.windowBackground = Tex("Loadout Window", 600, 440);
+			w._rect = new Rect(0, 0, 1120, 690);
+			w.windowBackground = Tex("Loadout Window", 1120, 690);
 			w.overlayTexture = Tex("Overlay", 16, 16);
-			w.windowTitle = MapLabel("Title", window, 20, 16, "");
-			w.boosterLabel = MapLabel("Ability Label", window, 30, 64, "");
-			w.tokenLabel = MapLabel("Power-up Label", window, 320, 64, "");
-			w.boosterDescription = MapLabel("Ability Name", window, 30, 156, "");
-			w.tokenDescription = MapLabel("Power-up Name", window, 320, 156, "");
-			w.buttonCancel = MapButton("Cancel Button", window, new Rect(100, 360, 160, 48), "");
-			w.buttonStart = MapButton("Start Button", window, new Rect(340, 360, 160, 48), "");
+			w.windowTitle = MapLabel("Title", window, 38, 25, "");
+			w.boosterLabel = MapLabel("Ability Label", window, 56, 100, "");
+			w.tokenLabel = MapLabel("Power-up Label", window, 600, 100, "");
+			w.boosterDescription = MapLabel("Ability Name", window, 56, 244, "");
+			w.tokenDescription = MapLabel("Power-up Name", window, 600, 244, "");
+			w.buttonCancel = MapButton("Cancel Button", window, new Rect(185, 562, 300, 76), "");
+			w.buttonStart = MapButton("Start Button", window, new Rect(635, 562, 300, 76), "");
 			w.tooltips = new BoosterTokenTooltip[8];
 			for (int i = 0; i < 4; i++)
 			{
-				w.boosters[i] = LoadoutToggle("Ability " + boosters[i], window, new Rect(30 + 64 * i, 90, 56, 56));
-				w.tokens[i] = LoadoutToggle("Power-up " + tokens[i], window, new Rect(320 + 64 * i, 90, 56, 56));
-				w.tooltips[i] = LoadoutTooltip("Power-up Tooltip " + (i + 1), window, new Rect(310, 184, 280, 160));
-				w.tooltips[i + 4] = LoadoutTooltip("Ability Tooltip " + (i + 1), window, new Rect(20, 184, 280, 160));
+				w.boosters[i] = LoadoutToggle("Ability " + boosters[i], window, new Rect(56 + 120 * i, 140, 104, 88));
+				w.tokens[i] = LoadoutToggle("Power-up " + tokens[i], window, new Rect(600 + 120 * i, 140, 104, 88));
+				w.tooltips[i] = LoadoutTooltip("Power-up Tooltip " + (i + 1), window, new Rect(580, 288, 526, 250));
+				w.tooltips[i + 4] = LoadoutTooltip("Ability Tooltip " + (i + 1), window, new Rect(38, 288, 526, 250));
 			}
-			w.newHints[0] = MapSprite("Power-up New Hint", window, new Rect(0, 0, 40, 40));
-			w.newHints[1] = MapSprite("Ability New Hint", window, new Rect(0, 0, 40, 40));
+			w.newHints[0] = MapSprite("Power-up New Hint", window, new Rect(0, 0, 76, 62));
+			w.newHints[1] = MapSprite("Ability New Hint", window, new Rect(0, 0, 76, 62));
 		});
 	}
 
@@ -260,10 +263,10 @@ public static partial class Scenes
 		return Add<ToggleImageButton>(Obj(name, parent), b =>
 		{
 			b._rect = rect;
-			b.normalImage = Tex(name, 56, 56);
-			b.hoverImage = Tex(name + " Hover", 56, 56);
-			b.activeImage = Tex(name + " Chosen", 56, 56);
-			b.lockedImage = Tex("Locked", 56, 56);
+			b.normalImage = Tex(name, 104, 88);
+			b.hoverImage = Tex(name + " Hover", 104, 88);
+			b.activeImage = Tex(name + " Chosen", 104, 88);
+			b.lockedImage = Tex("Locked", 104, 88);
 		});
 	}
 
@@ -274,10 +277,10 @@ public static partial class Scenes
 		return Add<BoosterTokenTooltip>(tooltip, t =>
 		{
 			t._rect = rect;
-			t.background = Tex("Tooltip", 280, 160);
-			t.text = MapLabel("Text", tooltip.transform, 8, 8, "");
+			t.background = Tex("Tooltip", 526, 250);
+			t.text = MapLabel("Text", tooltip.transform, 15, 12, "");
 			t.text.autoSize = false;
-			t.text._rect = new Rect(8, 8, 264, 144);
+			t.text._rect = new Rect(15, 12, 496, 226);
 		});
 	}
 
