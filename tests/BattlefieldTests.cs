@@ -8,16 +8,16 @@ public class BattlefieldTests : Driver
 	/// <summary>Where the ground point (x, 0, z) is on the screen, as "x y".</summary>
 	private static string Ground(float x, float z)
 	{
-		return (752f + 64f * x) + " " + (725.1f - 32f * z);
+		return (1410f + 100f * x) + " " + (1133f - 50f * z);
 	}
 
 	/// <summary>The body of building 1, 2 or 3 on the screen.</summary>
 	private static string BuildingAt(int number)
 	{
-		return (new[] { 675, 803, 931 }[number - 1]) + " 566";
+		return (new[] { 1290, 1490, 1690 }[number - 1]) + " 884";
 	}
 
-	private const string PortalAt = "547 682";
+	private const string PortalAt = "1090 1066";
 
 	private Monster myMonster;
 
@@ -110,9 +110,9 @@ public class BattlefieldTests : Driver
 	public void TheHouseTheCowAndTheTreePlayTheirGags()
 	{
 		StartRound();
-		Run("click 598 514");
-		Run("click 861 542");
-		Run("click 1002 503");
+		Run("click 1170 803");
+		Run("click 1580 847");
+		Run("click 1800 786");
 		Run("wait 0.1");
 		string objects = Run("objects");
 		Assert.Contains("Running Man(Clone)", objects);

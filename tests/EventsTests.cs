@@ -8,16 +8,16 @@ public class EventsTests : Driver
 	/// <summary>Where the ground point (x, 0, z) is on the screen, as "x y" (raised by the lift, in world units).</summary>
 	private static string Ground(float x, float z, float lift = 0f)
 	{
-		return (752f + 64f * x) + " " + (725.1f - 32f * z - 55.4f * lift);
+		return (1410f + 100f * x) + " " + (1133f - 50f * z - 86.6f * lift);
 	}
 
-	/// <summary>Where the board's cell is on the screen, as "x y" (the prologue's puzzle camera stops 4.5 below the others: 270 pixels higher).</summary>
+	/// <summary>Where the board's cell is on the screen, as "x y" (the prologue's puzzle camera stops 4.5 below the others: 421.875 pixels higher).</summary>
 	private static string Cell(int col, int row, bool prologue = true)
 	{
-		return (37.5f + 40.5f * col) + " " + (567f - (prologue ? 270f : 0f) - 40.5f * row);
+		return (133.59375f + 63.28125f * col) + " " + (885.9375f - (prologue ? 421.875f : 0f) - 63.28125f * row);
 	}
 
-	private const string Cow = "720 695", Cat = "848 695";
+	private const string Cow = "1360 1086", Cat = "1560 1086";
 
 	/// <summary>Stops the rows coming and lays a bottom row on the emptied board (B P Y G a block, . none).</summary>
 	private static void Lay(string row)
@@ -144,7 +144,7 @@ public class EventsTests : Driver
 
 		Monster monster = GameObject.FindWithTag("Monster").GetComponent<Monster>();
 		GameObject cow = Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>().Single(f => f.name == "Cow").gameObject;
-		Run("click 528 585");
+		Run("click 1060 914");
 		Assert.True(WaitFor(() => Current() == 5, 5));
 		Assert.Equal(Monster.State.StandBy, monster.state);
 		Run("wait 1.1");
@@ -262,7 +262,7 @@ public class EventsTests : Driver
 		Start("Prologue");
 		Run("wait 4");
 		Assert.Contains("Welcome! Your friends need you.", Run("screen"));
-		Run("click 512 465");
+		Run("click 960 665");
 		Run("wait 0.1");
 		Assert.DoesNotContain("Welcome!", Run("screen"));
 		Run("wait 8");
@@ -278,10 +278,10 @@ public class EventsTests : Driver
 		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
 		Monster monster = GameObject.FindWithTag("Monster").GetComponent<Monster>();
 		Assert.False(monster.enabled);
-		Run("click 657 737");
+		Run("click 1230 782");
 		Run("wait 0.1");
 		Assert.Contains("Currently only blue booster is activated", Run("screen"));
-		Run("click 657 737");
+		Run("click 1230 782");
 		Run("wait 0.1");
 		Assert.DoesNotContain("Currently only blue booster", Run("screen"));
 		Assert.True(PuzzleBoard.Instance.playerControlEnabled);

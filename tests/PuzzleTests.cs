@@ -8,7 +8,7 @@ public class PuzzleTests : Driver
 	/// <summary>Where the board's cell is on the screen, as "x y".</summary>
 	private static string Cell(int col, int row)
 	{
-		return (37.5f + 40.5f * col) + " " + (567f - 40.5f * row);
+		return (133.59375f + 63.28125f * col) + " " + (885.9375f - 63.28125f * row);
 	}
 
 	/// <summary>Starts Level1-1 with the loadout and waits for the end of the countdown.</summary>
@@ -60,10 +60,10 @@ public class PuzzleTests : Driver
 		StartRound();
 		MonsterEnergy energy = GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>();
 		energy.currentEnergy = 50;
-		Run("click 240 618");
+		Run("click 450 966");
 		Run("wait 0.5");
 		int rows = PuzzleBoard.Instance.allBlocksInPlay.Count;
-		Run("click 240 618");
+		Run("click 450 966");
 		Run("wait 0.5");
 		Assert.Equal(rows + PuzzleBoard.NCOL, PuzzleBoard.Instance.allBlocksInPlay.Count);
 		Lay("YYYBB");
@@ -128,7 +128,7 @@ public class PuzzleTests : Driver
 		StartRound();
 		Lay(Enumerable.Range(0, PuzzleBoard.NROW).Select(r => r % 2 == 0 ? "BPYGBPYGBPY" : "YGBPYGBPYGB").ToArray());
 		PuzzleBoard.Instance.shiftEnabled = true;
-		Run("click 240 618");
+		Run("click 450 966");
 		Run("wait 0.1");
 		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
 		Assert.True(PuzzleBoard.Instance.allBlocksInPlay.All(b => b.paralyzed));

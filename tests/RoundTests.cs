@@ -5,15 +5,15 @@ using Xunit;
 /// <summary>
 /// A level's round (job 8), its help and popups (job 17) and the scores sent to Kongregate (job 19), through Play's
 /// level scenes; then the rules they rest on: the grades, the next level's unlock after a won round, the submitted scores.
-/// On screen: the pause button at (520, 40); the how-to popup's OK at (512, 508) and Help at (284, 436); the help
-/// overlay's Back at (835, 640); the scoring page's Replay or Return at (392, 588), Next or Retry at (632, 588).
+/// On screen: the pause button at (968, 64); the how-to popup's OK at (960, 796) and Help at (535, 682); the help
+/// overlay's Back at (1565, 1000); the scoring page's Replay or Return at (730, 919), Next or Retry at (1190, 919).
 /// </summary>
 public class RoundTests : Driver
 {
-	private const string Pause = "520 40", PopupOk = "512 508", PopupHelp = "284 436", HelpBack = "835 640";
-	private const string ReplayOrReturn = "392 588", NextOrRetry = "632 588";
-	private const string Portal = "547 682", PortalMonster = "528 590";
-	private static readonly string[] ourFriendBuildings = { "675 566", "931 566" };
+	private const string Pause = "968 64", PopupOk = "960 796", PopupHelp = "535 682", HelpBack = "1565 1000";
+	private const string ReplayOrReturn = "730 919", NextOrRetry = "1190 919";
+	private const string Portal = "1090 1066", PortalMonster = "1060 922";
+	private static readonly string[] ourFriendBuildings = { "1290 884", "1690 884" };
 
 	/// <summary>Starts the level (its environment and level the current ones), without a loadout, and waits for the end of the countdown.</summary>
 	private void StartRound(int env = 1, int level = 1)
@@ -96,7 +96,7 @@ public class RoundTests : Driver
 		Run("wait 3");
 		Assert.True(PuzzleBoard.Instance.playerControlEnabled && ControlManager.Instance.controlCharacterEnabled);
 		Run("wait 1");
-		Assert.Contains("Label [699,16,152,40] \"01:\"", Run("screen"));
+		Assert.Contains("Label [1343,25,285,62] \"01:\"", Run("screen"));
 
 		Run("click " + Pause);
 		float paused = ElapsedTime();
@@ -134,25 +134,25 @@ public class RoundTests : Driver
 		string help = Run("screen");
 		Assert.Contains("\"( Battlefield )\"", help);
 		Assert.Contains("\"Help BATTLE 1\"", help);
-		Assert.Contains("Label [448,484,128,48] \"OK\" disabled", help);
-		Run("click 230 480");
+		Assert.Contains("Label [840,760,240,72] \"OK\" disabled", help);
+		Run("click 433 750");
 		Run("wait 0.1");
 		Assert.Contains("\"Help SPECIAL 1\"", Run("screen"));
 		Run("click " + HelpBack);
 		Run("wait 0.1");
 		help = Run("screen");
 		Assert.DoesNotContain("Help Base", help);
-		Assert.Contains("Label [448,484,128,48] \"OK\"\n", help);
+		Assert.Contains("Label [840,760,240,72] \"OK\"\n", help);
 		Run("click " + PopupOk);
 		Assert.True(PlayerPrefsManager.HasSeenHowToUsePowerUp());
 
 		Run("wait 7");
-		Run("move 75 702");
+		Run("move 192 1097");
 		Run("wait 0.5");
 		Assert.Contains(Localization.GetTranslation("HUD_TOKEN_TOOLTIP"), Run("screen"));
 
 		// a hint box as the level's events open one, pointing down at the ground
-		HintBox hint = HintBoxManager.Instance.AddHint("Click the house", new Vector2(600, 300), new Vector2(600, 500), 0);
+		HintBox hint = HintBoxManager.Instance.AddHint("Click the house", new Vector2(1100, 600), new Vector2(1170, 800), 0);
 		Run("wait 0.5");
 		string shown = Run("screen");
 		Assert.Contains("\"Click the house\"", shown);
@@ -170,7 +170,7 @@ public class RoundTests : Driver
 		{
 			SignIn();
 			StartRound(1, 2);
-			Run("click 803 566"); // the token building
+			Run("click 1490 884"); // the token building
 			Run("wait 12"); // beaten, then the monster stands and beats the enemies that come
 			Assert.Contains(1u, KongregatePage.scores["Objects_Killed"]);
 			Assert.Contains(1u, KongregatePage.scores["Enemies_Killed"]);

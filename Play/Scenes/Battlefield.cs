@@ -24,9 +24,10 @@ public static partial class Scenes
 	private static readonly Vector2[] ourBuildingPlaces = { new Vector2(-1.2f, 3.5f), new Vector2(0.8f, 3.5f), new Vector2(2.8f, 3.5f), new Vector2(3.2f, 1.2f) };
 
 	/// <summary>
-	/// The battlefield of a level, seen by the main camera on the right of the screen (x from 480): an orthographic
-	/// view looking down 30 degrees, 64 pixels a world unit. The ground is 8.5 wide (x -4.25 to 4.25) and 5 deep
-	/// (z -0.5 to 4.5), its top at y 0; a ground point (x, 0, z) is at (752 + 64 x, 725 - 32 z) on the screen.
+	/// The battlefield of a level, seen by the main camera on the right of the screen (x from 900): an orthographic
+	/// view looking down 30 degrees, 100 pixels a world unit. The ground is 8.5 wide (x -4.25 to 4.25) and 5 deep
+	/// (z -0.5 to 4.5), its top at y 0; a ground point (x, 0, z) is at (1410 + 100 x, 1133 - 50 z) on the screen,
+	/// a point h above it 86.6 h higher.
 	/// The monster starts at the left, with the portal at its left and the portal monster behind that; the buildings stand at the
 	/// back (friends, tokens, enemy groups), the enemies come from the right, and the house, the cow and the tree
 	/// stand behind the ground.
@@ -98,8 +99,8 @@ public static partial class Scenes
 		counter.tag = "FriendCounter";
 		Add<FriendsSavedCounter>(counter, f =>
 		{
-			f.rect = new Rect(904, 16, 104, 40);
-			f.background = Tex("Friends Saved", 104, 40);
+			f.rect = new Rect(1695, 25, 195, 62);
+			f.background = Tex("Friends Saved", 195, 62);
 			f.style = new GUIStyle();
 		});
 
@@ -208,9 +209,9 @@ public static partial class Scenes
 	{
 		return Add<HPBar>(Obj("HP Bar", parent, 0f, y, 0f), h =>
 		{
-			h._rect = new Rect(0, 0, 40, 6);
-			h.emptyImage = Tex("HP Empty", 40, 6);
-			h.fillImage = Tex("HP Fill", 40, 6);
+			h._rect = new Rect(0, 0, 64, 10);
+			h.emptyImage = Tex("HP Empty", 64, 10);
+			h.fillImage = Tex("HP Fill", 64, 10);
 		});
 	}
 

@@ -39,12 +39,12 @@ public static partial class Scenes
 	private static void Hints()
 	{
 		GameObject pointer = Engine.NewPrefab("Mouse Click Hint");
-		Add<GUIStaticSprite>(pointer, s => { s._rect = new Rect(0, 0, 48, 48); s.image = Tex("Click Hint Ring", 48, 48); });
+		Add<GUIStaticSprite>(pointer, s => { s._rect = new Rect(0, 0, 75, 75); s.image = Tex("Click Hint Ring", 75, 75); });
 		Add<GUIAnimatedSprite>(pointer, s =>
 		{
-			s._rect = new Rect(0, 0, 32, 32);
-			s.packedSpritesSheet = Tex("Click Hint Hand", 64, 32);
-			s.spriteWidth = s.spriteHeight = 32;
+			s._rect = new Rect(0, 0, 50, 50);
+			s.packedSpritesSheet = Tex("Click Hint Hand", 100, 50);
+			s.spriteWidth = s.spriteHeight = 50;
 			s.numberOfColumn = s.numberOfFrames = 2;
 			s.fps = 4;
 			s.animate = true;
@@ -96,7 +96,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The prologue. The UFO comes down (the puzzle camera starts below it, and stops 4.5 lower than in the other levels,
-	/// so the board shows 270 pixels higher) and drops the monster left of the field; the cow and the cat wait in the field and each gives a lesson: the cow the puzzle
+	/// so the board shows 421.875 pixels higher) and drops the monster left of the field; the cow and the cat wait in the field and each gives a lesson: the cow the puzzle
 	/// (the board opens, a bomber hits the monster, crashes refill its energy), the cat the battle (a building is
 	/// beaten to free a friend). Then one more crash, the portal, the interrupted teleport, the scientist, the friends
 	/// taken away and the survival finale, which leads to the intro movie. The evil flower, whose enemies come out before
@@ -254,8 +254,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The first tutorial: once the round is set up a welcome popup (OK closes it); the first blue crash brings a
-	/// two-page popup on the ability meter with an arrow, the first dropped token one on tokens (Next, then OK).
+	/// The first tutorial: once the round is set up a welcome popup, centred at y 460 where an error popup stops
+	/// (OK closes it); the first blue crash brings a two-page popup on the ability meter (centred, at y 655, its
+	/// button at (1230, 782)) with an arrow, the first dropped token one on tokens (Next, then OK).
 	/// </summary>
 	private static void FirstTutorial()
 	{
@@ -263,24 +264,25 @@ public static partial class Scenes
 		GameObject popup = Engine.NewPrefab("Tutorial Popup");
 		PopUpDialog dialog = Add<PopUpDialog>(popup, d =>
 		{
-			d._rect = new Rect(0, 0, 400, 110);
-			d.cardBox = Tex("Tutorial Card", 400, 110);
-			d.textRect = new Rect(10, 10, 380, 48);
+			d._rect = new Rect(0, 0, 750, 172);
+			d.cardBox = Tex("Tutorial Card", 750, 172);
+			d.textRect = new Rect(19, 16, 712, 75);
 			d.textStyle = new GUIStyle();
-			d.buttonNext = Button("Button Next", popup.transform, 300, 62, 90, 40, "OK");
+			d.buttonNext = Button("Button Next", popup.transform, 560, 96, 170, 62, "OK");
 		});
 		GameObject arrow = Engine.NewPrefab("Tutorial Arrow");
 		GUIAnimatedSprite pointing = Add<GUIAnimatedSprite>(arrow, a =>
 		{
-			a._rect = new Rect(0, 0, 48, 48);
-			a.packedSpritesSheet = Tex("Tutorial Arrow", 96, 48);
-			a.spriteWidth = a.spriteHeight = 48;
+			a._rect = new Rect(0, 0, 75, 75);
+			a.packedSpritesSheet = Tex("Tutorial Arrow", 150, 75);
+			a.spriteWidth = a.spriteHeight = 75;
 			a.numberOfColumn = a.numberOfFrames = 2;
 			a.fps = 4;
 		});
 		Add<TutorialLevel1>(tutorial, t => { t.popUpPrefab = dialog; t.arrowPointingPrefab = pointing; });
 		ErrorPopup intro = ErrorPopup(), message = ErrorPopup();
-		intro._rect.y = message._rect.y = 260;
+		intro._rect.x = message._rect.x = (GUIX.DefaultScreenWidth - intro._rect.width) / 2;
+		intro._rect.y = message._rect.y = 460;
 		intro.msgError.text = "Welcome! Your friends need you. Get ready...";
 		Add<TutorialBase>(tutorial, t =>
 		{
@@ -288,8 +290,8 @@ public static partial class Scenes
 			t.messagePopup = message;
 			t.arrowPointingPrefab = Add<GUIAnimatedSprite>(Obj("Tutorial Base Arrow", tutorial.transform), a =>
 			{
-				a._rect = new Rect(0, 0, 48, 48);
-				a.packedSpritesSheet = Tex("Tutorial Arrow", 48, 48);
+				a._rect = new Rect(0, 0, 75, 75);
+				a.packedSpritesSheet = Tex("Tutorial Arrow", 75, 75);
 			});
 		});
 	}
@@ -300,8 +302,8 @@ public static partial class Scenes
 		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
 		return timer != null ? timer : Add<GameTimer>(Obj("Game Timer"), t =>
 		{
-			t.m_rect = new Rect(904, 60, 104, 32);
-			t.m_timerDisplay = Tex("Timer", 104, 32);
+			t.m_rect = new Rect(1695, 94, 195, 50);
+			t.m_timerDisplay = Tex("Timer", 195, 50);
 			t.m_style = new GUIStyle();
 		});
 	}

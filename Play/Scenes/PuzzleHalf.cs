@@ -4,14 +4,15 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// Where the puzzle is: its world (far from the battlefield, so that neither camera sees the other's objects),
-	/// and its camera on the left of the screen, 480 pixels wide, 60 pixels a world unit.
+	/// and its camera on the left of the screen, 900 pixels wide, 93.75 pixels a world unit.
 	/// </summary>
 	internal const float PuzzleX = 100f, PuzzleViewWidth = 0.46875f;
 
 	/// <summary>
 	/// The puzzle half of a level: the puzzle camera, and the UFO ("Puzzle/Puzzle UFO") with the board (11 x 13 cells
-	/// of 40.5 pixels: column c at x 37.5 + 40.5 c, row r at y 567 - 40.5 r on the screen), the stash under it
-	/// (y 618), the power-up and ability icons and the monster's energy bar (y 702); the block pool, the ability and
+	/// of 63.28 pixels: column c at x 133.59 + 63.28 c, row r at y 885.94 - 63.28 r on the screen), the stash under it
+	/// (at 450, 966, with its hint arrows beside it), the power-up (x 192) and ability (x 708) icons and the monster's
+	/// energy bar (x 450) at y 1097, their tooltips above them; the block pool, the ability and
 	/// power-up meters and the power-up effects under "Managers". The UFO, the board and the stash start disabled:
 	/// MainGame turns them on.
 	/// </summary>
@@ -85,8 +86,8 @@ public static partial class Scenes
 		Box(stashObject, 7.425f, 0.675f, 0.2f, 0f, 0f, -1f);
 		Add<PuzzleStash>(stashObject, s =>
 		{
-			s._rect = new Rect(0, 598, 36, 40);
-			s.hintArrow = Tex("Stash Hint Arrow", 36, 40);
+			s._rect = new Rect(46, 935, 56, 62);
+			s.hintArrow = Tex("Stash Hint Arrow", 56, 62);
 			s.blockSizeInStash = Block.blockSize;
 			s.fillDelay = 0.5f;
 			s.randomizedPatternEnabled = true;
@@ -207,10 +208,10 @@ public static partial class Scenes
 		Renderer emptyRenderer = Plane("Empty Icon", t, 0f, 0f, 0.1f).GetComponent<Renderer>();
 		GUITooltip tooltip = Add<GUITooltip>(Obj("Tooltip", t), g =>
 		{
-			g._rect = new Rect(x < 0 ? 20 : 220, 620, 240, 40);
+			g._rect = new Rect(x < 0 ? 106 : 419, 969, 375, 62);
 			g.style = new GUIStyle();
-			g.minSize = new Vector2(240, 40);
-			g.fixedWidth = 240;
+			g.minSize = new Vector2(375, 62);
+			g.fixedWidth = 375;
 		});
 		Material[] fill = new Material[4], empty = new Material[4];
 		GameObject[] explosions = new GameObject[4];

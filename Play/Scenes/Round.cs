@@ -3,18 +3,19 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>
-	/// The round of a level: MainGame (or MainGameTutorial) with the objective text, the 3-2-1 countdown digits and the
-	/// how-to popups of the ability and the power-up (600x360, centred: OK at (512, 508), Help at (284, 436) on screen);
-	/// the timer at the top of the battlefield (736, 16, 152, 40); the pause button at (496, 16, 48, 48) with the level's
-	/// name beside it, and the pause screen that MainGame enables after the countdown; the scoring page; the help
-	/// overlay; the hint boxes and speech bubbles of the level's events.
+	/// The round of a level: MainGame (or MainGameTutorial) with the objective text, the 3-2-1 countdown digits (which
+	/// shrink from 700x700 to 200x200, both centred on the screen) and the how-to popups of the ability and the power-up
+	/// (1120x560, centred: OK at (960, 796), Help at (535, 682) on screen); the timer at the top of the battlefield
+	/// (1380, 25, 285, 62); the pause button at (928, 24, 80, 80) with the level's name beside it, and the pause screen
+	/// that MainGame enables after the countdown; the scoring page; the help overlay; the hint boxes and speech bubbles
+	/// of the level's events.
 	/// </summary>
 	private static void Round(int env, int level, bool tutorial)
 	{
 		GameObject round = Obj("Main Game");
 		Transform t = round.transform;
 		Add<AudioSource>(round);
-		TextLabel objective = Label("Friends To Save", t, new Rect(212, 300, 600, 24), "");
+		TextLabel objective = Label("Friends To Save", t, new Rect(360, 470, 1200, 38), "");
 		GUIStaticSprite[] digits = new GUIStaticSprite[3];
 		for (int i = 0; i < 3; i++)
 		{
@@ -22,8 +23,8 @@ public static partial class Scenes
 			int n = i + 1;
 			digits[i] = Add<GUIStaticSpriteWithAlpha>(digit, d =>
 			{
-				d._rect = new Rect(448, 320, 128, 128);
-				d.image = Tex("Countdown " + n, 128, 128);
+				d._rect = new Rect(860, 500, 200, 200);
+				d.image = Tex("Countdown " + n, 200, 200);
 				d._tint = Color.white;
 			});
 			Add<GUIRectAnimator>(digit, a => a.duration = 0.5f);
@@ -43,8 +44,8 @@ public static partial class Scenes
 		if (tutorial) Add<MainGameTutorial>(round, init); else Add<MainGame>(round, init);
 		Add<GameTimer>(round, g =>
 		{
-			g.m_rect = new Rect(736, 16, 152, 40);
-			g.m_timerDisplay = Tex("Timer", 152, 40);
+			g.m_rect = new Rect(1380, 25, 285, 62);
+			g.m_timerDisplay = Tex("Timer", 285, 62);
 			g.m_style = new GUIStyle();
 		});
 		ScoringPage(t);
@@ -52,10 +53,10 @@ public static partial class Scenes
 		Add<PauseScreen>(Obj("Pause Screen"), p => p.overlayTexture = Tex("Pause Overlay", 16, 16));
 		Add<PauseScreenButton>(Obj("Pause Button"), b =>
 		{
-			b.buttonImage = Tex("Pause Button", 48, 48);
-			b.buttonRect = new Rect(496, 16, 48, 48);
+			b.buttonImage = Tex("Pause Button", 80, 80);
+			b.buttonRect = new Rect(928, 24, 80, 80);
 			b.labelText = env == 0 ? "Prologue" : "Level " + env + "-" + level;
-			b.labelRect = new Rect(552, 28, 160, 24);
+			b.labelRect = new Rect(1020, 44, 300, 38);
 		});
 		HelpOverlay();
 		HintBoxes();
@@ -72,24 +73,24 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A how-to popup: title and description keys, the help button with its hint, an OK button; it slides in from above the screen.</summary>
+	/// <summary>A how-to popup: title and description keys, the help button with its hint, an OK button; it slides in from above the screen and out below it.</summary>
 	private static UsagePopup Popup(string name, Transform parent, string title, string description)
 	{
 		GameObject popup = Obj(name, parent);
 		Transform p = popup.transform;
 		return Add<UsagePopup>(popup, u =>
 		{
-			u._rect = new Rect(0, 0, 600, 360);
-			u.windowBackground = Tex(name, 600, 360);
+			u._rect = new Rect(0, 0, 1120, 560);
+			u.windowBackground = Tex(name, 1120, 560);
 			u.overlayTexture = Tex("Popup Overlay", 16, 16);
-			u.arrowImage = Tex("Popup Arrow", 32, 32);
-			u.arrowRect = new Rect(10, 150, 32, 32);
-			u.title = Label("Title", p, new Rect(40, 20, 520, 24), title);
-			u.subtitle = Label("Subtitle", p, new Rect(40, 50, 520, 24), "");
-			u.description = Label("Description", p, new Rect(40, 100, 520, 96), description);
-			u.helpHint = Label("Help Hint", p, new Rect(130, 222, 430, 24), "COMMON_USE_HELP_HINT");
-			u.buttonOk = PopupButton("Button OK", p, new Rect(236, 280, 128, 48), "");
-			u.buttonHelp = PopupButton("Button Help", p, new Rect(24, 212, 96, 40), "Help");
+			u.arrowImage = Tex("Popup Arrow", 50, 50);
+			u.arrowRect = new Rect(20, 235, 50, 50);
+			u.title = Label("Title", p, new Rect(75, 30, 970, 38), title);
+			u.subtitle = Label("Subtitle", p, new Rect(75, 78, 970, 38), "");
+			u.description = Label("Description", p, new Rect(75, 156, 970, 150), description);
+			u.helpHint = Label("Help Hint", p, new Rect(245, 347, 800, 38), "COMMON_USE_HELP_HINT");
+			u.buttonOk = PopupButton("Button OK", p, new Rect(440, 440, 240, 72), "");
+			u.buttonHelp = PopupButton("Button Help", p, new Rect(45, 331, 180, 62), "Help");
 			popup.GetComponent<GUIStuffMover>().duration = 0.5f;
 		});
 	}
@@ -114,7 +115,7 @@ public static partial class Scenes
 	/// <summary>
 	/// The scoring page, under the object with the timer: it drops from above the screen when the round ends, with the
 	/// win or lose stamp, the time taken, a saved, missed or lost icon for each friend, a comment and the grade stamp;
-	/// then Replay at (292, 560, 200, 56) and Next at (532, 560, 200, 56) after a win, Return and Retry there after a loss.
+	/// then Replay at (540, 875, 380, 88) and Next at (1000, 875, 380, 88) after a win, Return and Retry there after a loss.
 	/// </summary>
 	private static void ScoringPage(Transform round)
 	{
@@ -124,26 +125,26 @@ public static partial class Scenes
 		Add<GUIStuffMover>(page, m => m.duration = 1f);
 		Add<ScoringPage>(page, s =>
 		{
-			s._rect = new Rect(0, -768, 1024, 768);
-			s.saveFriendBox = Tex("Friends Box", 560, 130);
-			s.textBox = Tex("Text Box", 560, 50);
-			s.gradeStampRect = new Rect(640, 250, 140, 140);
-			s.timeRect = new Rect(232, 190, 560, 50);
-			s.saveFriendRect = new Rect(232, 260, 560, 130);
-			s.textRect = new Rect(232, 410, 560, 60);
-			s.winStamp = MapSprite("Stage Clear", p, new Rect(312, 60, 400, 100));
-			s.loseStamp = MapSprite("Game Over", p, new Rect(312, 60, 400, 100));
-			s.savedIconPrefab = ScoringIcon("Friend Saved", 317, 300);
-			s.ripIconPrefab = ScoringIcon("Friend Lost", 317, 300);
-			s.missIconPrefab = ScoringIcon("Friend Missed", 317, 300);
-			s.timeTakenText = Label("Time Taken", p, new Rect(252, 204, 0, 0), "");
-			s.timeText = Label("Time", p, new Rect(600, 204, 0, 0), "");
-			s.friendText = Label("Friends Saved", p, new Rect(252, 268, 0, 0), "");
-			s.commentText = Label("Comment", p, new Rect(252, 430, 0, 0), "");
-			s.buttonReplay = PopupButton("Button Replay", p, new Rect(292, 560, 200, 56), "");
-			s.buttonNext = PopupButton("Button Next", p, new Rect(532, 560, 200, 56), "");
-			s.buttonReturn = PopupButton("Button Return", p, new Rect(292, 560, 200, 56), "");
-			s.buttonRetry = PopupButton("Button Retry", p, new Rect(532, 560, 200, 56), "");
+			s._rect = new Rect(0, -1200, 1920, 1200);
+			s.saveFriendBox = Tex("Friends Box", 1050, 203);
+			s.textBox = Tex("Text Box", 1050, 78);
+			s.gradeStampRect = new Rect(1200, 390, 220, 220);
+			s.timeRect = new Rect(435, 297, 1050, 78);
+			s.saveFriendRect = new Rect(435, 406, 1050, 203);
+			s.textRect = new Rect(435, 641, 1050, 94);
+			s.winStamp = MapSprite("Stage Clear", p, new Rect(585, 94, 750, 156));
+			s.loseStamp = MapSprite("Game Over", p, new Rect(585, 94, 750, 156));
+			s.savedIconPrefab = ScoringIcon("Friend Saved", 594, 469);
+			s.ripIconPrefab = ScoringIcon("Friend Lost", 594, 469);
+			s.missIconPrefab = ScoringIcon("Friend Missed", 594, 469);
+			s.timeTakenText = Label("Time Taken", p, new Rect(473, 319, 0, 0), "");
+			s.timeText = Label("Time", p, new Rect(1125, 319, 0, 0), "");
+			s.friendText = Label("Friends Saved", p, new Rect(473, 419, 0, 0), "");
+			s.commentText = Label("Comment", p, new Rect(473, 672, 0, 0), "");
+			s.buttonReplay = PopupButton("Button Replay", p, new Rect(540, 875, 380, 88), "");
+			s.buttonNext = PopupButton("Button Next", p, new Rect(1000, 875, 380, 88), "");
+			s.buttonReturn = PopupButton("Button Return", p, new Rect(540, 875, 380, 88), "");
+			s.buttonRetry = PopupButton("Button Retry", p, new Rect(1000, 875, 380, 88), "");
 			s.delayBeforeShowing = 0.5f;
 			s.sfxGameWin = Clip("Game Win");
 			s.sfxGameLose = Clip("Game Lose");
@@ -159,8 +160,8 @@ public static partial class Scenes
 	{
 		return Add<GUIAnimatedSprite>(Engine.NewPrefab(name), s =>
 		{
-			s._rect = new Rect(x, y, 64, 64);
-			s.packedSpritesSheet = Tex(name, 64, 64);
+			s._rect = new Rect(x, y, 100, 100);
+			s.packedSpritesSheet = Tex(name, 100, 100);
 		});
 	}
 
@@ -175,7 +176,7 @@ public static partial class Scenes
 			h.style = new GUIStyle();
 			h.backgroundImage = Tex("Hint Box", 64, 64);
 			string[] arrows = { "Up", "Right", "Down", "Left" };
-			for (int i = 0; i < 4; i++) h.arrowImage[i] = Tex("Hint Arrow " + arrows[i], 32, 32);
+			for (int i = 0; i < 4; i++) h.arrowImage[i] = Tex("Hint Arrow " + arrows[i], 50, 50);
 			h.popupSound = Clip("Hint Popup");
 		});
 		hint.GetComponent<GUISizeAnimator>().duration = 0.3f;
@@ -183,7 +184,9 @@ public static partial class Scenes
 		SpeechBubble speechBubble = Add<SpeechBubble>(bubble, b =>
 		{
 			b.style = new GUIStyle();
-			b.tailImage = Tex("Bubble Tail", 32, 24);
+			b.tailImage = Tex("Bubble Tail", 50, 38);
+			// the box reaches left from its speaker, so that one at the right of the field keeps it on the screen
+			b.tail = SpeechBubble.BubbleTail.BottomRight;
 			b.sourceOffset = new Vector3(0f, 2f, 0f);
 		});
 		Add<HintBoxManager>(Obj("Hint Box Manager"), m =>
