@@ -262,7 +262,7 @@ public class EventsTests : Driver
 		Start("Prologue");
 		Run("wait 4");
 		Assert.Contains("Welcome! Your friends need you.", Run("screen"));
-		Run("click 960 665");
+		Run("click 960 750");
 		Run("wait 0.1");
 		Assert.DoesNotContain("Welcome!", Run("screen"));
 		Run("wait 8");

@@ -281,7 +281,6 @@ public static partial class Scenes
 		});
 		Add<TutorialLevel1>(tutorial, t => { t.popUpPrefab = dialog; t.arrowPointingPrefab = pointing; });
 		ErrorPopup intro = ErrorPopup(), message = ErrorPopup();
-		intro._rect.x = message._rect.x = (GUIX.DefaultScreenWidth - intro._rect.width) / 2;
 		intro._rect.y = message._rect.y = 460;
 		intro.msgError.text = "Welcome! Your friends need you. Get ready...";
 		Add<TutorialBase>(tutorial, t =>

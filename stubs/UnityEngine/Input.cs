@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			myMouse = Vector3.zero;
+			myMouse = new Vector3(0f, Screen.height, 0f);   // the top left of the screen, until the host moves it
 			for (int i = 0; i < myHeld.Length; i++) myHeld[i] = myWasHeld[i] = myDown[i] = myUp[i] = false;
 			myKeysHeld.Clear();
 			myKeysWereHeld.Clear();
