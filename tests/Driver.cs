@@ -16,12 +16,13 @@ public abstract class Driver : IDisposable
 	private static Dictionary<FieldInfo, object> ourStartValues;
 
 	/// <summary>
-	/// Each test is a new run of the game: a fresh save file, nobody listening for messages, and the game's static
-	/// flags, counters and settings as they were at the first test's start.
+	/// Each test is a new run of the game: a fresh save file, the same seed of Random (the RANDOM_SEED setting), nobody
+	/// listening for messages, and the game's static flags, counters and settings as they were at the first test's start.
 	/// </summary>
 	protected Driver()
 	{
 		PlayerPrefs.path = myPrefs;
+		Environment.SetEnvironmentVariable("RANDOM_SEED", "12345");
 		if (ourStartValues == null)
 		{
 			ourStartValues = new Dictionary<FieldInfo, object>();

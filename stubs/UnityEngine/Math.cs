@@ -453,12 +453,16 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Seeded anew at each start, as Unity is at each launch; the RANDOM_SEED setting, a whole number, fixes the seed.</summary>
 	public static class Random
 	{
-		internal const int Seed = 12345;
-		private static System.Random myRandom = new System.Random(Seed);
+		private static System.Random myRandom = new System.Random();
 
-		internal static void Reset() { myRandom = new System.Random(Seed); }
+		internal static void Reset()
+		{
+			int seed;
+			myRandom = int.TryParse(Environment.GetEnvironmentVariable("RANDOM_SEED"), out seed) ? new System.Random(seed) : new System.Random();
+		}
 
 		public static float value { get { return (float)myRandom.NextDouble(); } }
 
