@@ -55,6 +55,8 @@ public class BattlefieldTests : Driver
 		Run("wait 2");
 		Assert.Equal(Monster.State.Attack, myMonster.state);
 		Assert.True(Building(2).hitPoints < 5);
+		// its HP bar, shown under the mouse, is filled as wide as the HP left: the fill is cut to its group
+		Assert.Contains("," + (64f * Building(2).hitPoints / 5).ToString("0") + ",10] \"HP Fill\"", Run("screen"));
 	}
 
 	[Fact]

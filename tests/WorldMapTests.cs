@@ -126,7 +126,7 @@ public class WorldMapTests : Driver
 		Assert.DoesNotContain("Popup Window", Run("screen"));
 		Assert.False(PlayerPrefsManager.HasNew);
 		Run("click 1160 600"); // the new portal is open
-		Run("wait 0.1");
+		Run("wait 1.1"); // the window slid in: its title is on the screen
 		Assert.Contains("\"Choose your equipment\"", Run("screen"));
 
 		// as a won 1-4 leaves it: the city opens, with the cat, announced on the countryside's map

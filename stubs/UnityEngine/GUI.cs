@@ -32,8 +32,9 @@ namespace UnityEngine
 	public static class GUI
 	{
 		private static Color myColor = Color.white;
-		private static readonly List<Vector2> myGroups = new List<Vector2>();
+		private static readonly List<KeyValuePair<Vector2, Rect>> myGroups = new List<KeyValuePair<Vector2, Rect>>();
 		private static Vector2 myGroupOffset;
+		private static Rect myGroupClip;   // the inner group's rect cut by the groups around it, from the GUI's top left
 		private static List<DrawCall> myCalls = new List<DrawCall>();
 		private static string myOwner = "";
 		private static int myControl;
@@ -111,9 +112,24 @@ namespace UnityEngine
 			return new Rect(minX, minY, corners.Max(c => c.x) - minX, corners.Max(c => c.y) - minY);
 		}
 
+		/// <summary>Records a drawing; inside a group, only its part inside the group (and the groups around it), as Unity clips it.</summary>
 		private static void Record(string kind, Rect r, string text)
 		{
+			if (myGroups.Count > 0)
+			{
+				Vector2 o = myGroupOffset;
+				Rect cut = Cut(new Rect(r.x + o.x, r.y + o.y, r.width, r.height), myGroupClip);
+				if (cut.width <= 0f || cut.height <= 0f) return;
+				r = new Rect(cut.x - o.x, cut.y - o.y, cut.width, cut.height);
+			}
 			myCalls.Add(new DrawCall { kind = kind, rect = ToScreen(r), text = text, alpha = myColor.a, enabled = enabled, owner = myOwner });
+		}
+
+		/// <summary>The part of the rect inside the clip.</summary>
+		private static Rect Cut(Rect r, Rect clip)
+		{
+			float xMin = Math.Max(r.x, clip.x), yMin = Math.Max(r.y, clip.y);
+			return new Rect(xMin, yMin, Math.Min(r.xMax, clip.xMax) - xMin, Math.Min(r.yMax, clip.yMax) - yMin);
 		}
 
 		private static string NextControl()
@@ -214,8 +230,10 @@ namespace UnityEngine
 
 		public static void BeginGroup(Rect position)
 		{
-			myGroups.Add(myGroupOffset);
-			myGroupOffset = new Vector2(myGroupOffset.x + position.x, myGroupOffset.y + position.y);
+			Rect clip = new Rect(myGroupOffset.x + position.x, myGroupOffset.y + position.y, position.width, position.height);
+			myGroups.Add(new KeyValuePair<Vector2, Rect>(myGroupOffset, myGroupClip));
+			myGroupOffset = new Vector2(clip.x, clip.y);
+			myGroupClip = myGroups.Count > 1 ? Cut(clip, myGroupClip) : clip;
 		}
 
 		public static void BeginGroup(Rect position, Texture image)
@@ -227,7 +245,8 @@ namespace UnityEngine
 		public static void EndGroup()
 		{
 			if (myGroups.Count == 0) return;
-			myGroupOffset = myGroups[myGroups.Count - 1];
+			myGroupOffset = myGroups[myGroups.Count - 1].Key;
+			myGroupClip = myGroups[myGroups.Count - 1].Value;
 			myGroups.RemoveAt(myGroups.Count - 1);
 		}
 
