@@ -119,7 +119,7 @@ public static class Host
 		return string.Join("\n", GUI.lastFrame.Select(c => c.ToString()));
 	}
 
-	/// <summary>The active objects, with their path, position and components (a disabled one marked off).</summary>
+	/// <summary>The active objects, with their path, position and components (a disabled one marked off, and what it looks like).</summary>
 	public static string Objects()
 	{
 		StringBuilder s = new StringBuilder();
@@ -128,9 +128,28 @@ public static class Host
 			string path = go.name;
 			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
 			string components = string.Join(", ", go.myComponents.Skip(1).Select(c => c.GetType().Name
-				+ ((c is Renderer && !((Renderer)c).enabled) || (c is Behaviour && !((Behaviour)c).enabled) ? " (off)" : "")));
+				+ ((c is Renderer && !((Renderer)c).enabled) || (c is Behaviour && !((Behaviour)c).enabled) ? " (off)" : "") + Look(c)));
 			s.AppendLine(path + " " + go.transform.position + " [" + components + "]");
 		}
 		return s.ToString().TrimEnd();
+	}
+
+	/// <summary>
+	/// What the component shows, where a script set it: a renderer's picture (its material's texture, else the material)
+	/// and the colours and numbers set on the material (its tint, its cut-off); a block's cut of the block sheet (the
+	/// lower left corner of its sprite, in UV) or that its sprite is hidden.
+	/// </summary>
+	private static string Look(Component c)
+	{
+		Material m = c is Renderer ? ((Renderer)c).myMaterial : null;
+		if (m != null)
+		{
+			return " \"" + (m.mainTexture != null ? m.mainTexture.name : m.name) + "\""
+				+ string.Concat(m.myColors.Select(p => " " + p.Key + " " + p.Value))
+				+ string.Concat(m.myFloats.Select(p => " " + p.Key + " " + p.Value.ToString("0.00", CultureInfo.InvariantCulture)));
+		}
+		Sprite sprite = c is Block ? ((Block)c).sprite : null;
+		if (sprite == null) return "";
+		return sprite.hidden ? " hidden" : string.Format(CultureInfo.InvariantCulture, " cut {0:0.##} {1:0.##}", sprite.lowerLeftUV.x, sprite.lowerLeftUV.y);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,10 @@ public class PuzzleTests : Driver
 		Run("move " + Cell(1, 1));
 		Assert.Equal(3, BlinkingCount());
 		Assert.True(PuzzleBoard.Instance.GetBlockAt(0, 0).blink && PuzzleBoard.Instance.GetBlockAt(1, 0).blink && PuzzleBoard.Instance.GetBlockAt(1, 1).blink);
+		// objects prints them cut from the sheet's blue column and lit row, the yellows from its plain row
+		string objects = Run("objects");
+		Assert.Equal(3, Regex.Matches(objects, @"Puzzle Board/Block.* Block cut 0 0\.25\]").Count);
+		Assert.Equal(3, Regex.Matches(objects, @"Puzzle Board/Block.* Block cut 0\.5 0\.75\]").Count);
 		Run("move " + Cell(3, 2));
 		Assert.Equal(3, BlinkingCount());
 		Run("move " + Cell(8, 8));

@@ -54,8 +54,8 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		private readonly Dictionary<string, Color> myColors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> myFloats = new Dictionary<string, float>();
+		internal readonly Dictionary<string, Color> myColors = new Dictionary<string, Color>();
+		internal readonly Dictionary<string, float> myFloats = new Dictionary<string, float>();
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get; set; }
@@ -81,7 +81,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		private Material myMaterial;
+		internal Material myMaterial;   // none until a script sets or reads it
 
 		public bool enabled { get; set; } = true;
 
