@@ -116,7 +116,7 @@ public static class PlayerPrefsManager
 		PlayerPrefs.SetString(Key(index, "Name"), name);
 	}
 
-	/// <summary>Deletes the profile of that number; the profiles after it move down one number.</summary>
+	/// <summary>Deletes the profile of that number; the profiles after it move down one number. When it was the current one, the first profile left becomes current (none when none is left).</summary>
 	public static void DeleteFromPlayerPrefs(int index)
 	{
 		int count = PlayerCount;
@@ -139,7 +139,7 @@ public static class PlayerPrefsManager
 
 		PlayerPrefs.SetInt("PlayerCount", count - 1);
 		if (PlayerIndex == index)
-			PlayerPrefs.SetInt("PlayerIndex", 0);
+			PlayerPrefs.SetInt("PlayerIndex", PlayerExists(1) ? 1 : 0);
 		else if (PlayerIndex > index)
 			PlayerPrefs.SetInt("PlayerIndex", PlayerIndex - 1);
 	}

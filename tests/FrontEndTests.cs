@@ -127,11 +127,10 @@ public class FrontEndTests : Driver, IDisposable
 
 		Run("click 960 695");
 		Run("wait 1");
-		Run("click 1010 265");
-		Run("click 960 890");
+		Run("click 960 890"); // Ann, the current one, is selected: Bob, the first left, comes next
 		Run("wait 2");
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
-		Assert.Equal("Ann", PlayerPrefsManager.Name);
+		Assert.Contains("\"Bob\"", Run("screen"));
 
 		Run("click 960 695");
 		Run("wait 1");
@@ -139,7 +138,10 @@ public class FrontEndTests : Driver, IDisposable
 		Run("click 1370 890");
 		Run("wait 1");
 		Assert.DoesNotContain("\"Profile Box\"", Run("screen"));
-		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
+		Run("click 580 135");
+		Run("wait 1");
+		Assert.Equal("LevelSelection 1", Run("scene"));
+		Assert.Contains("Label [30,38,24,16] \"Bob\"", Run("screen"));
 	}
 
 	[Fact]

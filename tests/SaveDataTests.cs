@@ -22,6 +22,7 @@ public class SaveDataTests : Driver
 		{
 			PlayerPrefsManager.DeleteFromPlayerPrefs(PlayerPrefsManager.PlayerCount);
 		}
+		Assert.Equal(0, PlayerPrefsManager.PlayerIndex); // none left, none current
 		PlayerPrefsManager.CreateNewPlayer("Bob");
 
 		Assert.Equal(1, PlayerPrefsManager.PlayerCount);
