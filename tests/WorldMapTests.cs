@@ -167,6 +167,7 @@ public class WorldMapTests : Driver
 		Assert.True(Shown(Layout + "Level 2/50/2D/Scenery 2-50 2D"));
 		Assert.False(Shown(Layout + "Level 2/50/3D/Scenery 2-50 3D"));
 		Assert.True(Shown(Layout + "Level 1/100/2D/Scenery 1-100 2D")); // level 1 not played
+		Assert.Contains("Texture [-118,50,750,30] \"Bar Purple\"", Run("screen")); // the restoration before, 25 % of one level of four: its right end at 585 + 47
 
 		Dictionary<int, float> converted = new Dictionary<int, float>();
 		for (int frame = 0; frame < 500 && PlayerPrefsManager.DoConvert > 0; frame++)
@@ -190,6 +191,11 @@ public class WorldMapTests : Driver
 		Run("wait 0.1");
 		Assert.True(GUIManager.Instance.IsLayerEnabled(0));
 		Assert.Equal("LevelSelection 1", Run("scene"));
+		Run("move 960 65");
+		Run("wait 1.1");
+		string bar = Run("screen");
+		Assert.Contains("Texture [22,50,750,30] \"Bar Purple\"", bar); // slid to 25 %
+		Assert.Contains("Box [585,87,264,16] \"Save friends to restore the world\"", bar);
 
 		// the last level of the last environment, every other level restored and every boss beaten
 		NewProfile(4095);
@@ -204,7 +210,13 @@ public class WorldMapTests : Driver
 		Assert.Null(GameObject.Find("Fly-by 2D"));
 		Assert.Null(GameObject.Find("Fly-by 3D"));
 		Assert.True(Shown(Layout + "Level All/2D/Map 2D"));
-		Run("wait 12");
+		Assert.Contains("Texture [491,50,750,30] \"Bar Purple\"", Run("screen")); // 87.5 %
+		Run("wait 1.9");
+		string full = Run("screen");
+		Assert.Contains("\"Bar Flash\"", full);
+		Assert.Contains("Texture [585,50,750,30] \"Bar Yellow\"", full);
+		Assert.Contains("\"Bar Star\"", full);
+		Run("wait 10.1");
 		Assert.True(Shown(Layout + "Level All/3D/Map 3D"));
 		Assert.False(Shown(Layout + "Level All/2D/Map 2D"));
 		Assert.NotNull(GameObject.Find("Fly-by 3D"));

@@ -75,6 +75,8 @@ public static partial class Scenes
 			b.effectFlash = MapSprite("Bar Flash", bar, new Rect(0, 25, 750, 50));
 			b.effectBubble = MapSprite("Bar Bubble", bar, new Rect(0, 25, 60, 50));
 			b.effectStar = MapSprite("Bar Star", bar, new Rect(690, 25, 60, 50));
+			b.effectStar._animate = b.effectStar._playOnce = true; // played once, for a second, when the bar fills
+			b.effectStar.fps = 1f;
 			b.arrowBarYellow = Add<GUIStaticSprite>(Obj("Bar Full", bar), p => { p._rect = new Rect(0, 38, 750, 30); p.image = Tex("Bar Yellow", 750, 30); });
 			b.arrowBarPurple = Tex("Bar Purple", 750, 30);
 			b.tooltip = Add<GUITooltip>(Obj("Bar Tooltip", bar), t =>

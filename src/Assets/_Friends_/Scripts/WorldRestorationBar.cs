@@ -37,9 +37,26 @@ public class WorldRestorationBar : CustomGUIComponent
 	}
 
 	void Awake() {
+		// the purple bar slides in the yellow one's place, its right end at the restoration
+		myBarRect = arrowBarYellow.rect;
+		myMovingBarRect = new Rect(0, 0, myBarRect.width, myBarRect.height);
 	}
 
 	IEnumerator Start() {
+		// the environment's restoration, and before the growth that the world map has yet to show
+		myCurrConversion = PlayerPrefsManager.GetTotalCompletion();
+		myPrevConversion = myCurrConversion;
+		if(PlayerPrefsManager.DoConvert > 0) {
+			float growth = (PlayerPrefsManager.GetConversionNewAmount() - PlayerPrefsManager.GetConversionOldAmount()) / (float)PlayerPrefsManager.LEVELS_PER_ENV;
+			myPrevConversion = Mathf.Max(0f, myCurrConversion - growth);
+		}
+
+		myBarMoveStart = (myPrevConversion / 100f - 1f) * myBarRect.width;
+		myBarMoveEnd = (myCurrConversion / 100f - 1f) * myBarRect.width;
+		myMovingBarRect.x = myBarMoveStart;
+		if(myPrevConversion == 100f) {
+			myState = State.IdleFull;
+		}
 		yield break;
 	}
 
@@ -96,6 +113,8 @@ public class WorldRestorationBar : CustomGUIComponent
 	}
 
 	public override void Draw() {
+		GUI.BeginGroup(rect);
+
 		if(tooltip.enabled && !IsAnimating()) {
 			if(arrowBarYellow.OnHover && !myShowingTooltip) {
 				myShowingTooltip = true;
@@ -107,8 +126,6 @@ public class WorldRestorationBar : CustomGUIComponent
 				tooltip.Reset();
 			}
 		}
-
-		GUI.BeginGroup(rect);
 
 		//Draw Title
 		progressBarTitle.Draw();
