@@ -167,7 +167,7 @@ public class WorldMapTests : Driver
 		Assert.True(Shown(Layout + "Level 2/50/2D/Scenery 2-50 2D"));
 		Assert.False(Shown(Layout + "Level 2/50/3D/Scenery 2-50 3D"));
 		Assert.True(Shown(Layout + "Level 1/100/2D/Scenery 1-100 2D")); // level 1 not played
-		Assert.Contains("Texture [-118,50,750,30] \"Bar Purple\"", Run("screen")); // the restoration before, 25 % of one level of four: its right end at 585 + 47
+		Assert.Contains("Texture [585,50,47,30] \"Bar Purple\"", Run("screen")); // the restoration before, 25 % of one level of four
 
 		Dictionary<int, float> converted = new Dictionary<int, float>();
 		for (int frame = 0; frame < 500 && PlayerPrefsManager.DoConvert > 0; frame++)
@@ -194,7 +194,7 @@ public class WorldMapTests : Driver
 		Run("move 960 65");
 		Run("wait 1.1");
 		string bar = Run("screen");
-		Assert.Contains("Texture [22,50,750,30] \"Bar Purple\"", bar); // slid to 25 %
+		Assert.Contains("Texture [585,50,187,30] \"Bar Purple\"", bar); // slid to 25 %
 		Assert.Contains("Box [585,87,264,16] \"Save friends to restore the world\"", bar);
 
 		// the last level of the last environment, every other level restored and every boss beaten
@@ -210,7 +210,7 @@ public class WorldMapTests : Driver
 		Assert.Null(GameObject.Find("Fly-by 2D"));
 		Assert.Null(GameObject.Find("Fly-by 3D"));
 		Assert.True(Shown(Layout + "Level All/2D/Map 2D"));
-		Assert.Contains("Texture [491,50,750,30] \"Bar Purple\"", Run("screen")); // 87.5 %
+		Assert.Contains("Texture [585,50,656,30] \"Bar Purple\"", Run("screen")); // 87.5 %
 		Run("wait 1.9");
 		string full = Run("screen");
 		Assert.Contains("\"Bar Flash\"", full);

@@ -70,7 +70,7 @@ public static partial class Scenes
 		Transform bar = barObject.transform;
 		selection.worldBar = Add<WorldRestorationBar>(barObject, b =>
 		{
-			b._rect = new Rect(585, 12, 750, 76);
+			b._rect = new Rect(585, 12, 750, 120); // its group holds the tooltip under the bar
 			b.progressBarTitle = MapLabel("Bar Title", bar, 0, 0, "World Restoration");
 			b.effectFlash = MapSprite("Bar Flash", bar, new Rect(0, 25, 750, 50));
 			b.effectBubble = MapSprite("Bar Bubble", bar, new Rect(0, 25, 60, 50));
