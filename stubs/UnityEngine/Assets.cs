@@ -204,6 +204,16 @@ namespace UnityEngine
 	public class ParticleAnimator : Component
 	{
 		public Color[] colorAnimation = { Color.white, Color.white, Color.white, Color.white, Color.white };
+
+		/// <summary>The inspector's Autodestruct: the object goes once the particles of its emitter are gone.</summary>
+		internal bool autodestruct;
+
+		/// <summary>The object has come alive: its emitter sends its particles out once, and they are gone its maxEnergy seconds later.</summary>
+		internal void Begin()
+		{
+			ParticleEmitter emitter = GetComponent<ParticleEmitter>();
+			if (autodestruct && emitter != null && emitter.emit) Destroy(gameObject, emitter.maxEnergy);
+		}
 	}
 
 	public static class RenderSettings

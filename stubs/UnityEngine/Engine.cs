@@ -250,6 +250,7 @@ namespace UnityEngine
 			{
 				if (!t.gameObject.activeInHierarchy) continue;
 				foreach (Behaviour b in t.gameObject.myComponents.OfType<Behaviour>().ToList()) AwakeAndEnable(b);
+				foreach (ParticleAnimator p in t.gameObject.myComponents.OfType<ParticleAnimator>()) p.Begin();
 			}
 		}
 

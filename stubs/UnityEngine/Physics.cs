@@ -136,13 +136,30 @@ namespace UnityEngine
 
 		public void AddTorque(Vector3 torque) { angularVelocity += torque * (Engine.FrameTime / mass); }
 
+		/// <summary>Moves and turns the body; one whose solid collider comes down onto a solid one comes to rest on top of it.</summary>
 		internal void Integrate(float dt)
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
+			Collider own = GetComponent<Collider>();
+			Bounds before = own != null ? own.bounds : new Bounds();
 			transform.position += velocity * dt;
 			float speed = angularVelocity.magnitude;
 			if (speed > 1e-5f) transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+			if (own == null || own.isTrigger || velocity.y > 0f) return;
+			Bounds after = own.bounds;
+			foreach (Collider c in Physics.Colliders())
+			{
+				if (c == own || c.isTrigger || Physics.Ignores(gameObject.layer, c.gameObject.layer)) continue;
+				Bounds other = c.bounds;
+				if (Physics.Overlap(before, other) || !Physics.Overlap(after, other)) continue;
+				// it stops, on the face nearest to the ground
+				Vector3 e = transform.eulerAngles;
+				transform.eulerAngles = new Vector3(Mathf.Round(e.x / 90f) * 90f, Mathf.Round(e.y / 90f) * 90f, Mathf.Round(e.z / 90f) * 90f);
+				transform.position += Vector3.up * (other.max.y - own.bounds.min.y);
+				velocity = angularVelocity = Vector3.zero;
+				return;
+			}
 		}
 	}
 
