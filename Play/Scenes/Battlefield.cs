@@ -88,8 +88,8 @@ public static partial class Scenes
 		GameObject control = Obj("Control Manager", managers);
 		Add<ControlManager>(control, c =>
 		{
-			c.attackIndicator = Sprite("Attack Indicator");
-			c.positionIndicator = Sprite("Position Indicator");
+			c.attackIndicator = Hidden(Sprite("Attack Indicator"));
+			c.positionIndicator = Hidden(Sprite("Position Indicator"));
 			c.mask = 1 | (1 << EnemyLayer) | (1 << BuildingLayer) | (1 << PortalLayer);
 		});
 		GameObject highlight = Plane("Highlight", control.transform);
@@ -235,7 +235,7 @@ public static partial class Scenes
 		GameObject portalMonster = Obj("Portal Monster", null, -3.5f, 0f, 3.9f);
 		portalMonster.tag = "PortalMonster";
 		Box(portalMonster, 0.8f, 1.5f, 0.8f, 0f, 0.75f, 0f, true);
-		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f));
+		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Hidden(Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f)));
 	}
 
 	/// <summary>
@@ -297,7 +297,8 @@ public static partial class Scenes
 			s.sfxAttack = new[] { Clip(type + " Attack") };
 			s.sfxKill = new[] { Clip(type + " Kill") };
 		});
-		PlaneSpriteAnimator walk = Sprite("Walk", e, 0f, 0.5f, 0f, true), attack = Sprite("Attack", e, 0f, 0.5f, 0f, true), die = Sprite("Die", e, 0f, 0.5f, 0f);
+		// hidden until the enemy shows the one it plays
+		PlaneSpriteAnimator walk = Hidden(Sprite("Walk", e, 0f, 0.5f, 0f, true)), attack = Hidden(Sprite("Attack", e, 0f, 0.5f, 0f, true)), die = Hidden(Sprite("Die", e, 0f, 0.5f, 0f));
 		HPBar bar = HealthBar(e, 1.4f);
 		GameObject body = Obj("Body", e);
 		body.tag = "Enemy";
@@ -307,7 +308,10 @@ public static partial class Scenes
 		GameObject wreck = null;
 		if (vehicle)
 		{
+			// thrown up, it comes down to rest on the ground; clicks and characters go through it
 			wreck = Effect(type + " Wreck");
+			wreck.layer = Physics.IgnoreRaycastLayer;
+			Box(wreck, 1f, 0.6f, 0.8f, 0f, 0.3f, 0f);
 			Add<Rigidbody>(wreck);
 			Add<AudioSource>(wreck);
 		}
@@ -392,7 +396,7 @@ public static partial class Scenes
 				b.targetType = TargetHelper.Type.AllFriends;
 				b.amountHealed = 5;
 				b.sfxBoosterHeal = Clip("Booster Heal");
-				b.healingParticlesPrefab = Effect("Healing Particles");
+				b.healingParticlesPrefab = OneShot("Healing Particles");
 			}),
 		};
 	}
@@ -404,7 +408,7 @@ public static partial class Scenes
 	private static void Scenery(int env)
 	{
 		Transform scenery = Obj("Scenery").transform;
-		GameObject smoke = Effect("Smoke");
+		GameObject smoke = OneShot("Smoke");
 		GameObject runningMan = Effect("Running Man");
 		Box(runningMan, 0.4f, 0.8f, 0.4f, 0f, 0.4f, 0f);
 		Add<AudioSource>(runningMan);
@@ -427,7 +431,7 @@ public static partial class Scenes
 		Add<AudioSource>(tree);
 		Add<StormTheTree>(tree, t =>
 		{
-			t.musicalNotes = new[] { Effect("Note 1"), Effect("Note 2") };
+			t.musicalNotes = new[] { OneShot("Note 1"), OneShot("Note 2") };
 			t.sfxPropTreeSing = new[] { Clip("Tree Sing 1"), Clip("Tree Sing 2"), Clip("Tree Sing 3") };
 		});
 

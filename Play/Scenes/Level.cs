@@ -35,12 +35,13 @@ public static partial class Scenes
 		LayerMask.SetLayerName(EnemyLayer, "Enemy");
 		LayerMask.SetLayerName(BuildingLayer, "Building");
 		LayerMask.SetLayerName(PortalLayer, "Portal");
-		// characters walk through each other; they stand on the ground and go round the buildings
+		// characters walk through each other and the wrecks; they stand on the ground and go round the buildings
 		int[] characters = { MonsterLayer, FriendLayer, EnemyLayer };
 		foreach (int a in characters)
 		{
 			foreach (int b in characters) Physics.IgnoreLayerCollision(a, b);
 			Physics.IgnoreLayerCollision(a, PortalLayer);
+			Physics.IgnoreLayerCollision(a, Physics.IgnoreRaycastLayer);
 		}
 
 		Gui();
@@ -93,6 +94,13 @@ public static partial class Scenes
 		});
 	}
 
+	/// <summary>Hides the sprite until its script shows it.</summary>
+	private static PlaneSpriteAnimator Hidden(PlaneSpriteAnimator sprite)
+	{
+		sprite.renderer.enabled = false;
+		return sprite;
+	}
+
 	/// <summary>A box collider of that size and centre.</summary>
 	private static BoxCollider Box(GameObject go, float sx, float sy, float sz, float cx = 0f, float cy = 0f, float cz = 0f, bool trigger = false)
 	{
@@ -104,11 +112,20 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A prefab of an effect that plays once (explosions, smoke, trails, notes).</summary>
+	/// <summary>A prefab of a thing that its scripts bring in and keep or take away themselves (tokens, the hit feedback, the particles that follow the monster, trails, wrecks, the scenery's runners).</summary>
 	private static GameObject Effect(string name)
 	{
 		GameObject prefab = Engine.NewPrefab(name);
 		Add<Renderer>(prefab);
+		return prefab;
+	}
+
+	/// <summary>A prefab of an effect that plays once and goes (explosions, smoke, notes): particles of a second whose animator auto-destructs.</summary>
+	private static GameObject OneShot(string name)
+	{
+		GameObject prefab = Effect(name);
+		Add<ParticleEmitter>(prefab);
+		Add<ParticleAnimator>(prefab, a => a.autodestruct = true);
 		return prefab;
 	}
 }

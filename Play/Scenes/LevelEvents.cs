@@ -247,7 +247,7 @@ public static partial class Scenes
 				e.evilFlowerReplacement = GameObject.Find("Evil Flower Building").GetComponent<Building>();
 				e.evilFlowerReplacement.gameObject.active = false;
 				e.numberOfEnemies = 3;
-				e.explosionPrefab = Effect("Flower Explosion");
+				e.explosionPrefab = OneShot("Flower Explosion");
 				e.cutsceneMusic = Clip("Music Cutscene", 10f);
 			}));
 		Add<ScriptedEventManager>(events, m => { m.tutorialSpaceship = spaceship; m.tutorialBattlefield = battle; });

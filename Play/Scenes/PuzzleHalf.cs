@@ -37,10 +37,10 @@ public static partial class Scenes
 			u.hoverRange = 0.05f;
 			u.propulLeft = Sprite("Propulsion Left", ufo, -3f, -4.6f, 0.5f, true);
 			u.propulRight = Sprite("Propulsion Right", ufo, 3f, -4.6f, 0.5f, true);
-			u.dropLight1 = Sprite("Drop Light 1", ufo, -1f, -6f, 0.5f);
-			u.dropLight2 = Sprite("Drop Light 2", ufo, 0f, -6f, 0.5f);
-			u.dropLight3 = Sprite("Drop Light 3", ufo, 1f, -6f, 0.5f);
-			u.electrocutes = new[] { Sprite("Electrocute Left", ufo, -3.5f, 1f, -2f, true), Sprite("Electrocute Right", ufo, 3.5f, 1f, -2f, true) };
+			u.dropLight1 = Hidden(Sprite("Drop Light 1", ufo, -1f, -6f, 0.5f));
+			u.dropLight2 = Hidden(Sprite("Drop Light 2", ufo, 0f, -6f, 0.5f));
+			u.dropLight3 = Hidden(Sprite("Drop Light 3", ufo, 1f, -6f, 0.5f));
+			u.electrocutes = new[] { Hidden(Sprite("Electrocute Left", ufo, -3.5f, 1f, -2f, true)), Hidden(Sprite("Electrocute Right", ufo, 3.5f, 1f, -2f, true)) };
 			u.electrocutedDuration = 2f;
 			u.sfxPuzzleOverflow = Clip("Puzzle Overflow");
 			u.sfxPuzzleSteam = Clip("Puzzle Steam");
@@ -50,7 +50,7 @@ public static partial class Scenes
 		GameObject[] explosions = new GameObject[4], trails = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			explosions[i] = Effect("Block Explosion " + (Block.Type)i);
+			explosions[i] = OneShot("Block Explosion " + (Block.Type)i);
 			trails[i] = Engine.NewPrefab("Block Trail " + (Block.Type)i);
 			Add<Renderer>(trails[i]);
 			Add<BlockTrail>(trails[i]);
@@ -69,7 +69,7 @@ public static partial class Scenes
 			b.minBlocksToCrash = 3;
 			b.minBlocksToShake = 9;
 			b.blockExplosion0Prefabs = explosions;
-			b.blockExplosion1Prefab = Effect("Big Explosion");
+			b.blockExplosion1Prefab = OneShot("Big Explosion");
 			b.trailPrefabs = trails;
 			b.sfxPuzzleCrashBlock = new System.Collections.Generic.List<AudioClip> { Clip("Crash 1"), Clip("Crash 2"), Clip("Crash 3") };
 			b.sfxPuzzleHighlightCrash = Clip("Highlight");
@@ -171,15 +171,15 @@ public static partial class Scenes
 			Add<FireBlast>(fireBlast, f =>
 			{
 				f.tokenType = Token.Type.FireBlast;
-				f.explosion0Prefab = Effect("Fire Explosion");
-				f.explosion1Prefab = Effect("Fire Smoke");
+				f.explosion0Prefab = OneShot("Fire Explosion");
+				f.explosion1Prefab = OneShot("Fire Smoke");
 				f.sfxFireBlast = Clip("Fire Blast");
 			}),
 			Add<InfiniteCrash>(infiniteCrash, f =>
 			{
 				f.tokenType = Token.Type.InfiniteCrash;
-				f.explosion0Prefab = Effect("Infinite Explosion");
-				f.explosion1Prefab = Effect("Infinite Smoke");
+				f.explosion0Prefab = OneShot("Infinite Explosion");
+				f.explosion1Prefab = OneShot("Infinite Smoke");
 				f.sfxInfiniteCrash = Clip("Infinite Crash");
 				f.backlightMaterial = Mat("Backlight Infinite");
 				f.boardMaterial = Mat("Backlight Board");
@@ -188,8 +188,8 @@ public static partial class Scenes
 			Add<SlowPuzzleBoard>(slowBoard, f =>
 			{
 				f.tokenType = Token.Type.Slow;
-				f.explosion0Prefab = Effect("Slow Explosion");
-				f.explosion1Prefab = Effect("Slow Smoke");
+				f.explosion0Prefab = OneShot("Slow Explosion");
+				f.explosion1Prefab = OneShot("Slow Smoke");
 				f.sfxSlowEffect = Clip("Slow Board");
 				f.durationInSeconds = 10f;
 			}),
@@ -219,7 +219,7 @@ public static partial class Scenes
 		{
 			fill[i] = Mat(name + " Fill " + i);
 			empty[i] = Mat(name + " Empty " + i);
-			explosions[i] = Effect(name + " Explosion " + i);
+			explosions[i] = OneShot(name + " Explosion " + i);
 		}
 		return (icon, tooltip, emptyRenderer, fill, empty, explosions);
 	}
