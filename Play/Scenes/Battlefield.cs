@@ -188,6 +188,10 @@ public static partial class Scenes
 			p.back = Obj("Back", m, 0f, 1.2f, 0.5f);
 		});
 		Emoticon(m, 2.4f);
+		// the antenna's signal: a pulse on each crash, a pulse that goes on while the monster is in danger
+		GameObject antenna = Plane("Antenna Signal", m, 0f, 2f, 0f);
+		Add<PulsingSphere>(antenna);
+		Add<AntennaSignal>(antenna, a => { a.energyColor = new Color(0f, 0.5f, 1f); a.dangerColor = Color.red; });
 		Add<ParticleEmitter>(Obj("Particles", m), e => e.emit = false);
 		Obj("Left Foot", m, -0.3f, 0f, 0f).tag = "MonsterFoot";
 		Obj("Right Foot", m, 0.3f, 0f, 0f).tag = "MonsterFoot";
@@ -331,7 +335,7 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A friend: waits at its building, follows the monster when it comes near, and goes into the open portal.</summary>
+	/// <summary>A friend: once freed, wanders in front of its building until the monster comes in sight, follows it, and goes into the open portal.</summary>
 	private static Friend FriendPrefab(Friend.Type type)
 	{
 		GameObject friend = Engine.NewPrefab("Friend " + type);
@@ -348,7 +352,7 @@ public static partial class Scenes
 		sensor.layer = FriendLayer;
 		Box(sensor, 0.8f, 1.2f, 0.8f, 0f, 0.6f, 0f, true);
 		Add<HPBarMouseSensor>(sensor, s => s.hpBar = bar);
-		return Add<Friend>(friend, s =>
+		return Add<FriendWanderer>(friend, s =>
 		{
 			s.type = type;
 			s.hitPoints = 10;
@@ -403,7 +407,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The scenery behind the ground: the house (a running man comes out once the round has started), the cow (flies
-	/// off), the tree (sings), two birds and the clouds.
+	/// off), the tree (sings), two birds, the clouds and the props that play as the level starts.
 	/// </summary>
 	private static void Scenery(int env)
 	{
@@ -446,5 +450,11 @@ public static partial class Scenes
 		{
 			Add<MovingCloud>(Plane("Cloud " + (i + 1), scenery, -3f + 3.5f * i, 9f, 8f), c => c.moveSpeed = -0.2f);
 		}
+
+		// the props that play as the level starts: a bush that grows, and a light that blinks when told to
+		Transform props = Obj("Props", scenery).transform;
+		Add<AnimateProps>(props.gameObject);
+		Add<LerpScale>(Plane("Bush", props, 0.2f, 0f, 5.2f), l => { l.duration = 1f; l.endScaleFactor = 1.5f; });
+		Add<LerpBlinkHard>(Obj("Light", props, -2.4f, 1.8f, 5.2f), l => l.endAlpha = 1f);
 	}
 }
