@@ -88,8 +88,8 @@ public static partial class Scenes
 		GameObject control = Obj("Control Manager", managers);
 		Add<ControlManager>(control, c =>
 		{
-			c.attackIndicator = Sprite("Attack Indicator");
-			c.positionIndicator = Sprite("Position Indicator");
+			c.attackIndicator = Hidden(Sprite("Attack Indicator"));
+			c.positionIndicator = Hidden(Sprite("Position Indicator"));
 			c.mask = 1 | (1 << EnemyLayer) | (1 << BuildingLayer) | (1 << PortalLayer);
 		});
 		GameObject highlight = Plane("Highlight", control.transform);
@@ -188,6 +188,10 @@ public static partial class Scenes
 			p.back = Obj("Back", m, 0f, 1.2f, 0.5f);
 		});
 		Emoticon(m, 2.4f);
+		// the antenna's signal: a pulse on each crash, a pulse that goes on while the monster is in danger
+		GameObject antenna = Plane("Antenna Signal", m, 0f, 2f, 0f);
+		Add<PulsingSphere>(antenna);
+		Add<AntennaSignal>(antenna, a => { a.energyColor = new Color(0f, 0.5f, 1f); a.dangerColor = Color.red; });
 		Add<ParticleEmitter>(Obj("Particles", m), e => e.emit = false);
 		Obj("Left Foot", m, -0.3f, 0f, 0f).tag = "MonsterFoot";
 		Obj("Right Foot", m, 0.3f, 0f, 0f).tag = "MonsterFoot";
@@ -235,7 +239,7 @@ public static partial class Scenes
 		GameObject portalMonster = Obj("Portal Monster", null, -3.5f, 0f, 3.9f);
 		portalMonster.tag = "PortalMonster";
 		Box(portalMonster, 0.8f, 1.5f, 0.8f, 0f, 0.75f, 0f, true);
-		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f));
+		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Hidden(Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f)));
 	}
 
 	/// <summary>
@@ -297,7 +301,8 @@ public static partial class Scenes
 			s.sfxAttack = new[] { Clip(type + " Attack") };
 			s.sfxKill = new[] { Clip(type + " Kill") };
 		});
-		PlaneSpriteAnimator walk = Sprite("Walk", e, 0f, 0.5f, 0f, true), attack = Sprite("Attack", e, 0f, 0.5f, 0f, true), die = Sprite("Die", e, 0f, 0.5f, 0f);
+		// hidden until the enemy shows the one it plays
+		PlaneSpriteAnimator walk = Hidden(Sprite("Walk", e, 0f, 0.5f, 0f, true)), attack = Hidden(Sprite("Attack", e, 0f, 0.5f, 0f, true)), die = Hidden(Sprite("Die", e, 0f, 0.5f, 0f));
 		HPBar bar = HealthBar(e, 1.4f);
 		GameObject body = Obj("Body", e);
 		body.tag = "Enemy";
@@ -307,7 +312,10 @@ public static partial class Scenes
 		GameObject wreck = null;
 		if (vehicle)
 		{
+			// thrown up, it comes down to rest on the ground; clicks and characters go through it
 			wreck = Effect(type + " Wreck");
+			wreck.layer = Physics.IgnoreRaycastLayer;
+			Box(wreck, 1f, 0.6f, 0.8f, 0f, 0.3f, 0f);
 			Add<Rigidbody>(wreck);
 			Add<AudioSource>(wreck);
 		}
@@ -327,7 +335,7 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>A friend: waits at its building, follows the monster when it comes near, and goes into the open portal.</summary>
+	/// <summary>A friend: once freed, wanders in front of its building until the monster comes in sight, follows it, and goes into the open portal.</summary>
 	private static Friend FriendPrefab(Friend.Type type)
 	{
 		GameObject friend = Engine.NewPrefab("Friend " + type);
@@ -344,7 +352,7 @@ public static partial class Scenes
 		sensor.layer = FriendLayer;
 		Box(sensor, 0.8f, 1.2f, 0.8f, 0f, 0.6f, 0f, true);
 		Add<HPBarMouseSensor>(sensor, s => s.hpBar = bar);
-		return Add<Friend>(friend, s =>
+		return Add<FriendWanderer>(friend, s =>
 		{
 			s.type = type;
 			s.hitPoints = 10;
@@ -392,19 +400,19 @@ public static partial class Scenes
 				b.targetType = TargetHelper.Type.AllFriends;
 				b.amountHealed = 5;
 				b.sfxBoosterHeal = Clip("Booster Heal");
-				b.healingParticlesPrefab = Effect("Healing Particles");
+				b.healingParticlesPrefab = OneShot("Healing Particles");
 			}),
 		};
 	}
 
 	/// <summary>
 	/// The scenery behind the ground: the house (a running man comes out once the round has started), the cow (flies
-	/// off), the tree (sings), two birds and the clouds.
+	/// off), the tree (sings), two birds, the clouds and the props that play as the level starts.
 	/// </summary>
 	private static void Scenery(int env)
 	{
 		Transform scenery = Obj("Scenery").transform;
-		GameObject smoke = Effect("Smoke");
+		GameObject smoke = OneShot("Smoke");
 		GameObject runningMan = Effect("Running Man");
 		Box(runningMan, 0.4f, 0.8f, 0.4f, 0f, 0.4f, 0f);
 		Add<AudioSource>(runningMan);
@@ -427,7 +435,7 @@ public static partial class Scenes
 		Add<AudioSource>(tree);
 		Add<StormTheTree>(tree, t =>
 		{
-			t.musicalNotes = new[] { Effect("Note 1"), Effect("Note 2") };
+			t.musicalNotes = new[] { OneShot("Note 1"), OneShot("Note 2") };
 			t.sfxPropTreeSing = new[] { Clip("Tree Sing 1"), Clip("Tree Sing 2"), Clip("Tree Sing 3") };
 		});
 
@@ -442,5 +450,11 @@ public static partial class Scenes
 		{
 			Add<MovingCloud>(Plane("Cloud " + (i + 1), scenery, -3f + 3.5f * i, 9f, 8f), c => c.moveSpeed = -0.2f);
 		}
+
+		// the props that play as the level starts: a bush that grows, and a light that blinks when told to
+		Transform props = Obj("Props", scenery).transform;
+		Add<AnimateProps>(props.gameObject);
+		Add<LerpScale>(Plane("Bush", props, 0.2f, 0f, 5.2f), l => { l.duration = 1f; l.endScaleFactor = 1.5f; });
+		Add<LerpBlinkHard>(Obj("Light", props, -2.4f, 1.8f, 5.2f), l => l.endAlpha = 1f);
 	}
 }
