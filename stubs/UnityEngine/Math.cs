@@ -76,7 +76,7 @@ namespace UnityEngine
 			Vector3 axis = Cross(from, to);
 			if (axis.sqrMagnitude < 1e-10f)
 			{
-				axis = Math.Abs(from.x) < 0.9f ? Cross(from, right) : Cross(from, up);
+				axis = Math.Abs(from.y) < 0.9f ? up : right;   // turned right round: about the vertical, so a level direction stays level
 			}
 			Quaternion q = Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis);
 			return (q * from) * length;
