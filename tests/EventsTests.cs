@@ -186,8 +186,7 @@ public class EventsTests : Driver
 		Assert.Equal("Music Boss", BGM.Instance.audio.clip.name);
 		GameObject ufo = Find("Scientist UFO");
 		Assert.True(WaitFor(() => Current() == 3, 10));
-		Assert.Equal(0f, ufo.transform.position.x, 1);
-		Assert.True(WaitFor(() => ufo.transform.position.y > 10f, 3));
+		Assert.True(WaitFor(() => ufo == null, 3));
 		Assert.True(WaitFor(() => ControlManager.Instance.controlCharacterEnabled, 10));
 		Assert.Equal(Enemy.State.Hunt, Find("Scientist").GetComponent<Enemy>().state);
 		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
@@ -214,7 +213,7 @@ public class EventsTests : Driver
 		Assert.True(WaitFor(() => ufo.transform.position.x < 0.1f, 3));
 		Enemy scientist = Find("Scientist").GetComponent<Enemy>();
 		Assert.Equal(Enemy.State.Hunt, scientist.state);
-		Assert.True(WaitFor(() => ufo.transform.position.y > 10f, 4));
+		Assert.True(WaitFor(() => ufo == null, 4));
 		Assert.True(Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>().enabled);
 		scientist.ApplyDamage(scientist.hitPoints);
 		Run("wait 6");

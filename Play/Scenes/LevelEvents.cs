@@ -82,14 +82,17 @@ public static partial class Scenes
 		return scientist.GetComponent<Enemy>();
 	}
 
-	/// <summary>The scientist's UFOs, waiting off the right of the field: the big one, then the small ones; they fly up and away when told to.</summary>
+	/// <summary>
+	/// The scientist's UFOs, waiting off the right of the field: the big one, then the small ones; aerial enemies that
+	/// drop nothing, which fly off to the side they are told and go.
+	/// </summary>
 	private static GameObject[] ScientistUfos(int small)
 	{
 		GameObject[] ufos = new GameObject[1 + small];
 		for (int i = 0; i < ufos.Length; i++)
 		{
 			ufos[i] = Plane(i == 0 ? "Scientist UFO" : "Small UFO " + i, null, 15f, 2f, i == 0 ? 3f : 0.5f);
-			Add<PuzzleUFOAnimator>(ufos[i], a => a.duration = 1.5f);
+			Add<AerialEnemy>(ufos[i]);
 		}
 		return ufos;
 	}
