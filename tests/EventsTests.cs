@@ -173,7 +173,7 @@ public class EventsTests : Driver
 	}
 
 	[Fact]
-	public void TheInsaneDemoPansStopsTheMonsterFliesTheScientistInAndItsSurvivalLeadsToTheLoadingScreen()
+	public void TheInsaneDemoPansStopsTheMonsterFliesTheScientistInAndItsSurvivalRunsUntilTheMonstersEnergyIsOut()
 	{
 		Start("DemoInsaneLevel");
 		Transform camera = Camera.main.transform;
@@ -188,13 +188,16 @@ public class EventsTests : Driver
 		Assert.True(WaitFor(() => Current() == 3, 10));
 		Assert.True(WaitFor(() => ufo == null, 3));
 		Assert.True(WaitFor(() => ControlManager.Instance.controlCharacterEnabled, 10));
-		Assert.Equal(Enemy.State.Hunt, Find("Scientist").GetComponent<Enemy>().state);
+		Enemy scientist = Find("Scientist").GetComponent<Enemy>();
+		Assert.Equal(Enemy.State.Hunt, scientist.state);
 		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
-		Run("wait 2");
+		Run("wait 12");
+		Assert.True(scientist.gameObject.active);
+		Assert.True(timer.m_bIsTiming);
 		GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>().currentEnergy = 0;
 		Run("wait 0.1");
 		Assert.False(timer.m_bIsTiming);
-		Assert.True(timer.ElapsedTime > 2f);
+		Assert.True(timer.ElapsedTime > 12f);
 		Run("wait 4");
 		Assert.Equal("LevelTransition", Run("scene"));
 	}

@@ -72,10 +72,13 @@ public static partial class Scenes
 		return friend;
 	}
 
-	/// <summary>The scientist, waiting out of sight until an event wakes him: an enemy that the monster must not let near.</summary>
-	private static Enemy Scientist(Vector3 at)
+	/// <summary>
+	/// The scientist, waiting out of sight until an event wakes him: an enemy that the monster must not let near, of
+	/// that strength (hit points twice as many). Beating him clears the level (EnemyManager): the last level's end.
+	/// </summary>
+	private static Enemy Scientist(Vector3 at, int strength)
 	{
-		GameObject scientist = (GameObject)Object.Instantiate(EnemyPrefab(Enemy.Type.Space_Scientist, false, 5).gameObject);
+		GameObject scientist = (GameObject)Object.Instantiate(EnemyPrefab(Enemy.Type.Space_Scientist, false, strength).gameObject);
 		scientist.name = "Scientist";
 		scientist.transform.position = at;
 		scientist.active = false;
@@ -168,7 +171,7 @@ public static partial class Scenes
 
 		// the finale: the scientist and his UFOs, and the enemies' waves (the field's spawner first)
 		GameObject[] ufos = ScientistUfos(2);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), SurvivalStrength);
 		EnemySpawnPoint wave1 = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
 		EnemySpawnPoint wave2 = Add<EnemySpawnPoint>(Obj("Enemy Spawner 2", wave1.transform.parent, 4f, 0f, 0.7f), s =>
 		{
@@ -317,7 +320,7 @@ public static partial class Scenes
 		Vector3 home = camera.transform.position;
 		Add<PositionAnimator>(camera, a => { a.fromPosition = home + new Vector3(6f, 0f, 0f); a.toPosition = home; });
 		GameObject[] ufos = ScientistUfos(0);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), SurvivalStrength);
 		EnemySpawnPoint wave1 = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
 		EnemySpawnPoint wave2 = GameObject.Find("Entities/Enemies/Enemy Spawner 2").GetComponent<EnemySpawnPoint>();
 		wave1.enabled = wave2.enabled = false;
@@ -342,6 +345,12 @@ public static partial class Scenes
 			Survival(round, scientist, wave1, wave2, new FlyByObject[0]));
 		Add<ScriptedEventManager>(events);
 	}
+
+	/// <summary>
+	/// The strength of the survival finale's scientist: 20000 hit points, which the monster's blows (a hit point each
+	/// 0.6 s) take over three hours to wear down, so that the survival runs until the monster's energy is out.
+	/// </summary>
+	private const int SurvivalStrength = 10000;
 
 	/// <summary>The survival finale: the round's countdown, then the enemy waves, timed by the round's timer.</summary>
 	private static Func<Transform, EventBase> Survival(MainGame round, Enemy scientist, EnemySpawnPoint wave1, EnemySpawnPoint wave2, FlyByObject[] wave3)
@@ -383,7 +392,7 @@ public static partial class Scenes
 	private static void ScientistFinale()
 	{
 		GameObject[] ufos = ScientistUfos(0);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), 5);
 		Add<EventScientistEntryFinale>(Obj("Scientist Finale"), e =>
 		{
 			e.ufo = ufos;
