@@ -93,6 +93,18 @@ public class BattlefieldTests : Driver
 	}
 
 	[Fact]
+	public void TheEnemiesOfABeatenBuildingLandOnTheGroundAndFight()
+	{
+		StartRound("Level2-3");
+		Run("click " + BuildingAt(3));
+		Run("wait 5.5");
+		MeleeEnemy[] police = Active<MeleeEnemy>().Where(e => e.type == Enemy.Type.City_Police).ToArray();
+		Assert.True(police.Length >= 2);
+		Assert.All(police, e => Assert.Equal(0f, e.transform.position.y, 1));
+		Assert.All(police, e => Assert.Equal(Enemy.State.Attack, e.state));
+	}
+
+	[Fact]
 	public void TheMonstersEnergyRunningOutEndsTheRound()
 	{
 		StartRound();

@@ -84,9 +84,15 @@ public class Building : Target
 				EnemySpawnPoint enemySpawnPoint = GetComponentInChildren<EnemySpawnPoint>();
 				if (enemySpawnPoint)
 				{
+					// the group leaves the building, which may still be landing from its hop, as a freed enemy's group does
+					Transform enemies = GameObject.Find("Entities/Enemies").transform;
 					for (int i = 0; i < enemySpawnPoint.maxGroupCount; i++)
 					{
-						enemySpawnPoint.Spawn();
+						Enemy enemy = enemySpawnPoint.Spawn();
+						if (enemy != null)
+						{
+							enemy.transform.parent = enemies;
+						}
 					}
 				}
 				break;
