@@ -215,7 +215,10 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The portal that the friends go through, and the portal monster that takes the monster home.</summary>
+	/// <summary>
+	/// The portal that the friends go through, and the portal monster that takes the monster home: its middle (0.75
+	/// above the ground) is its place, so that the tutorial's pointer, 0.495 below it, shows on its body.
+	/// </summary>
 	private static void Portal(int uses)
 	{
 		GameObject portal = Obj("Portal", null, -3.2f, 0f, 1f);
@@ -232,10 +235,10 @@ public static partial class Scenes
 			s.sfxPortalIndicator = Clip("Portal Indicator");
 			s.maxUse = uses;
 		});
-		GameObject portalMonster = Obj("Portal Monster", null, -3.5f, 0f, 3.9f);
+		GameObject portalMonster = Obj("Portal Monster", null, -3.5f, 0.75f, 3.9f);
 		portalMonster.tag = "PortalMonster";
-		Box(portalMonster, 0.8f, 1.5f, 0.8f, 0f, 0.75f, 0f, true);
-		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Sprite("Arrow", portalMonster.transform, 0f, 2f, 0f));
+		Box(portalMonster, 0.8f, 1.5f, 0.8f, trigger: true);
+		Add<PortalMonster>(portalMonster, s => s.arrowAnimation = Sprite("Arrow", portalMonster.transform, 0f, 1.25f, 0f));
 	}
 
 	/// <summary>
