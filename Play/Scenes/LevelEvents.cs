@@ -112,6 +112,8 @@ public static partial class Scenes
 	{
 		Hints();
 		GameObject.Find("Puzzle Camera").transform.position = new Vector3(PuzzleX, -16f, -10f);
+		// the stash shows as much higher, and its hint arrows beside it
+		GameObject.Find("Puzzle/Puzzle UFO/Puzzle Stash").GetComponent<PuzzleStash>()._rect.y -= 421.875f;
 		GameObject landing = Obj("Landing", GameObject.Find("Stage").transform);
 		landing.tag = "Stage";
 		Box(landing, 5f, 1f, 7f, -5.5f, -0.5f, 1f);
