@@ -72,24 +72,30 @@ public static partial class Scenes
 		return friend;
 	}
 
-	/// <summary>The scientist, waiting out of sight until an event wakes him: an enemy that the monster must not let near.</summary>
-	private static Enemy Scientist(Vector3 at)
+	/// <summary>
+	/// The scientist, waiting out of sight until an event wakes him: an enemy that the monster must not let near, of
+	/// that strength (hit points twice as many). Beating him clears the level (EnemyManager): the last level's end.
+	/// </summary>
+	private static Enemy Scientist(Vector3 at, int strength)
 	{
-		GameObject scientist = (GameObject)Object.Instantiate(EnemyPrefab(Enemy.Type.Space_Scientist, false, 5).gameObject);
+		GameObject scientist = (GameObject)Object.Instantiate(EnemyPrefab(Enemy.Type.Space_Scientist, false, strength).gameObject);
 		scientist.name = "Scientist";
 		scientist.transform.position = at;
 		scientist.active = false;
 		return scientist.GetComponent<Enemy>();
 	}
 
-	/// <summary>The scientist's UFOs, waiting off the right of the field: the big one, then the small ones; they fly up and away when told to.</summary>
+	/// <summary>
+	/// The scientist's UFOs, waiting off the right of the field: the big one, then the small ones; aerial enemies that
+	/// drop nothing, which fly off to the side they are told and go.
+	/// </summary>
 	private static GameObject[] ScientistUfos(int small)
 	{
 		GameObject[] ufos = new GameObject[1 + small];
 		for (int i = 0; i < ufos.Length; i++)
 		{
 			ufos[i] = Plane(i == 0 ? "Scientist UFO" : "Small UFO " + i, null, 15f, 2f, i == 0 ? 3f : 0.5f);
-			Add<PuzzleUFOAnimator>(ufos[i], a => a.duration = 1.5f);
+			Add<AerialEnemy>(ufos[i]);
 		}
 		return ufos;
 	}
@@ -106,6 +112,8 @@ public static partial class Scenes
 	{
 		Hints();
 		GameObject.Find("Puzzle Camera").transform.position = new Vector3(PuzzleX, -16f, -10f);
+		// the stash shows as much higher, and its hint arrows beside it
+		GameObject.Find("Puzzle/Puzzle UFO/Puzzle Stash").GetComponent<PuzzleStash>()._rect.y -= 421.875f;
 		GameObject landing = Obj("Landing", GameObject.Find("Stage").transform);
 		landing.tag = "Stage";
 		Box(landing, 5f, 1f, 7f, -5.5f, -0.5f, 1f);
@@ -165,7 +173,7 @@ public static partial class Scenes
 
 		// the finale: the scientist and his UFOs, and the enemies' waves (the field's spawner first)
 		GameObject[] ufos = ScientistUfos(2);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), SurvivalStrength);
 		EnemySpawnPoint wave1 = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
 		EnemySpawnPoint wave2 = Add<EnemySpawnPoint>(Obj("Enemy Spawner 2", wave1.transform.parent, 4f, 0f, 0.7f), s =>
 		{
@@ -314,7 +322,7 @@ public static partial class Scenes
 		Vector3 home = camera.transform.position;
 		Add<PositionAnimator>(camera, a => { a.fromPosition = home + new Vector3(6f, 0f, 0f); a.toPosition = home; });
 		GameObject[] ufos = ScientistUfos(0);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), SurvivalStrength);
 		EnemySpawnPoint wave1 = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
 		EnemySpawnPoint wave2 = GameObject.Find("Entities/Enemies/Enemy Spawner 2").GetComponent<EnemySpawnPoint>();
 		wave1.enabled = wave2.enabled = false;
@@ -339,6 +347,12 @@ public static partial class Scenes
 			Survival(round, scientist, wave1, wave2, new FlyByObject[0]));
 		Add<ScriptedEventManager>(events);
 	}
+
+	/// <summary>
+	/// The strength of the survival finale's scientist: 20000 hit points, which the monster's blows (a hit point each
+	/// 0.6 s) take over three hours to wear down, so that the survival runs until the monster's energy is out.
+	/// </summary>
+	private const int SurvivalStrength = 10000;
 
 	/// <summary>The survival finale: the round's countdown, then the enemy waves, timed by the round's timer.</summary>
 	private static Func<Transform, EventBase> Survival(MainGame round, Enemy scientist, EnemySpawnPoint wave1, EnemySpawnPoint wave2, FlyByObject[] wave3)
@@ -380,7 +394,7 @@ public static partial class Scenes
 	private static void ScientistFinale()
 	{
 		GameObject[] ufos = ScientistUfos(0);
-		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f));
+		Enemy scientist = Scientist(new Vector3(15f, 2f, 2f), 5);
 		Add<EventScientistEntryFinale>(Obj("Scientist Finale"), e =>
 		{
 			e.ufo = ufos;
