@@ -51,6 +51,9 @@ public class BattlefieldTests : Driver
 		Run("wait 1.5");
 		Assert.Equal(0f, myMonster.transform.position.x, 0);
 		Assert.Equal(1.5f, myMonster.transform.position.z, 0);
+		// a building's HP bar, shown under the mouse, is full before its first hit
+		Run("move " + BuildingAt(2));
+		Assert.Contains("[1458,785,64,10] \"HP Fill\"", Run("screen"));
 		Run("click " + BuildingAt(2));
 		Run("wait 2");
 		Assert.Equal(Monster.State.Attack, myMonster.state);

@@ -208,12 +208,13 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>An HP bar of the GUI over a character or building, shown while its sensor has the mouse.</summary>
+	/// <summary>An HP bar of the GUI over a character or building, shown while its sensor has the mouse; full until a hit.</summary>
 	private static HPBar HealthBar(Transform parent, float y)
 	{
 		return Add<HPBar>(Obj("HP Bar", parent, 0f, y, 0f), h =>
 		{
 			h._rect = new Rect(0, 0, 64, 10);
+			h.value = 1f;
 			h.emptyImage = Tex("HP Empty", 64, 10);
 			h.fillImage = Tex("HP Fill", 64, 10);
 		});
