@@ -455,10 +455,9 @@ public static partial class Scenes
 			Add<MovingCloud>(Plane("Cloud " + (i + 1), scenery, -3f + 3.5f * i, 9f, 8f), c => c.moveSpeed = -0.2f);
 		}
 
-		// the props that play as the level starts: a bush that grows, and a light that blinks when told to
+		// the props that play as the level starts: a bush that grows
 		Transform props = Obj("Props", scenery).transform;
 		Add<AnimateProps>(props.gameObject);
 		Add<LerpScale>(Plane("Bush", props, 0.2f, 0f, 5.2f), l => { l.duration = 1f; l.endScaleFactor = 1.5f; });
-		Add<LerpBlinkHard>(Obj("Light", props, -2.4f, 1.8f, 5.2f), l => l.endAlpha = 1f);
 	}
 }
