@@ -288,5 +288,8 @@ public class EventsTests : Driver
 		Assert.DoesNotContain("Currently only blue booster", Run("screen"));
 		Assert.True(PuzzleBoard.Instance.playerControlEnabled);
 		Assert.True(monster.enabled);
+		// the survival's waves are not woken with the entities
+		Assert.False(Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>().enabled);
+		Assert.False(Find("Entities/Enemies/Enemy Spawner 2").GetComponent<EnemySpawnPoint>().enabled);
 	}
 }

@@ -123,7 +123,8 @@ public static partial class Scenes
 		for (int i = 0; i < spawners; i++)
 		{
 			GameObject spawner = Obj("Enemy Spawner " + (i + 1), enemies, 4f, 0f, 2.2f - 1.5f * i);
-			spawner.tag = "EnemySpawner";
+			// the survival's waves (prologue, insane demo) wait for EventReleaseEnemies: no pause's end turns them on
+			if (env != 0 && !demo) spawner.tag = "EnemySpawner";
 			Enemy.Type type = enemyTypes[i % 2];
 			Add<EnemySpawnPoint>(spawner, s => { s.enemyType = type; s.spawnInterval = 8f; s.waveInterval = 20f; s.maxGroupCount = 2; });
 		}

@@ -182,7 +182,6 @@ public static partial class Scenes
 			s.waveInterval = 20f;
 			s.maxGroupCount = 2;
 		});
-		wave2.tag = "EnemySpawner";
 		wave1.enabled = wave2.enabled = false;
 		GameObject plane = Effect("Crop Duster");
 		FlyByObject wave3 = Add<FlyByObject>(Obj("Fly-by"), f =>
