@@ -165,6 +165,23 @@ public class EventsTests : Driver
 		Assert.Equal(Enemy.State.Hunt, Find("Scientist").GetComponent<Enemy>().state);
 		GameTimer timer = (GameTimer)Object.FindObjectOfType(typeof(GameTimer));
 		Assert.True(timer.m_bIsTiming);
+		// the waves, the monster shielded: the field's farmers from 60 s, the tractors from 120 s, crop dusters crossing from 180 s
+		monster.GetComponent<MonsterEnergy>().shieldEffect = true;
+		EnemySpawnPoint wave1 = Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>(), wave2 = Find("Entities/Enemies/Enemy Spawner 2").GetComponent<EnemySpawnPoint>();
+		Run("wait 59");
+		Assert.False(wave1.enabled);
+		Run("wait 2");
+		Assert.True(wave1.enabled && !wave2.enabled);
+		Run("wait 60");
+		Assert.True(wave2.enabled);
+		Run("wait 58");
+		Assert.Null(Find("Crop Duster(Clone)"));
+		Assert.True(WaitFor(() => Find("Crop Duster(Clone)") != null, 3));
+		Transform duster = Find("Crop Duster(Clone)").transform;
+		Run("wait 1");
+		Assert.InRange(duster.position.x, -9f, -4f);
+		Assert.True(WaitFor(() => duster.position.x > 9.9f, 6));
+		Assert.InRange(duster.position.y, 6f, 7f);
 		monster.GetComponent<MonsterEnergy>().currentEnergy = 0;
 		Run("wait 4");
 		Assert.Equal("IntroMovie", Run("scene"));

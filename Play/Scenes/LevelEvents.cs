@@ -188,9 +188,9 @@ public static partial class Scenes
 		{
 			f.flyingObjectPrefab = plane;
 			f.minStartPosition = new Vector3(-10f, 6f, 3f);
-			f.maxStartPosition = new Vector3(-10f, 7f, 4f);
-			f.minSpeed = 2f;
-			f.maxSpeed = 3f;
+			f.maxStartPosition = new Vector3(10f, 7f, 4f);
+			f.minSpeed = 0.06f;   // units a 50th of a second: 3 to 5 a second, some 5 seconds across
+			f.maxSpeed = 0.1f;
 			f.flightDirection = FlyByObject.Direction.Right;
 			f.minWaitDelay = 5f;
 			f.maxWaitDelay = 10f;
