@@ -197,6 +197,15 @@ public class BattlefieldTests : Driver
 		Run("wait 0.2");
 		Assert.Equal(Friend.State.Idle, friend.state);
 		Assert.Equal(0, FriendManager.Instance.GetNumberOfFollowers());
+		// the lost friend wanders up to the ground's edges, which keep it on the ground
+		Vector3[] wandered = new Vector3[60];
+		for (int i = 0; i < wandered.Length; i++)
+		{
+			Run("wait 1");
+			wandered[i] = friend.transform.position;
+		}
+		Assert.All(wandered, p => Assert.Equal(0f, p.y, 1));
+		Assert.Contains(wandered, p => p.x < -3.9f);
 	}
 
 	[Fact]

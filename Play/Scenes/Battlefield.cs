@@ -26,8 +26,8 @@ public static partial class Scenes
 	/// <summary>
 	/// The battlefield of a level, seen by the main camera on the right of the screen (x from 900): an orthographic
 	/// view looking down 30 degrees, 100 pixels a world unit. The ground is 8.5 wide (x -4.25 to 4.25) and 5 deep
-	/// (z -0.5 to 4.5), its top at y 0; a ground point (x, 0, z) is at (1410 + 100 x, 1133 - 50 z) on the screen,
-	/// a point h above it 86.6 h higher.
+	/// (z -0.5 to 4.5), its top at y 0, kerbs round it (in the prologue round its landing too); a ground point
+	/// (x, 0, z) is at (1410 + 100 x, 1133 - 50 z) on the screen, a point h above it 86.6 h higher.
 	/// The monster starts at the left, with the portal at its left and the portal monster behind that; the buildings stand at the
 	/// back (friends, tokens, enemy groups), the enemies come from the right, and the house, the cow and the tree
 	/// stand behind the ground.
@@ -46,6 +46,7 @@ public static partial class Scenes
 		GameObject ground = Obj("Ground", stage.transform);
 		ground.tag = "Stage";
 		Box(ground, 8.5f, 1f, 5f, 0f, -0.5f, 2f);
+		if (env != 0) Edges(stage.transform, -4.25f, -0.5f);
 
 		Enemy.Type[] enemyTypes = ourEnemies[env];
 		Friend.Type[] friendTypes = ourFriends[env];
@@ -145,6 +146,21 @@ public static partial class Scenes
 		}
 
 		Scenery(env);
+	}
+
+	/// <summary>
+	/// The stage's edges: low kerbs round its floor, from the left and front ends given to x 4.25 and z 4.5, that keep
+	/// what walks there on it; clicks go through them.
+	/// </summary>
+	private static void Edges(Transform stage, float left, float front)
+	{
+		GameObject edges = Obj("Edges", stage);
+		edges.layer = EdgeLayer;
+		float width = 4.25f - left, depth = 4.5f - front;
+		Box(edges, 0.2f, 0.5f, depth, left - 0.1f, 0.25f, front + depth / 2f);
+		Box(edges, 0.2f, 0.5f, depth, 4.35f, 0.25f, front + depth / 2f);
+		Box(edges, width, 0.5f, 0.2f, left + width / 2f, 0.25f, front - 0.1f);
+		Box(edges, width, 0.5f, 0.2f, left + width / 2f, 0.25f, 4.6f);
 	}
 
 	/// <summary>The monster: walks where the ground is clicked, attacks what is clicked, charged by the puzzle.</summary>

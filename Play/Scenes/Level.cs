@@ -5,6 +5,9 @@ public static partial class Scenes
 	/// <summary>Layers of the level's objects, named as the project's tag manager did.</summary>
 	internal const int MonsterLayer = 8, FriendLayer = 9, EnemyLayer = 10, BuildingLayer = 11, PortalLayer = 12;
 
+	/// <summary>The layer of the ground's edges, which the clicks' rays do not look for.</summary>
+	internal const int EdgeLayer = 13;
+
 	/// <summary>
 	/// Registers the level scenes: "Prologue" (environment 0), "Level1-1" to "Level3-4" (the fourth level of each
 	/// environment is its boss level) and "DemoInsaneLevel" (the insane demo, loaded directly).

@@ -114,9 +114,12 @@ public static partial class Scenes
 		GameObject.Find("Puzzle Camera").transform.position = new Vector3(PuzzleX, -16f, -10f);
 		// the stash shows as much higher, and its hint arrows beside it
 		GameObject.Find("Puzzle/Puzzle UFO/Puzzle Stash").GetComponent<PuzzleStash>()._rect.y -= 421.875f;
-		GameObject landing = Obj("Landing", GameObject.Find("Stage").transform);
+		// the landing, where the UFO drops the monster: floor left of the ground and in front of it, the kerbs round both
+		Transform stage = GameObject.Find("Stage").transform;
+		GameObject landing = Obj("Landing", stage);
 		landing.tag = "Stage";
-		Box(landing, 5f, 1f, 7f, -5.5f, -0.5f, 1f);
+		Box(landing, 12.25f, 1f, 7f, -1.875f, -0.5f, 1f);
+		Edges(stage, -8f, -2.5f);
 		// the freed friends' HP bars are not pointed at either, so that a click on one reaches the friend
 		foreach (Friend prefab in GameObject.Find("Managers/Friend Manager").GetComponent<FriendManager>().prefabs)
 		{

@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		internal virtual Vector3 size3 { get { return Vector3.one; } }
 
-		/// <summary>The box around the collider in the world, from its size, centre and transform.</summary>
+		/// <summary>The box around the collider in the world, from its size, centre and transform (a character controller's not turned).</summary>
 		public Bounds bounds
 		{
 			get
@@ -22,6 +22,7 @@ namespace UnityEngine
 				Vector3 position, scale;
 				Quaternion r;
 				transform.World(out position, out r, out scale);
+				if (this is CharacterController) r = Quaternion.identity;   // its capsule stays upright, whatever way the character faces
 				Vector3 half = Vector3.Scale(size3, scale) * 0.5f;
 				half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
 				Vector3 ax = r * new Vector3(half.x, 0f, 0f), ay = r * new Vector3(0f, half.y, 0f), az = r * new Vector3(0f, 0f, half.z);
