@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		internal string kind;
 		internal Rect rect;
+		internal Rect whole;   // the whole drawing, where the groups cut it
 		internal string text;
 		internal int depth;
 		internal float alpha;
@@ -21,12 +22,15 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			StringBuilder s = new StringBuilder();
-			s.AppendFormat("{0} [{1:0},{2:0},{3:0},{4:0}]", kind, rect.x, rect.y, rect.width, rect.height);
+			s.Append(kind + " " + At(rect));
 			if (!string.IsNullOrEmpty(text)) s.Append(" \"" + text.Replace("\n", "\\n") + "\"");
+			if (At(whole) != At(rect)) s.Append(" of " + At(whole));
 			if (alpha < 0.999f) s.AppendFormat(" alpha {0:0.00}", alpha);
 			if (!enabled) s.Append(" disabled");
 			return s.ToString();
 		}
+
+		private static string At(Rect r) { return string.Format("[{0:0},{1:0},{2:0},{3:0}]", r.x, r.y, r.width, r.height); }
 	}
 
 	public static class GUI
@@ -115,14 +119,16 @@ namespace UnityEngine
 		/// <summary>Records a drawing; inside a group, only its part inside the group (and the groups around it), as Unity clips it.</summary>
 		private static void Record(string kind, Rect r, string text)
 		{
+			Rect whole = r;
 			if (myGroups.Count > 0)
 			{
+				if (r.width < 0f) whole = r = new Rect(r.x + r.width, r.y, -r.width, r.height);   // drawn mirrored, over the rect it covers
 				Vector2 o = myGroupOffset;
 				Rect cut = Cut(new Rect(r.x + o.x, r.y + o.y, r.width, r.height), myGroupClip);
 				if (cut.width <= 0f || cut.height <= 0f) return;
 				r = new Rect(cut.x - o.x, cut.y - o.y, cut.width, cut.height);
 			}
-			myCalls.Add(new DrawCall { kind = kind, rect = ToScreen(r), text = text, alpha = myColor.a, enabled = enabled, owner = myOwner });
+			myCalls.Add(new DrawCall { kind = kind, rect = ToScreen(r), whole = ToScreen(whole), text = text, alpha = myColor.a, enabled = enabled, owner = myOwner });
 		}
 
 		/// <summary>The part of the rect inside the clip.</summary>
