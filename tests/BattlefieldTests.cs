@@ -139,6 +139,19 @@ public class BattlefieldTests : Driver
 	}
 
 	[Fact]
+	public void TheFlyingCowClickedWhereItShowsOverTheBackKerbGoesUpInSmoke()
+	{
+		StartRound();
+		Run("click 1580 847");
+		Run("wait 0.06");
+		Run("click 1590 861");
+		Run("wait 0.1");
+		string objects = Run("objects");
+		Assert.DoesNotContain("Flying Cow(Clone)", objects);
+		Assert.Equal(2, objects.Split('\n').Count(l => l.StartsWith("Smoke(Clone)")));
+	}
+
+	[Fact]
 	public void BuildingsEnemiesAndFriendsTakeDamageUntilTheyDie()
 	{
 		StartRound();

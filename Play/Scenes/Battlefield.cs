@@ -40,6 +40,7 @@ public static partial class Scenes
 		camera.orthographic = true;
 		camera.orthographicSize = 6f;
 		camera.rect = new Rect(PuzzleViewWidth, 0f, 1f - PuzzleViewWidth, 1f);
+		camera.cullingMask = ~(1 << EdgeLayer);   // the kerbs are not drawn, so they take no clicks
 
 		GameObject stage = Obj("Stage");
 		Add<StageManager>(stage, s => { s.xMin = -4f; s.xMax = 4f; });
