@@ -293,7 +293,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>OnMouseEnter, OnMouseOver, OnMouseDown and OnMouseExit for the nearest collider under the mouse,
-		/// seen by the frontmost camera (highest depth) whose view holds the mouse and that sees one on the layers it draws and takes events from.</summary>
+		/// seen by the frontmost camera (highest depth) whose view holds the mouse and that sees one on the layers it draws.</summary>
 		internal static void MouseEvents()
 		{
 			GameObject over = null;
@@ -302,7 +302,7 @@ namespace UnityEngine
 				if (!cam.pixelRect.Contains(Input.mousePosition)) continue;
 				Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
-				if (Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers & cam.cullingMask & cam.eventMask))
+				if (Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers & cam.cullingMask))
 				{
 					over = hit.collider.gameObject;
 					break;
@@ -331,7 +331,7 @@ namespace UnityEngine
 		internal float nearClipPlane = 0.3f;
 		internal Rect rect = new Rect(0f, 0f, 1f, 1f);
 		internal float depth;
-		internal int cullingMask = -1, eventMask = -1;   // the layers it draws, and those it sends mouse events to
+		internal int cullingMask = -1;   // the layers it draws: mouse events come only from those
 
 		internal static IEnumerable<Camera> All()
 		{
