@@ -208,9 +208,9 @@ public static partial class Scenes
 		Renderer emptyRenderer = Plane("Empty Icon", t, 0f, 0f, 0.1f).GetComponent<Renderer>();
 		GUITooltip tooltip = Add<GUITooltip>(Obj("Tooltip", t), g =>
 		{
-			g._rect = new Rect(x < 0 ? 106 : 419, 969, 375, 62);
+			g._rect = new Rect(x < 0 ? 106 : 419, 969, 375, 0);   // grows to its text on hover, back to minSize when left
 			g.style = new GUIStyle();
-			g.minSize = new Vector2(375, 62);
+			g.minSize = new Vector2(375, 0);
 			g.fixedWidth = 375;
 		});
 		Material[] fill = new Material[4], empty = new Material[4];
