@@ -313,7 +313,9 @@ public static partial class Scenes
 			string[] entries = { "BATTLE", "PUZZLE", "SPECIAL" };
 			for (int i = 0; i < entries.Length; i++)
 			{
-				h.entryButton.Add(MapButton("Entry Button " + (i + 1), help, new Rect(245, 250 + 235 * i, 375, 60), ""));
+				ImageButton topic = MapButton("Entry Button " + (i + 1), help, new Rect(245, 250 + 235 * i, 375, 60), "");
+				topic.activeImage = Tex("Entry Button Active", 375, 60);   // the open topic's button
+				h.entryButton.Add(topic);
 				GameObject entryObject = Obj("Entry " + entries[i], help);
 				HelpTopicEntry entry = Add<HelpTopicEntry>(entryObject, e => e.entryName = "HELP_ENTRY_" + entries[i]);
 				for (int page = 1; page <= 2; page++)
