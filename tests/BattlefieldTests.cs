@@ -63,7 +63,7 @@ public class BattlefieldTests : Driver
 	}
 
 	[Fact]
-	public void ABeatenBuildingFreesItsFriendWhoFollowsIntoTheOpenPortalAndIsCounted()
+	public void BeatenBuildingsFreeTheirFriendsWhoFollowIntoTheOpenPortalAreCountedAndSpendIt()
 	{
 		StartRound();
 		Run("click " + BuildingAt(1));
@@ -71,11 +71,25 @@ public class BattlefieldTests : Driver
 		Assert.Equal(global::Building.State.Peaceful, Building(1).CurrentState);
 		Friend friend = Active<Friend>().Single();
 		Assert.Equal(Friend.State.Follow, friend.state);
-		Assert.Equal(Portal.State.Usable, GameObject.FindWithTag("Portal").GetComponent<Portal>().state);
+		Portal portal = GameObject.FindWithTag("Portal").GetComponent<Portal>();
+		Assert.Equal(Portal.State.Usable, portal.state);
 		Run("click " + PortalAt);
 		Run("wait 4");
 		Assert.Equal(1, FriendsSavedCounter.Instance.savedCount);
 		Assert.Contains("1/2", Run("screen"));
+		// the second friend: the portal stays open while it goes in, and is spent once it has
+		Run("click " + BuildingAt(3));
+		Run("wait 8");
+		friend = Active<Friend>().Single();
+		Assert.Equal(Friend.State.Follow, friend.state);
+		Run("click " + PortalAt);
+		for (int i = 0; i < 300 && friend.state != Friend.State.Teleport; i++) Run("wait 0.02");
+		Assert.Equal(Friend.State.Teleport, friend.state);
+		Run("wait 0.5");
+		Assert.Equal(Portal.State.Active, portal.state);
+		Run("wait 1");
+		Assert.Contains("2/2", Run("screen"));
+		Assert.True(portal == null);
 	}
 
 	[Fact]

@@ -107,7 +107,7 @@ public static partial class Scenes
 		});
 
 		Monster(-1.8f, 1.2f);
-		Portal(drops.Length);
+		Portal(System.Array.FindAll(drops, d => d == Building.Droppable.Friend).Length);
 
 		// the entities: buildings and the enemies' spawners
 		Transform entities = Obj("Entities").transform;
@@ -239,8 +239,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The portal that the friends go through, and the portal monster that takes the monster home: its middle (0.75
-	/// above the ground) is its place, so that the tutorial's pointer, 0.495 below it, shows on its body.
+	/// The portal that the friends go through, once each (it is spent when the last has), and the portal monster that
+	/// takes the monster home: its middle (0.75 above the ground) is its place, so that the tutorial's pointer, 0.495 below
+	/// it, shows on its body.
 	/// </summary>
 	private static void Portal(int uses)
 	{

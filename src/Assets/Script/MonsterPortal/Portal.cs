@@ -91,6 +91,7 @@ public class Portal : Target
 				StartCoroutine(SetToActive());
 				break;
 			case State.Dead:
+				myState = State.Dead;
 				break;
 			default:
 				break;
@@ -180,18 +181,15 @@ public class Portal : Target
 	
 	IEnumerator CheckFriendsList()
 	{
-		while(true)
-		{
-			yield return new WaitForSeconds(FRIEND_CHECK_DELAY);
+		yield return new WaitForSeconds(FRIEND_CHECK_DELAY);
 
-			if(FriendManager.Instance.GetNumberOfFollowers() == 0 && FriendManager.Instance.GetNumFriendsMovingToPortal() == 0)
-			{
-				state = State.Idle;
-			}
-			else if(FriendManager.Instance.GetNumberOfFollowers() > 0 && FriendManager.Instance.GetNumFriendsMovingToPortal() == 0)
-			{
-				state = State.Usable;
-			}
+		if(FriendManager.Instance.GetNumberOfFollowers() == 0 && FriendManager.Instance.GetNumFriendsMovingToPortal() == 0)
+		{
+			state = State.Idle;
+		}
+		else if(FriendManager.Instance.GetNumberOfFollowers() > 0 && FriendManager.Instance.GetNumFriendsMovingToPortal() == 0)
+		{
+			state = State.Usable;
 		}
 	}
 	#endregion
