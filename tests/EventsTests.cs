@@ -154,7 +154,11 @@ public class EventsTests : Driver
 		Assert.InRange(monster.transform.position.x, -2f, -1f);
 		Assert.True(WaitFor(() => Current() == 7, 5));
 		Assert.Equal(0f, Find("Scientist UFO").transform.position.x, 1);
+		GameObject cat = Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>().Single(f => f.name == "Cat").gameObject;
 		Assert.True(WaitFor(() => Run("screen").Contains("Wait for us!"), 5));
+		// taken up, both cry for help
+		Assert.Equal(1, cow.audio.oneShots);
+		Assert.Equal(1, cat.audio.oneShots);
 		Assert.True(WaitFor(() => Current() == 8, 10));
 		Assert.True(cow == null);
 		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(Friend)).Cast<Friend>(), f => f.name == "Cat");

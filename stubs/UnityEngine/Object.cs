@@ -129,7 +129,16 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
-		public string tag { get { return myTag; } set { myTag = value; } }
+		/// <summary>Its tag: as in Unity, setting one that the project does not define (an empty one never is) throws.</summary>
+		public string tag
+		{
+			get { return myTag; }
+			set
+			{
+				if (string.IsNullOrEmpty(value)) throw new Exception("Tag: " + value + " is not defined.");
+				myTag = value;
+			}
+		}
 
 		internal bool activeInHierarchy
 		{

@@ -68,7 +68,7 @@ public class EventFriendsExit : EventBase
 				for (int i = 0; i < ufo.Length; i++) {
 					monsterFriend[i].GetComponent<Platformer3DController>().movement.gravity = 0;
 					monsterFriend[i].GetComponentInChildren<FriendEmoticon>().state = FriendEmoticon.State.Alert;
-					monsterFriend[i].tag = "";
+					monsterFriend[i].tag = "Untagged";
 					if (monsterFriend[i].audio.volume > 0)
 						monsterFriend[i].audio.PlayOneShot(friendCryForHelp[i]);
 				}
