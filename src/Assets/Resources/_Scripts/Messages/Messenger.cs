@@ -71,7 +71,13 @@ public static class Messenger
             int startCount = messagesAndListeners[messageType].Count;
             for (int i = 0; i < messagesAndListeners[messageType].Count; i++)
             {
-                messagesAndListeners[messageType][i](message);
+                ReceiveMessageDelegate listener = messagesAndListeners[messageType][i];
+                listener(message);
+                // Een luisteraar die zich heeft afgemeld, heeft de volgende naar zijn plaats geschoven.
+                if (i < messagesAndListeners[messageType].Count && messagesAndListeners[messageType][i] != listener)
+                {
+                    i--;
+                }
             }
             int afterCount = messagesAndListeners[messageType].Count;
             if ( startCount != afterCount) {
