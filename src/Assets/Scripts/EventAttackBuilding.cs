@@ -276,7 +276,7 @@ public class EventAttackBuilding : EventBase {
 		return null;
 	}
 	
-	IEnumerator WaitForFriendStopMoving(Platformer3DController controller) {
+	IEnumerator WaitForFriendStopMoving(INPCController controller) {
 		// Wait for one frame
 		yield return 0;
 		

@@ -61,6 +61,12 @@ public class Platformer2DController : MonoBehaviour, INPCController
 		myDestination = point;
 	}
 
+	/// <summary>Whether it is walking to its destination.</summary>
+	public bool IsMoving()
+	{
+		return !notYetGoodToGo && (myDestination - transform.position).magnitude >= 0.01f;
+	}
+
 	void Update()
 	{
 		if (notYetGoodToGo) return;
