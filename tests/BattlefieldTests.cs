@@ -181,10 +181,14 @@ public class BattlefieldTests : Driver
 		Building(1).ApplyDamage(5);
 		Run("wait 0.1");
 		Friend friend = Active<Friend>().Single();
+		Assert.Equal(Friend.State.Follow, friend.state);
+		int lost = 0;
+		Messenger.Listen(typeof(FriendLostMessage), m => lost++);
 		friend.ApplyDamage(10);
 		Run("wait 1.5");
 		Assert.False(friend.gameObject.active);
 		Assert.Equal(1, FriendsSavedCounter.Instance.deathCount);
+		Assert.Equal(1, lost);
 
 		EnemySpawnPoint spawner = GameObject.Find("Entities/Enemies/Enemy Spawner 1").GetComponent<EnemySpawnPoint>();
 		MeleeEnemy farmer = (MeleeEnemy)spawner.Spawn();

@@ -283,7 +283,7 @@ public class Friend : ControllableCharacter {
 		case State.Idle:
 			break;
 		case State.Follow:
-			if(myState != State.GetIntoPortal) {
+			if(myState != State.GetIntoPortal && myState != State.Dying) {
 				new FriendLostMessage(this);
 			}
 			break;
