@@ -208,6 +208,27 @@ public class BattlefieldTests : Driver
 	}
 
 	[Fact]
+	public void AFriendThatDiesBeforeItFollowsLeavesTheFirstPlaceBehindTheMonsterToTheNext()
+	{
+		StartRound();
+		myMonster.transform.position = new Vector3(3.5f, 0f, 0.5f);
+		Building(1).ApplyDamage(5);
+		Friend first = Active<Friend>().Single();
+		first.ApplyDamage(10);
+		Run("wait 1.5");
+		Assert.False(first.gameObject.active);
+		Run("click " + BuildingAt(3));
+		Run("wait 8");
+		Friend second = Active<Friend>().Single();
+		Assert.Equal(Friend.State.Follow, second.state);
+		Assert.Equal(1, FriendManager.Instance.GetNumberOfFollowers());
+		// it follows the monster up to the first place, within a unit of it
+		Run("click " + Ground(0f, 1.5f));
+		Run("wait 4");
+		Assert.True((second.transform.position - myMonster.transform.position).magnitude < 1.2f);
+	}
+
+	[Fact]
 	public void FriendsFollowOnlyANearMonsterAndGetLostWhenItGoesFar()
 	{
 		StartRound();

@@ -149,6 +149,7 @@ public class FriendManager : MonoBehaviour
     {
         FriendDiedMessage died = (FriendDiedMessage)message;
 
+        RemoveFromFollowList(died.friend);
         myActiveFriendList.Remove(died.friend);
 
         ReArrangeFollowList();
