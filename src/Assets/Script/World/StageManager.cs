@@ -123,7 +123,7 @@ public class StageManager : MonoBehaviour
 		else if(point.z > zMax)
 			dest.z = zMax;
 
-		point.y = transform.position.y;
+		dest.y = transform.position.y;
 		
 		return dest;
 	}
