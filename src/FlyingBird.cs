@@ -45,15 +45,16 @@ public class FlyingBird : MonoBehaviour {
 	void OnMouseDown() {
 
 		// if smoke set, create it
+		GameObject smoke = null;
 		if (smokePrefab)
-			Instantiate(smokePrefab, transform.position, Quaternion.identity);
+			smoke = (GameObject)Instantiate(smokePrefab, transform.position, Quaternion.identity);
 		
 		// destroy the original object
 		Destroy(gameObject);
 		
-		// possibly play any audio here
-		if (audio.volume > 0f)
-			audio.PlayOneShot(sfxPropExplode);
+		// possibly play any audio here, on the smoke, which outlives this object
+		if (audio.volume > 0f && smoke && smoke.audio)
+			smoke.audio.PlayOneShot(sfxPropExplode, audio.volume);
 	}
 
 	/// <summary>

@@ -27,11 +27,10 @@ public class FlyingCow : MonoBehaviour {
 	/// Check if it receives any MouseDown event.
 	/// </summary>
 	void OnMouseDown() {
-		// create a sound and go boom here!
-		if (audio.volume > 0)
-			audio.PlayOneShot(sfxPropCowPoo);
-			
-		Instantiate(smokePrefab, transform.position, Quaternion.identity);
+		// create a sound and go boom here! the sound plays on the smoke, which outlives this object
+		GameObject smoke = (GameObject)Instantiate(smokePrefab, transform.position, Quaternion.identity);
+		if (audio.volume > 0 && smoke.audio)
+			smoke.audio.PlayOneShot(sfxPropCowPoo, audio.volume);
 
 		Destroy(gameObject);
 	}

@@ -20,14 +20,14 @@ public class RunningMan : MonoBehaviour {
 	void OnMouseDown() {
 		
 		// create smoke
-		Instantiate(smokePrefab, transform.position, Quaternion.identity);
+		GameObject smoke = (GameObject)Instantiate(smokePrefab, transform.position, Quaternion.identity);
 		
 		// destroy object
 		Destroy(gameObject);
 		
-		// possibly play any audio here
-		if (audio.volume > 0)
-			audio.PlayOneShot(sfxPropExplode);
+		// possibly play any audio here, on the smoke, which outlives this object
+		if (audio.volume > 0 && smoke.audio)
+			smoke.audio.PlayOneShot(sfxPropExplode, audio.volume);
 	}
 	
 	/// <summary>

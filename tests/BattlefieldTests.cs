@@ -151,6 +151,30 @@ public class BattlefieldTests : Driver
 		Assert.Equal(2, objects.Split('\n').Count(l => l.StartsWith("Smoke(Clone)")));
 	}
 
+	/// <summary>The sounds played on the smoke clouds there are now.</summary>
+	private static int SmokeSounds()
+	{
+		return Active<AudioSource>().Where(a => a.name == "Smoke(Clone)").Sum(a => a.oneShots);
+	}
+
+	[Fact]
+	public void ABirdTheRunningManAndTheFlyingCowClickedGoUpInSmokeThatPlaysTheirSoundAfterThem()
+	{
+		StartRound();
+		Run("click 960 194");
+		Assert.Null(GameObject.Find("Scenery/Bird 1"));
+		Assert.Equal(1, SmokeSounds());
+		Run("click 1170 803");
+		Run("wait 1.3");
+		Run("click 1380 862");
+		Run("click 1580 847");
+		Run("wait 0.06");
+		Run("click 1590 861");
+		Assert.Empty(Active<RunningMan>());
+		Assert.Empty(Active<FlyingCow>());
+		Assert.Equal(2, SmokeSounds());
+	}
+
 	[Fact]
 	public void BuildingsEnemiesAndFriendsTakeDamageUntilTheyDie()
 	{

@@ -435,6 +435,8 @@ public static partial class Scenes
 	{
 		Transform scenery = Obj("Scenery").transform;
 		GameObject smoke = OneShot("Smoke");
+		// the running man, the flying cow and the birds play their explode sound on their smoke, which outlives them
+		Add<AudioSource>(smoke);
 		GameObject runningMan = Effect("Running Man");
 		Box(runningMan, 0.4f, 0.8f, 0.4f, 0f, 0.4f, 0f);
 		Add<AudioSource>(runningMan);
