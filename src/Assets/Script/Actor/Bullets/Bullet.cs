@@ -24,7 +24,7 @@ public class Bullet : MonoBehaviour
     Vector3 myDirection;
     float myDuration;
 
-    void OnBecameInvisble()
+    void OnBecameInvisible()
     {
         Reset();
     }
