@@ -58,10 +58,12 @@ public class FlyByObject : MonoBehaviour
 	/// Use this for initialization
 	void Start() 
 	{
-		myInstance = (GameObject)Instantiate(flyingObjectPrefab);
+		if (flyingObjectPrefab)
+			myInstance = (GameObject)Instantiate(flyingObjectPrefab);
 		if (myInstance == null)
 		{
 			print("WARNING: no prefab has been assigned as the flying object; no changes will be visible.");
+			return;
 		}
 		
 		// Set audio volume here.
