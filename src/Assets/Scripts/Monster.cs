@@ -134,6 +134,7 @@ public class Monster : ControllableCharacter
 	public override void StopMove()
 	{
 		Stop();
+		myTarget = null;
 		state = State.StandBy;
 	}
 	
