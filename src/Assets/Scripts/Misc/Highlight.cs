@@ -12,6 +12,7 @@ public class Highlight : MonoBehaviour
 	void SetTarget(GameObject target)
 	{
 		this.target = target;
+		renderer.enabled = true;
 	}
 	
 	// Update is called once per frame
