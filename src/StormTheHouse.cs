@@ -19,9 +19,9 @@ public class StormTheHouse : MonoBehaviour {
 	
 	#region Event Handler
 	/// <summary>
-	/// Register any events.
+	/// Register any events when enabled.
 	/// </summary>
-	void Awake () {
+	void OnEnable () {
 		Messenger.Listen(typeof(GameStartMessage), OnGameStart);
 	}
 	
