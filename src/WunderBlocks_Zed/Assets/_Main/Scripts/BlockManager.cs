@@ -231,20 +231,16 @@ public class BlockManager : MonoBehaviour {
 	//grabs the next random unused block
 	public Block GetRandomBlock()
 	{
-		int randomCounter = -1;
+		//the types in use not tried yet; each is tried once, so that the loop ends when every pool is in use
+		List<Block.Type> untriedTypes = new List<Block.Type>(myUsedBlockTypes);
 		bool done = false;
 		Block block = null;
 		
-		while(!done)
+		while(!done && untriedTypes.Count > 0)
 		{
-			int newCounter = Random.Range (0, numOfType - 1);
-			while(newCounter == randomCounter)
-			{
-				newCounter = Random.Range (0, numOfType - 1);
-			}
-			
-			randomCounter = newCounter;
-			int index = randomCounter;
+			int randomCounter = Random.Range (0, untriedTypes.Count);
+			int index = (int)untriedTypes[randomCounter];
+			untriedTypes.RemoveAt(randomCounter);
 			Rect uv = GetUVRectForBlockTypeIndex(index);
 
 			//find a block that we're not already using
