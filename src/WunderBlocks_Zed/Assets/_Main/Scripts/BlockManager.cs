@@ -253,7 +253,7 @@ public class BlockManager : MonoBehaviour {
 				{
 					if(potentialBlock.sprite == null)
 					{
-						potentialBlock.sprite = mySpriteManager.AddSprite(potentialBlock.gameObject, 1f, 1f, (int)uv.x , (int)uv.y , (int)uv.width, (int)uv.height);
+						potentialBlock.sprite = mySpriteManager.AddSprite(potentialBlock.gameObject, 1f, 1f, new Vector2(uv.x, uv.y), new Vector2(uv.width, uv.height));
 					}
 					else
 					{
