@@ -316,7 +316,7 @@ public class BlockManager : MonoBehaviour {
 
 	public Block CreateNewRandomBlock()
 	{
-		Block.Type type = (Block.Type) Random.Range(0, 3);
+		Block.Type type = (Block.Type) Random.Range(0, MAX_BLOCK_TYPE);
 		
 		Block block = CreateNewBlock(type);
 		
