@@ -155,6 +155,23 @@ public class PuzzleTests : Driver
 	}
 
 	[Fact]
+	public void AGameOverWhileTheTopReachedFreezesTheBoardStopsItForGood()
+	{
+		StartRound();
+		Lay(Enumerable.Range(0, PuzzleBoard.NROW).Select(r => r % 2 == 0 ? "BPYGBPYGBPY" : "YGBPYGBPYGB").ToArray());
+		PuzzleBoard.Instance.shiftEnabled = true;
+		Run("click 450 966");
+		Run("wait 0.1");
+		GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>().currentEnergy = 0;
+		Run("wait 3.5");
+		// the frozen board has crashed; after the game over no rows come up and the mouse lights nothing
+		Assert.Empty(PuzzleBoard.Instance.allBlocksInPlay);
+		Run("wait 7");
+		Assert.Empty(PuzzleBoard.Instance.allBlocksInPlay);
+		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
+	}
+
+	[Fact]
 	public void CrashesOfTheAbilitysColourChargeItAndItFires()
 	{
 		StartRound(booster: (int)Block.Type.Blue);

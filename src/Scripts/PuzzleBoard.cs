@@ -84,6 +84,7 @@ public class PuzzleBoard : MonoBehaviour {
 	private bool 					myStashReady    = false;
 	private bool 					myWarning       = false;
 	private bool 					myScientistHitFlag = false;
+	private bool 					myGameEnded = false;
 	private bool 					myShake      = false;
 	private bool 					myTokenEffectRequested = false;
 	private bool 					myTokenEffectAcked = false;
@@ -242,6 +243,7 @@ public class PuzzleBoard : MonoBehaviour {
 
 	//===================================================================================
 	void GameEnd() {
+		myGameEnded = true;
 		playerControlEnabled = false;
 		shiftEnabled = false;
 	} // GameEnd
@@ -394,8 +396,8 @@ public class PuzzleBoard : MonoBehaviour {
 		} // else if
 		else if (s == State.Stopped) {
 			myStopTimer.Refresh ();
-			playerControlEnabled = true;
-			shiftEnabled = true;
+			playerControlEnabled = !myGameEnded;	// a game over or clear while stopped keeps the board still
+			shiftEnabled = !myGameEnded;
 		} // else if
 		else if (s == State.Shake) {
             myShakeTimer.Refresh();
