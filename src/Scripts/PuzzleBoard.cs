@@ -1154,7 +1154,7 @@ public class PuzzleBoard : MonoBehaviour {
 	public Vector3 GridToWorldSpace(int col, int row) {
 		Vector3 worldPos;
 		Vector3 puzzlePos = GridToPuzzleSpace (col, row);
-		worldPos = PuzzleToWorldSpace (puzzlePos);
+		worldPos = puzzlePos;	// GridToPuzzleSpace already starts from the board's corner in the world (startX, startY)
 		return worldPos;
 	} // GridToWorldSpace
 
