@@ -40,8 +40,8 @@ public class PuzzleUFOAnimator : Animator {
 	
 	protected override void EndAnimation() {
 		Vector3 position = transform.position;
-		position.y = 0;
-		position.z = 0;
+		position.y = yEnd;
+		position.z = zEnd;
 		transform.position = position;
 		
 		base.EndAnimation();
