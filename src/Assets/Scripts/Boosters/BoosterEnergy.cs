@@ -20,7 +20,7 @@ public class BoosterEnergy : MonoBehaviour
 	{
 		if (energy < maxEnergy){
             int energyAdded = numberOfBlocks * energyPerBlock;
-            if (energy + energyAdded > maxEnergy) myExcess = energy + energyAdded - maxEnergy;
+            if (energy + energyAdded >= maxEnergy) myExcess = energy + energyAdded - maxEnergy;
             energy = energy + energyAdded;
 			float normalizedValue = Mathf.Clamp01(energy * 1f / maxEnergy);
 			new BoosterEnergyUpdateMessage(blockType, normalizedValue);
