@@ -326,7 +326,7 @@ public class PuzzleUFO : MonoBehaviour
 
 		case State.Unstable:
 
-			myAngle = 2f * tiltAngle * Mathf.Sin(Time.time * Mathf.PI * tiltSpeed) - tiltAngle;
+			myAngle = tiltAngle * Mathf.Sin(Time.time * Mathf.PI * tiltSpeed);
 			transform.eulerAngles = Vector3.forward * myAngle;
 			
 			if (myUnstableTimer.Ready(Timer.deltaTime))
