@@ -108,7 +108,7 @@ public class EnergyBarDisplay : Animator
 	}
 	
 	protected override void StartAnimation () {
-		if(myLastValue == myNextValue) return;
+		if(myLastValue == myNextValue && !this.isAnimating) return;
 		
 		if(this.isAnimating){
 			//keep our value where it's at so we can animate from there.
