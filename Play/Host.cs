@@ -14,6 +14,8 @@ public static class Host
 {
 	public const string Help = "commands: click X Y, down X Y, up X Y, move X Y, type TEXT, key NAME, wait SECONDS, screen, objects, scene, quit";
 
+	private const string NoXY = "click, down, up and move take X Y, two numbers";
+
 	private static bool ourRegistered;
 
 	public static bool Quit { get { return Engine.quitRequested; } }
@@ -52,21 +54,21 @@ public static class Host
 		{
 			case "": return "";
 			case "click":
-				Move(rest);
+				if (!Move(rest)) return NoXY;
 				Engine.Step();   // the pointer arrives, then presses
 				Press(true);
 				Press(false);
 				return "";
 			case "down":
-				Move(rest);
+				if (!Move(rest)) return NoXY;
 				Press(true);
 				return "";
 			case "up":
-				Move(rest);
+				if (!Move(rest)) return NoXY;
 				Press(false);
 				return "";
 			case "move":
-				Move(rest);
+				if (!Move(rest)) return NoXY;
 				Engine.Step();
 				return "";
 			case "type":
@@ -82,7 +84,9 @@ public static class Host
 				Engine.Step();
 				return "";
 			case "wait":
-				Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(rest, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds)) return "wait takes SECONDS, a number";
+				Wait(seconds);
 				return "";
 			case "screen": return Screen();
 			case "objects": return Objects();
@@ -100,11 +104,15 @@ public static class Host
 		for (int i = 0; i < frames && !Quit; i++) Engine.Step();
 	}
 
-	private static void Move(string xy)
+	/// <summary>Moves the mouse to the X Y that the text gives; false, with the mouse left where it was, when it gives no two numbers.</summary>
+	private static bool Move(string xy)
 	{
 		string[] parts = xy.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
-		float x = float.Parse(parts[0], CultureInfo.InvariantCulture), y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+		float x, y;
+		if (parts.Length < 2 || !float.TryParse(parts[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)
+			|| !float.TryParse(parts[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) return false;
 		Input.SetMouse(x, UnityEngine.Screen.height - y);
+		return true;
 	}
 
 	private static void Press(bool held)
