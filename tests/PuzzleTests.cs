@@ -202,6 +202,15 @@ public class PuzzleTests : Driver
 		Run("click " + Cell(1, 0));
 		Run("wait 1");
 		Assert.Equal(2, PuzzleBoard.Instance.allBlocksInPlay.Count);
+		// at its end the board's backlight stops blinking and fades out before the plain one comes back
+		Material backlight = PuzzleBoard.Instance.transform.Find("Grid Backlight").renderer.material;
+		float alpha = 1f;
+		for (int frame = 0; frame < 600 && PuzzleBoard.Instance.transform.Find("Grid Backlight").renderer.material == backlight; frame++)
+		{
+			alpha = backlight.GetColor("_TintColor").a;
+			Run("wait 0.02");
+		}
+		Assert.True(alpha < 0.1f, "the backlight was at " + alpha + " when the plain one came back");
 		Run("wait 10");
 		Assert.Equal(3, PuzzleBoard.Instance.minBlocksToCrash);
 		Assert.Empty(Engine.errors);

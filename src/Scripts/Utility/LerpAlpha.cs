@@ -5,6 +5,8 @@ public class LerpAlpha : Animator {
 	public float startAlpha;
 	public float endAlpha;
 	
+	bool myReversed;
+	
 	Color color {
 		get { return renderer.material.GetColor("_TintColor"); }
 		set { renderer.material.SetColor("_TintColor", value); }
@@ -22,27 +24,26 @@ public class LerpAlpha : Animator {
 
 	public void Play()
 	{
+		myReversed = false;
 		alpha = startAlpha;
 		StartAnimation();
 	}
 
 	public void PlayReverse()
 	{
-		float temp = startAlpha;
-		
-		startAlpha = endAlpha;
-		endAlpha = temp;
-		Play();
+		myReversed = true;
+		alpha = endAlpha;
+		StartAnimation();
 	}
 	
 	protected override void UpdateAnimation()
 	{
-		alpha = Mathf.Lerp(startAlpha, endAlpha, progress);
+		alpha = Mathf.Lerp(startAlpha, endAlpha, myReversed ? 1.0f - progress : progress);
 	}
 	
 	protected override void EndAnimation()
 	{
-		alpha = endAlpha;
+		alpha = myReversed ? startAlpha : endAlpha;
 		base.EndAnimation();
 	}
 }
