@@ -139,7 +139,7 @@ public static class PlayerPrefsManager
 
 		PlayerPrefs.SetInt("PlayerCount", count - 1);
 		if (PlayerIndex == index)
-			PlayerPrefs.SetInt("PlayerIndex", PlayerExists(1) ? 1 : 0);
+			PlayerIndex = PlayerExists(1) ? 1 : 0;
 		else if (PlayerIndex > index)
 			PlayerPrefs.SetInt("PlayerIndex", PlayerIndex - 1);
 	}
