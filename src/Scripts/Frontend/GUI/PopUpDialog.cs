@@ -22,7 +22,7 @@ public class PopUpDialog : CustomGUIComponent {
 
 	private List<string> dialogList = new List<string>();
 
-	private void Awake() {
+	private void OnEnable() {
 		Messenger.Listen(typeof(ButtonClickedMessage), OnButtonClicked);
 	}
 
