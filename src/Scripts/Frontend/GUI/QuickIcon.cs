@@ -11,8 +11,8 @@ public class QuickIcon : ImageButton {
 
 	public bool disabled;
 
-	private Rect tooltipRect;
-	private Rect tooltipTextRect;
+	public Rect tooltipRect;
+	public Rect tooltipTextRect;
 
 
 	void Start () {
