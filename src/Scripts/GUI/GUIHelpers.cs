@@ -26,7 +26,7 @@ public static class GUIHelpers
 
 	/// <summary>
 	/// After the delay, fades the music in (it starts playing from silence up to its volume)
-	/// or out (down to silence, then it stops) over the duration, in seconds.
+	/// or out (down to silence, then it stops and gets its volume back for the next fade in) over the duration, in seconds.
 	/// </summary>
 	public static IEnumerator FadeMusic(AudioSource music, float delay, float duration, bool fadeIn)
 	{
@@ -41,10 +41,10 @@ public static class GUIHelpers
 			music.volume = volume * (fadeIn ? t / duration : 1 - t / duration);
 			yield return null;
 		}
-		music.volume = fadeIn ? volume : 0;
 		if (!fadeIn)
 		{
 			music.Stop();
 		}
+		music.volume = volume;
 	}
 }
