@@ -46,7 +46,10 @@ public class GUIFadeInOut : CustomGUIComponent
 	}
 	
 	public void FadeOutImmediate() {
+		myTexture = fadeOutTexture;
+		maxAlpha = 1.0f;
 		alpha = 1.0f;
+		fadeDir = 1;
 	}
 	
 	public void WhiteIn() {
