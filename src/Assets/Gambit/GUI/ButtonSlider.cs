@@ -14,7 +14,7 @@ public class ButtonSlider : Animator {
 	
 	protected override void UpdateAnimation() {
 		Rect buttonRect = button.rect;
-		buttonRect.x = Mathf.Lerp(buttonRect.x, toX, progress);
+		buttonRect.x = Mathf.Lerp(fromX, toX, progress);
 		button.rect = buttonRect;
 	}
 	
