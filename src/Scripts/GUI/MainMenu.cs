@@ -81,7 +81,6 @@ public class MainMenu : CustomGUIComponent
 		EnemySpawnedMessage m = (EnemySpawnedMessage)message;
 		m.enemy.dropsToken = false;
 		m.enemy.visible = false;
-		m.enemy.GetComponentInChildren<HPBarMouseSensor>().hpBar = null;;
 		
 		//prevent main menu enemies from hiding behind the buttons on the gui
 		HPBarMouseSensor mouseSensor = m.enemy.GetComponentInChildren<HPBarMouseSensor>();
