@@ -39,6 +39,13 @@ public class GUIStuffMover : Animator
 		} else if(easing == EasingMode.Berp) {
 			r.x = Easing.Berp(fromRect.x, toRect.x, progress);
 			r.y = Easing.Berp(fromRect.y, toRect.y, progress);
+		} else if(easing == EasingMode.Sinerp) {
+			r.x = Easing.Sinerp(fromRect.x, toRect.x, progress);
+			r.y = Easing.Sinerp(fromRect.y, toRect.y, progress);
+		} else if(easing == EasingMode.Coserp) {
+			// eases in along a quarter cosine: the sine ease out run backwards
+			r.x = Easing.Sinerp(toRect.x, fromRect.x, 1.0f - progress);
+			r.y = Easing.Sinerp(toRect.y, fromRect.y, 1.0f - progress);
 		}
 		
 		myStuff.rect = r;
