@@ -124,9 +124,7 @@ public class GUIAnimatedSprite : CustomGUIComponent {
 		
 		// animate per selected fps
 	    if(animate && step.Ready(Time.deltaTime)) {
-			currentIndex = (currentIndex + 1) % numberOfFrames;
-			
-	        // Stops the animation playing once we reach the end of the sprite sheet.
+	        // Stops the animation playing once the end of the sprite sheet has been shown.
 			if (currentIndex == numberOfFrames - 1) {
 				if (playOnce) {
 					StopAndReset();
@@ -142,6 +140,9 @@ public class GUIAnimatedSprite : CustomGUIComponent {
 					}
 				}
 	      	}
+			
+			if (animate)
+				currentIndex = (currentIndex + 1) % numberOfFrames;
 		}
 	}
 }
