@@ -155,6 +155,23 @@ public class PuzzleTests : Driver
 	}
 
 	[Fact]
+	public void AGameOverWhileTheTopReachedFreezesTheBoardStopsItForGood()
+	{
+		StartRound();
+		Lay(Enumerable.Range(0, PuzzleBoard.NROW).Select(r => r % 2 == 0 ? "BPYGBPYGBPY" : "YGBPYGBPYGB").ToArray());
+		PuzzleBoard.Instance.shiftEnabled = true;
+		Run("click 450 966");
+		Run("wait 0.1");
+		GameObject.FindWithTag("Monster").GetComponent<MonsterEnergy>().currentEnergy = 0;
+		Run("wait 3.5");
+		// the frozen board has crashed; after the game over no rows come up and the mouse lights nothing
+		Assert.Empty(PuzzleBoard.Instance.allBlocksInPlay);
+		Run("wait 7");
+		Assert.Empty(PuzzleBoard.Instance.allBlocksInPlay);
+		Assert.False(PuzzleBoard.Instance.playerControlEnabled);
+	}
+
+	[Fact]
 	public void CrashesOfTheAbilitysColourChargeItAndItFires()
 	{
 		StartRound(booster: (int)Block.Type.Blue);
@@ -202,6 +219,15 @@ public class PuzzleTests : Driver
 		Run("click " + Cell(1, 0));
 		Run("wait 1");
 		Assert.Equal(2, PuzzleBoard.Instance.allBlocksInPlay.Count);
+		// at its end the board's backlight stops blinking and fades out before the plain one comes back
+		Material backlight = PuzzleBoard.Instance.transform.Find("Grid Backlight").renderer.material;
+		float alpha = 1f;
+		for (int frame = 0; frame < 600 && PuzzleBoard.Instance.transform.Find("Grid Backlight").renderer.material == backlight; frame++)
+		{
+			alpha = backlight.GetColor("_TintColor").a;
+			Run("wait 0.02");
+		}
+		Assert.True(alpha < 0.1f, "the backlight was at " + alpha + " when the plain one came back");
 		Run("wait 10");
 		Assert.Equal(3, PuzzleBoard.Instance.minBlocksToCrash);
 		Assert.Empty(Engine.errors);
