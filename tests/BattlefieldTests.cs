@@ -269,7 +269,7 @@ public class BattlefieldTests : Driver
 		Assert.Equal(Friend.State.Follow, friend.state);
 		myMonster.transform.position = new Vector3(4f, 0f, 0f);
 		myMonster.StopMove();
-		friend.transform.position = new Vector3(-3.5f, 0f, 3f);
+		friend.transform.position = new Vector3(-3.5f, 0f, 3.5f);
 		Run("wait 0.2");
 		Assert.Equal(Friend.State.Idle, friend.state);
 		Assert.Equal(0, FriendManager.Instance.GetNumberOfFollowers());

@@ -51,7 +51,7 @@ public class FriendWanderer : Friend {
 
 	private void StartWander(Vector3 direction, float delay)
 	{
-		Vector3 wanderDirection = transform.TransformDirection (direction);
+		Vector3 wanderDirection = direction;
 		MoveTo(transform.position + wanderDirection);
 		myWanderTimer.delay = delay;
 	}
