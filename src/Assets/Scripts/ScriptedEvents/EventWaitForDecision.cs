@@ -59,7 +59,7 @@ public class EventWaitForDecision : EventBase
 					myCatBubble.SendMessage ("FadeOut", 1.0f);
 			}
 			
-			mySpeechBubbleTimer.Reset (3f);
+			mySpeechBubbleTimer.Reset (SPEECH_BUBBLE_DURATION);
 		}
 		
 		// quit this event if both are finished
