@@ -45,9 +45,9 @@ public class EventScientistEntryFinale : EventBase
 		yield return new WaitForSeconds (1f);
 
 		// fly them all away!
-		foreach(GameObject obj in ufo)
+		foreach(GameObject ufoObject in ufo)
 		{
-			obj.SendMessage("FlyOut", AerialEnemy.Dir.Left);
+			ufoObject.SendMessage("FlyOut", AerialEnemy.Dir.Left);
 		}
 		GameObject[] go = GameObject.FindGameObjectsWithTag("EnemySpawner");
 		foreach(GameObject g in go)
@@ -64,12 +64,12 @@ public class EventScientistEntryFinale : EventBase
 	private IEnumerator UFOMovingIn ()
 	{
 		while (myUfoProgress < 1f) {
-			float deltaX = Easing.Hermite(UFO_START_X, UFO_END_X, myUfoProgress);
-			foreach(GameObject obj in ufo)
+			float ufoX = Easing.Hermite(UFO_START_X, UFO_END_X, myUfoProgress);
+			foreach(GameObject ufoObject in ufo)
 			{
-				Vector3 newPos = obj.transform.position;
-				newPos.x = deltaX;
-				obj.transform.position = newPos;
+				Vector3 newPos = ufoObject.transform.position;
+				newPos.x = ufoX;
+				ufoObject.transform.position = newPos;
 			}
 			myUfoProgress += Timer.deltaTime * ufoSpeedMultiplier;
 			yield return 0;
