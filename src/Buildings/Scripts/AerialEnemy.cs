@@ -55,9 +55,9 @@ public class AerialEnemy : MonoBehaviour
 		{
 			myEnemyPool.Add((Enemy)Instantiate(droppedEnemy));
 			myEnemyPool[i].Reset();
-			Vector3 foo = myEnemyPool[i].transform.position;
-			foo.y = -100f;
-			myEnemyPool[i].transform.position = foo;
+			Vector3 position = myEnemyPool[i].transform.position;
+			position.y = -100f;
+			myEnemyPool[i].transform.position = position;
 		}
 		StartTiming();
 	}
@@ -89,8 +89,8 @@ public class AerialEnemy : MonoBehaviour
 	    {
 	        anim = this.gameObject.AddComponent<PositionAnimator>();
 	    }
-		Vector3 lol = this.transform.position + (dir == Dir.Left ? -Vector3.right : Vector3.right)*10f;
-		anim.StartFixedDurationAnimation(lol, 1f);
+		Vector3 destination = this.transform.position + (dir == Dir.Left ? -Vector3.right : Vector3.right)*10f;
+		anim.StartFixedDurationAnimation(destination, 1f);
 	}
 
 	private void OnAnimationEnd()
