@@ -39,9 +39,8 @@ public class BuildingFlyAnimator : Animator
 		RaycastHit hit;
 		//find the ground
 		Physics.Raycast(transform.position, -Vector3.up, out hit);
-		float i = hit.distance;
 		//the target
-		endPos = startPos - Vector3.up * i;
+		endPos = startPos - Vector3.up * hit.distance;
 		myLanding = true;
 		StartAnimation();
 	}
