@@ -47,17 +47,17 @@ public class BuildingFlyAnimator : Animator
 
 	protected override void UpdateAnimation()
 	{
-		float foo = 0f;
+		float y = 0f;
 		if (easingMode == EasingMode.Linear)
 		{
-			foo = Mathf.Lerp(startPos.y, endPos.y, progress);
+			y = Mathf.Lerp(startPos.y, endPos.y, progress);
 		}
 		else if (easingMode == EasingMode.Berp)
 		{
-			foo = Easing.Berp(startPos.y, endPos.y, progress);
+			y = Easing.Berp(startPos.y, endPos.y, progress);
 		}
 		Vector3 pos = transform.position;
-		pos.y = foo;
+		pos.y = y;
 		transform.position = pos;
 	}
 
