@@ -145,7 +145,7 @@ public class BlockManager : MonoBehaviour {
 	    bool matchMade = false;
 		int index = (int)type;
 		Rect uv = GetUVRectForBlockTypeIndex(index);
-		foreach (Block block in myBlockPool[(int)index])
+		foreach (Block block in myBlockPool[index])
 		{
 			if (!block.gameObject.active) 
 			{
@@ -185,7 +185,7 @@ public class BlockManager : MonoBehaviour {
 				if(tempType == index)
 					continue;
 				
-				foreach (Block block in myBlockPool[(int)tempType])
+				foreach (Block block in myBlockPool[tempType])
 				{
 					if (!block.gameObject.active) 
 					{
@@ -293,7 +293,7 @@ public class BlockManager : MonoBehaviour {
 		//Loop through all blocks and make them unused, ready for the next level
 		for (int i = myUsedBlockList.Count - 1 ; i >= 0; i--)
 		{
-			ResetBlock((Block)myUsedBlockList[i]);
+			ResetBlock(myUsedBlockList[i]);
 		}
 		
 		foreach(List<Block> blockList in myBlockPool)
