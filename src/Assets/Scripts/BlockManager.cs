@@ -223,9 +223,7 @@ public class BlockManager : MonoBehaviour {
 	//gets the type of block we are currently using
 	public Block.Type GetRandomType()
 	{
-		int counter = Random.Range (0, myUsedBlockTypes.Count);
-		
-		return myUsedBlockTypes[counter];
+		return myUsedBlockTypes[Random.Range (0, myUsedBlockTypes.Count)];
 	}
 	
 	//grabs the next random unused block
@@ -318,8 +316,6 @@ public class BlockManager : MonoBehaviour {
 	{
 		Block.Type type = (Block.Type) Random.Range(0, MAX_BLOCK_TYPE);
 		
-		Block block = CreateNewBlock(type);
-		
-		return block;
+		return CreateNewBlock(type);
 	}
 }
