@@ -6,8 +6,8 @@ public class BlockCrashedMessage : Message {
 	private Block.Type type;
 	private int chain;
 	
-	public BlockCrashedMessage (Block.Type myType, int numberOfBlocks, int chainCount) {
-		this.type = myType;
+	public BlockCrashedMessage (Block.Type type, int numberOfBlocks, int chainCount) {
+		this.type = type;
 		this.numberOfBlocks = numberOfBlocks;
 		this.chain = chainCount;
 		this.Publish();
