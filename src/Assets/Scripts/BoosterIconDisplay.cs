@@ -134,7 +134,7 @@ public class BoosterIconDisplay : MonoBehaviour
 	{
 		tooltip.enabled = false;
 		
-		int index = (int)PlayerPrefsManager.boosterLastUsed;
+		int index = PlayerPrefsManager.boosterLastUsed;
 		
 		yield return 0;
 		
