@@ -137,11 +137,10 @@ public class EnergyBarDisplay : Animator
 	}
 	
 	private void UpdateDisplay (float value) {
-		float temp = EnergyPercentageToHitPoints(value);
-		if(temp != myCurrHp){
-			myCurrHp = temp;
-			float temp2 = HitPointsToPixelsPercentage(myCurrHp);
-			myRenderer.ClipVertical(temp2);
+		float hitPoints = EnergyPercentageToHitPoints(value);
+		if(hitPoints != myCurrHp){
+			myCurrHp = hitPoints;
+			myRenderer.ClipVertical(HitPointsToPixelsPercentage(myCurrHp));
 		}
 	}
 	
