@@ -10,7 +10,7 @@ public class EventPuzzleMatch3 : EventBase
     public string[] textKey;
 
     private bool myBlockCrashed;
-    private bool myFlag;
+    private bool myIsTalking;
     private SpeechBubble myBubble1;
     private SpeechBubble myBubble2;
     private SpeechBubble myBubble3;
@@ -53,7 +53,7 @@ public class EventPuzzleMatch3 : EventBase
         yield return new WaitForSeconds(1.5f);
         myBubble2.SendMessage("Show", 3f);
 
-        myFlag = true;
+        myIsTalking = true;
         {
             string translated = Localization.GetTranslation(textKey[3]);
             myBubble1.text = translated;
@@ -66,7 +66,7 @@ public class EventPuzzleMatch3 : EventBase
         myBubble1.SendMessage("Show", 3f);
         yield return new WaitForSeconds(1.5f);
         myBubble2.SendMessage("Show", 3f);
-        myFlag = false;
+        myIsTalking = false;
         
         while (!myBlockCrashed)
             yield return 0;
@@ -78,7 +78,7 @@ public class EventPuzzleMatch3 : EventBase
             list[i].DoSmartRand();
         yield return StartCoroutine("SayPositiveFeedback");
 
-        while (myFlag)
+        while (myIsTalking)
             yield return 0;
         yield return new WaitForSeconds(1.5f);
         EndEvent();
@@ -87,7 +87,7 @@ public class EventPuzzleMatch3 : EventBase
     private IEnumerator SayNegativeFeedback()
     {
         yield return 0;
-        myFlag = true;
+        myIsTalking = true;
         {
             string translated = Localization.GetTranslation(textKey[3]);
             myBubble1.text = translated;
@@ -102,14 +102,14 @@ public class EventPuzzleMatch3 : EventBase
         myBubble1.SendMessage("Show", 3f);
         yield return new WaitForSeconds(1.5f);
         myBubble2.SendMessage("Show", 3f);
-        myFlag = false;
+        myIsTalking = false;
     }
 
 
     private IEnumerator SayPositiveFeedback()
     {
         yield return 0;
-        myFlag = true;
+        myIsTalking = true;
         HintBoxManager.Instance.RemoveBubble(myBubble1);
         HintBoxManager.Instance.RemoveBubble(myBubble2);
         {
@@ -125,7 +125,7 @@ public class EventPuzzleMatch3 : EventBase
         myBubble1.SendMessage("Show", 3f);
         yield return new WaitForSeconds(1.5f);
         myBubble2.SendMessage("Show", 3f);
-        myFlag = false;
+        myIsTalking = false;
         yield return 0;
     }
 
