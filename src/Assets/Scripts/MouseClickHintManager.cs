@@ -51,14 +51,14 @@ public class MouseClickHintManager : MonoBehaviour
 
     public void PointAt(int index, float x, float y)
     {
-        Rect p = myMouseClickPtrList[index].rect;
-        Rect b = myMouseClickBgList[index].rect;
-        p.x = x + 21;
-        b.x = x;
-        p.y = y + 3;
-        b.y = y;
-        myMouseClickPtrList[index].rect = p;
-        myMouseClickBgList[index].rect = b;
+        Rect ptrRect = myMouseClickPtrList[index].rect;
+        Rect bgRect = myMouseClickBgList[index].rect;
+        ptrRect.x = x + 21;
+        bgRect.x = x;
+        ptrRect.y = y + 3;
+        bgRect.y = y;
+        myMouseClickPtrList[index].rect = ptrRect;
+        myMouseClickBgList[index].rect = bgRect;
         Hide(index);
         Show(index);
     }
