@@ -39,26 +39,25 @@ public class BuildingFlyAnimator : Animator
 		RaycastHit hit;
 		//find the ground
 		Physics.Raycast(transform.position, -Vector3.up, out hit);
-		float i = hit.distance;
 		//the target
-		endPos = startPos - Vector3.up * i;
+		endPos = startPos - Vector3.up * hit.distance;
 		myLanding = true;
 		StartAnimation();
 	}
 
 	protected override void UpdateAnimation()
 	{
-		float foo = 0f;
+		float y = 0f;
 		if (easingMode == EasingMode.Linear)
 		{
-			foo = Mathf.Lerp(startPos.y, endPos.y, progress);
+			y = Mathf.Lerp(startPos.y, endPos.y, progress);
 		}
 		else if (easingMode == EasingMode.Berp)
 		{
-			foo = Easing.Berp(startPos.y, endPos.y, progress);
+			y = Easing.Berp(startPos.y, endPos.y, progress);
 		}
 		Vector3 pos = transform.position;
-		pos.y = foo;
+		pos.y = y;
 		transform.position = pos;
 	}
 

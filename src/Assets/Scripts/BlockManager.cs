@@ -145,7 +145,7 @@ public class BlockManager : MonoBehaviour {
 	    bool matchMade = false;
 		int index = (int)type;
 		Rect uv = GetUVRectForBlockTypeIndex(index);
-		foreach (Block block in myBlockPool[(int)index])
+		foreach (Block block in myBlockPool[index])
 		{
 			if (!block.gameObject.active) 
 			{
@@ -185,7 +185,7 @@ public class BlockManager : MonoBehaviour {
 				if(tempType == index)
 					continue;
 				
-				foreach (Block block in myBlockPool[(int)tempType])
+				foreach (Block block in myBlockPool[tempType])
 				{
 					if (!block.gameObject.active) 
 					{
@@ -223,9 +223,7 @@ public class BlockManager : MonoBehaviour {
 	//gets the type of block we are currently using
 	public Block.Type GetRandomType()
 	{
-		int counter = Random.Range (0, myUsedBlockTypes.Count);
-		
-		return myUsedBlockTypes[counter];
+		return myUsedBlockTypes[Random.Range (0, myUsedBlockTypes.Count)];
 	}
 	
 	//grabs the next random unused block
@@ -293,7 +291,7 @@ public class BlockManager : MonoBehaviour {
 		//Loop through all blocks and make them unused, ready for the next level
 		for (int i = myUsedBlockList.Count - 1 ; i >= 0; i--)
 		{
-			ResetBlock((Block)myUsedBlockList[i]);
+			ResetBlock(myUsedBlockList[i]);
 		}
 		
 		foreach(List<Block> blockList in myBlockPool)
@@ -318,8 +316,6 @@ public class BlockManager : MonoBehaviour {
 	{
 		Block.Type type = (Block.Type) Random.Range(0, MAX_BLOCK_TYPE);
 		
-		Block block = CreateNewBlock(type);
-		
-		return block;
+		return CreateNewBlock(type);
 	}
 }
