@@ -43,7 +43,7 @@ public class SlowPuzzleBoard : TokenEffect {
     }
 
     Vector3 blockPos = Vector3.zero;
-    for (int i = 0; i < 11; ++i) {  // fire slow ball effect
+    for (int i = 0; i < PuzzleBoard.NCOL; ++i) {  // fire slow ball effect
       blockPos = myStash.transform.TransformPoint(myStash.GridToPuzzleSpace(i, 0));
       Instantiate(explosion0Prefab, blockPos - Vector3.forward, Quaternion.identity);
       Instantiate(explosion1Prefab, blockPos - Vector3.forward, Quaternion.identity);
