@@ -19,7 +19,7 @@ public class FireBlast : TokenEffect {
 
   void Start() {
     myBoard = PuzzleBoard.Instance;
-    myValues = new int[11, 13];
+    myValues = new int[PuzzleBoard.NCOL, PuzzleBoard.NROW];
     RequestEffect();
   }
 
@@ -29,8 +29,8 @@ public class FireBlast : TokenEffect {
     }
 
     // Find all cells on the board with max surrounding blocks
-    int endJ = 13 - 2;
-    int endI = 11 - 2;
+    int endJ = PuzzleBoard.NROW - 2;
+    int endI = PuzzleBoard.NCOL - 2;
 
     int max = 0;  // max number of surrounding blocks
     Block block;
