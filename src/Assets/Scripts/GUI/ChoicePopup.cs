@@ -46,7 +46,7 @@ public class ChoicePopup : CustomGUIComponent
 	public override void Draw()
 	{
 		Rect fullScreenRect = rect;
-		GUI.DrawTexture(new Rect(0,0, 1920, 1200), overlayTexture);
+		GUI.DrawTexture(GUIX.fullScreenRect, overlayTexture);
 		GUI.DrawTexture(fullScreenRect, windowBackground);
 		GUI.BeginGroup(fullScreenRect);
 		if(warningIcon)
