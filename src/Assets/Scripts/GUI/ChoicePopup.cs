@@ -45,10 +45,10 @@ public class ChoicePopup : CustomGUIComponent
 	
 	public override void Draw()
 	{
-		Rect fullScreenRect = rect;
+		Rect windowRect = rect;
 		GUI.DrawTexture(GUIX.fullScreenRect, overlayTexture);
-		GUI.DrawTexture(fullScreenRect, windowBackground);
-		GUI.BeginGroup(fullScreenRect);
+		GUI.DrawTexture(windowRect, windowBackground);
+		GUI.BeginGroup(windowRect);
 		if(warningIcon)
 		{
 			GUI.DrawTexture(warningIconRect, warningIcon);	

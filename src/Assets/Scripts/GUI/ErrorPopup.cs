@@ -44,13 +44,13 @@ public class ErrorPopup : CustomGUIComponent
 	
 	public override void Draw()
 	{
-		Rect fullScreenRect = rect;
+		Rect windowRect = rect;
 		
 		if (overlayTexture)
 			GUI.DrawTexture(GUIX.fullScreenRect, overlayTexture);
 		
-		GUI.DrawTexture(fullScreenRect, windowBackground);
-		GUI.BeginGroup(fullScreenRect);
+		GUI.DrawTexture(windowRect, windowBackground);
+		GUI.BeginGroup(windowRect);
 		if(warningIcon)
 		{
 			GUI.DrawTexture(warningIconRect, warningIcon);	
