@@ -143,7 +143,7 @@ public class EventFriendsExit : EventBase
 		bubble1.SendMessage("FadeOut", 1f);
 		bubble2.SendMessage("FadeOut", 1f);
 
-		yield return new WaitForSeconds(UFO_END_Y);
+		yield return new WaitForSeconds(1.5f);
 
 		myIsUfoMovingOut = true;
 	}
