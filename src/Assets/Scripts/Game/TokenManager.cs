@@ -55,12 +55,10 @@ public class TokenManager : MonoBehaviour
 		if (activeToken == null) {
 		}
 		
-		GameObject enemies = GameObject.Find("Entities/Buildings");
-		if (enemies != null && activeToken != null) {
-			Component[] buildList = enemies.GetComponentsInChildren(typeof(Building));
-			Building build;
-			foreach (Building b in buildList) {
-				build = (Building)b;
+		GameObject buildings = GameObject.Find("Entities/Buildings");
+		if (buildings != null && activeToken != null) {
+			Component[] buildList = buildings.GetComponentsInChildren(typeof(Building));
+			foreach (Building build in buildList) {
 				int tokenToSpawn = build.maxTokenToSpawn;
 				
 				if (build.droppable == Building.Droppable.Token) {
