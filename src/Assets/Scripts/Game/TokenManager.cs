@@ -42,8 +42,7 @@ public class TokenManager : MonoBehaviour
 	IEnumerator Start()
 	{
 		// Initialize some tokens with last-used type
-		int type = PlayerPrefsManager.tokenLastUsed;
-		Token.Type tokenType = (Token.Type)type;
+		Token.Type tokenType = (Token.Type)PlayerPrefsManager.tokenLastUsed;
 		
 		Token activeToken = null;
 		for (int i = 0; i < this.prefabs.Length; i++) {
