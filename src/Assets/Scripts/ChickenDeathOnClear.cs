@@ -17,19 +17,16 @@ public class ChickenDeathOnClear : MonoBehaviour {
 	void OnGameClear(Message message) {
 		if(!myPlayedSound && audio.volume > 0f) {
 
-			GameObject[] go = GameObject.FindGameObjectsWithTag("EnemySpawner");
-			if(go.Length > 0) {
+			GameObject[] spawners = GameObject.FindGameObjectsWithTag("EnemySpawner");
+			if(spawners.Length > 0) {
 				
-				GameObject obj;
-				foreach(var o in go) {
+				foreach(GameObject spawner in spawners) {
 					
-					obj = (GameObject)o;
-					
-					EnemySpawnPoint e = obj.GetComponent<EnemySpawnPoint>();
-					if(e && e.enemyType == Enemy.Type.Town_Chicken) {
+					EnemySpawnPoint spawnPoint = spawner.GetComponent<EnemySpawnPoint>();
+					if(spawnPoint && spawnPoint.enemyType == Enemy.Type.Town_Chicken) {
 						
-						Chicken c = e.GetComponentInChildren<Chicken>();
-						if(c) {
+						Chicken chicken = spawnPoint.GetComponentInChildren<Chicken>();
+						if(chicken) {
 							
 							audio.PlayOneShot(sfxDie);
 							myPlayedSound = true;
