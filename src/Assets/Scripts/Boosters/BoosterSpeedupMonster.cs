@@ -49,7 +49,7 @@ public class BoosterSpeedupMonster : BoosterEffect
 		
 		StartTimer();
 		
-		myTarget = (Target) targets[0];
+		myTarget = targets[0];
 		myFeet = GameObject.FindGameObjectsWithTag("MonsterFoot");
 		myBody = GameObject.FindGameObjectWithTag("MonsterCore");
 		if (counter == 0 && speedMultiplier != 0) {
