@@ -48,7 +48,7 @@ public class MonsterEnergy : MonoBehaviour
 		}
 		
 		currentEnergy -= damage;		
-		MonsterEnergyUpdateMessage m = new MonsterEnergyUpdateMessage(currentPercentage);
+		new MonsterEnergyUpdateMessage(currentPercentage);
 	}
 	
 	void Awake()
@@ -84,7 +84,7 @@ public class MonsterEnergy : MonoBehaviour
 		currentEnergy += energyToAdd;
 		
 		myMonster.canControl = (currentEnergy > 0);
-		MonsterEnergyUpdateMessage updateMessage= new MonsterEnergyUpdateMessage(currentPercentage);
+		new MonsterEnergyUpdateMessage(currentPercentage);
 	}
 	
 	void Start()
@@ -98,7 +98,7 @@ public class MonsterEnergy : MonoBehaviour
 		if (currentEnergy <= 0)
 		{
 			myMonster.canControl = false;
-			GameOverMessage m = new GameOverMessage();
+			new GameOverMessage();
 			enabled = false;
 		}
 		
@@ -107,7 +107,7 @@ public class MonsterEnergy : MonoBehaviour
 			if (currentEnergy <= minEnergyBeforeWarning)
 			{
 				myWarningTimer.active = true;
-				MonsterInDangerMessage m = new MonsterInDangerMessage(true);
+				new MonsterInDangerMessage(true);
 				
 			}
 		}
@@ -117,7 +117,7 @@ public class MonsterEnergy : MonoBehaviour
 			if (currentEnergy > minEnergyBeforeWarning)
 			{
 				myWarningTimer.active = false;
-				MonsterInDangerMessage m = new MonsterInDangerMessage(false);
+				new MonsterInDangerMessage(false);
 			}
 		}
 		
