@@ -72,8 +72,8 @@ public class MonsterEnergy : MonoBehaviour
 	{						
 		if (other.tag == "Bullet")
 		{
-			Bullet m = (Bullet)(other.GetComponent(typeof(Bullet)));			
-			SendMessage("ApplyDamage", (int)m.damage);			
+			Bullet bullet = (Bullet)(other.GetComponent(typeof(Bullet)));			
+			SendMessage("ApplyDamage", (int)bullet.damage);			
 		}
 	}
 	
