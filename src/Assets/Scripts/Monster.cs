@@ -114,7 +114,7 @@ public class Monster : ControllableCharacter
 
 	void OnMouseDown()
 	{
-		PlayerSelectMessage m = new PlayerSelectMessage(gameObject);
+		new PlayerSelectMessage(gameObject);
 	}
 
 	void Start()
@@ -122,7 +122,7 @@ public class Monster : ControllableCharacter
 		myWaypoint = (Transform) Instantiate(waypointPrefab);
 		myHighlight = GameObject.FindWithTag("Highlight");
 		myHighlight.SendMessage("SetTarget", gameObject);
-		PlayerSelectMessage m = new PlayerSelectMessage(gameObject);
+		new PlayerSelectMessage(gameObject);
 		myAttackCooldownUp = true;
 	}
 	
@@ -488,7 +488,7 @@ public class Monster : ControllableCharacter
 					GameObject obj = GameObject.FindWithTag("FriendCounter");
 					FriendsSavedCounter counter = obj.GetComponentInChildren<FriendsSavedCounter>();
 					bool isCompleted = (counter.savedCount == counter.maxCount);
-					GameClearMessage gf = new GameClearMessage(isCompleted);
+					new GameClearMessage(isCompleted);
 					Destroy(this.gameObject);
 				}
 				break;
