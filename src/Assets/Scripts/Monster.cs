@@ -358,20 +358,19 @@ public class Monster : ControllableCharacter
 					state = State.StandBy;
 					return;
 				}			
-				Vector3 mDirection = Vector3.zero;
+				Vector3 moveDirection = Vector3.zero;
 				if ((myPathFinding != null) && (myPathFinding.nextPoint != Vector3.zero))
 				{
-					Vector3 v = myPathFinding.nextPoint - transform.position;
-					mDirection = v.normalized;
+					moveDirection = (myPathFinding.nextPoint - transform.position).normalized;
 	
 					Vector3 screenPos = Camera.main.WorldToViewportPoint(transform.position);
-					if ((screenPos.x < 0 && mDirection.x < 0) || (screenPos.x > 1 && mDirection.x > 0))
+					if ((screenPos.x < 0 && moveDirection.x < 0) || (screenPos.x > 1 && moveDirection.x > 0))
 					{
 						transform.position = myOldPosition;
 					}
 					else
 					{
-						myController.Move(mDirection);
+						myController.Move(moveDirection);
 						myOldPosition = transform.position;
 					}
 				}						
@@ -405,27 +404,26 @@ public class Monster : ControllableCharacter
 						}
 						
 						// Keep following
-						Vector3 nMDirection = Vector3.zero;
+						Vector3 chaseDirection = Vector3.zero;
 						if (myPathFinding != null)
 						{
 							if (myPathFinding.nextPoint != Vector3.zero)
 							{
-								Vector3 v = myPathFinding.nextPoint - transform.position;
-								nMDirection = v.normalized;						
+								chaseDirection = (myPathFinding.nextPoint - transform.position).normalized;						
 							}
 							else
 							{
-								nMDirection = (myTarget.transform.position - transform.position).normalized;
+								chaseDirection = (myTarget.transform.position - transform.position).normalized;
 							}
 							
 							Vector3 screenPos = Camera.main.WorldToViewportPoint(transform.position);
-							if ((screenPos.x < 0 && nMDirection.x < 0) || (screenPos.x > 1 && nMDirection.x > 0))
+							if ((screenPos.x < 0 && chaseDirection.x < 0) || (screenPos.x > 1 && chaseDirection.x > 0))
 							{
 								transform.position = myOldPosition;
 							}
 							else
 							{
-								myController.Move(nMDirection);
+								myController.Move(chaseDirection);
 								myOldPosition = transform.position;
 							}
 						}					
