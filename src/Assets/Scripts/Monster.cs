@@ -483,8 +483,8 @@ public class Monster : ControllableCharacter
 				if (myTeleportAction.Ready(Timer.deltaTime))
 				{	
 					PortalMonster.Instance.SetActive(false);
-					GameObject obj = GameObject.FindWithTag("FriendCounter");
-					FriendsSavedCounter counter = obj.GetComponentInChildren<FriendsSavedCounter>();
+					GameObject counterObject = GameObject.FindWithTag("FriendCounter");
+					FriendsSavedCounter counter = counterObject.GetComponentInChildren<FriendsSavedCounter>();
 					bool isCompleted = (counter.savedCount == counter.maxCount);
 					new GameClearMessage(isCompleted);
 					Destroy(this.gameObject);
