@@ -72,15 +72,15 @@ public class HitFeedback : MonoBehaviour
 			float y = Random.Range (0f, 0.3f);
 			Vector3 offset = otherBullet.transform.position + Vector3.right * x + Vector3.up * y - Vector3.forward * 0.3f;
 
-			for (int i2=0 ; i2<myHitFeedbacks.Length ; i2++)
+			for (int j=0 ; j<myHitFeedbacks.Length ; j++)
 			{
 				// play an available hit feedback sprite
-				if (!myHitFeedbacks[i2].isActive)
+				if (!myHitFeedbacks[j].isActive)
 				{
-					myHitFeedbacks[i2].Reset();
-					myHitFeedbacks[i2].transform.position = offset;
-					myHitFeedbacks[i2].renderer.enabled = true;
-					myHitFeedbacks[i2].Play();
+					myHitFeedbacks[j].Reset();
+					myHitFeedbacks[j].transform.position = offset;
+					myHitFeedbacks[j].renderer.enabled = true;
+					myHitFeedbacks[j].Play();
 					break;
 				}
 			}
