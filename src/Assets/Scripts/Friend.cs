@@ -243,25 +243,25 @@ public class Friend : ControllableCharacter {
 	}
 	
 	protected bool CheckIsAlive() {
-		bool yes = true;
+		bool isAlive = true;
 		
 		if(hitPoints <= 0) {
-			yes = false;
+			isAlive = false;
 			state = State.Dying;
 		}
 		
-		return yes;
+		return isAlive;
 	}
 	
 	protected bool IsTargetInRange(Target target, float range) {
 		if(!target) return false;
 		
 		float sqrDistance = (target.transform.position - transform.position).sqrMagnitude;
-		bool b = false;
+		bool inRange = false;
 		if(sqrDistance <= range * range) {
-			b = true;
+			inRange = true;
 		}
-		return b;
+		return inRange;
 	}
 	
 	void OnEnable () {
