@@ -355,13 +355,13 @@ public class ScoringPage : CustomGUIComponent
 
     bool CanReplay()
     {
-        bool canReplay = true;
+        bool endingNext = true;
 
-        canReplay &= PlayerPrefsManager.CurrentEnv == 3;
-        canReplay &= PlayerPrefsManager.CurrentLevel == 4;
-        canReplay &= !PlayerPrefsManager.HasSeenEnding();
+        endingNext &= PlayerPrefsManager.CurrentEnv == 3;
+        endingNext &= PlayerPrefsManager.CurrentLevel == 4;
+        endingNext &= !PlayerPrefsManager.HasSeenEnding();
 
-        return !canReplay;
+        return !endingNext;
     }
 
     void Add(CustomGUIComponent c)
