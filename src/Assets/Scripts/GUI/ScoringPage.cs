@@ -357,8 +357,8 @@ public class ScoringPage : CustomGUIComponent
     {
         bool endingNext = true;
 
-        endingNext &= PlayerPrefsManager.CurrentEnv == 3;
-        endingNext &= PlayerPrefsManager.CurrentLevel == 4;
+        endingNext &= PlayerPrefsManager.CurrentEnv == PlayerPrefsManager.MAX_ENV;
+        endingNext &= PlayerPrefsManager.CurrentLevel == PlayerPrefsManager.LEVELS_PER_ENV;
         endingNext &= !PlayerPrefsManager.HasSeenEnding();
 
         return !endingNext;
