@@ -16,7 +16,6 @@ public class MonsterTalking : CustomGUIComponent {
 	}
 	
 	public override void Draw() {
-		Rect myRect = rect;
-		GUI.DrawTexture(myRect, monsterImage);
+		GUI.DrawTexture(rect, monsterImage);
 	}
 }
