@@ -51,8 +51,7 @@ public class FriendWanderer : Friend {
 
 	private void StartWander(Vector3 direction, float delay)
 	{
-		Vector3 wanderDirection = direction;
-		MoveTo(transform.position + wanderDirection);
+		MoveTo(transform.position + direction);
 		myWanderTimer.delay = delay;
 	}
 }
