@@ -10,9 +10,7 @@ public class FriendWanderer : Friend {
 		{
 			if (IsTargetInRange(myMonster, sightRange))
 			{
-				{
-					state = Friend.State.Follow;
-				}
+				state = Friend.State.Follow;
 			}
 			else if (myWanderTimer.Ready (Timer.deltaTime)) {
 				if (myIsWandering)
