@@ -42,7 +42,7 @@ public class PauseScreenButton : MonoBehaviour {
 		if (OnHover) {
 			currentColor.a = 1;
 			if (!myButtonHovered) {
-				if (sfxMouseOver && audio.volume > 0 && audio.volume > 0) {
+				if (sfxMouseOver && audio.volume > 0) {
 					audio.PlayOneShot(sfxMouseOver);
 				}
 				myButtonHovered = true;
@@ -56,7 +56,7 @@ public class PauseScreenButton : MonoBehaviour {
 
 		GUI.DrawTexture(buttonRect, buttonImage);
 		if (GUI.Button(buttonRect, "", "")) {
-			if (sfxMouseDown && audio.volume > 0 && audio.volume > 0) {
+			if (sfxMouseDown && audio.volume > 0) {
 				audio.PlayOneShot(sfxMouseDown);
 			}
 			new ButtonClickedMessage(this);
