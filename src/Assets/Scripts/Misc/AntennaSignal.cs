@@ -12,10 +12,8 @@ public class AntennaSignal : MonoBehaviour
 	public bool render
 	{
 		set {
-			Renderer r;
-			foreach (Component c in myRenderers)
+			foreach (Renderer r in myRenderers)
 			{
-				r = (Renderer)c;
 				r.enabled = value;
 			}
 		}
@@ -24,10 +22,8 @@ public class AntennaSignal : MonoBehaviour
 	public Color color
 	{
 		set {
-			Renderer r;
-			foreach (Component c in myRenderers)
+			foreach (Renderer r in myRenderers)
 			{
-				r = (Renderer)c;
 				r.material.SetColor("_TintColor", value);
 			}
 		}
