@@ -21,8 +21,7 @@ public class Highlight : MonoBehaviour
 		if (target != null)
 		{
 			Vector3 p = transform.position;
-			Vector3 t = target.transform.position;
-			p.x = t.x;
+			p.x = target.transform.position.x;
 			p.z = target.transform.position.z;
 			transform.position = p;
 		}
