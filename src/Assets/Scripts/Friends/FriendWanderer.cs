@@ -10,9 +10,7 @@ public class FriendWanderer : Friend {
 		{
 			if (IsTargetInRange(myMonster, sightRange))
 			{
-				{
-					state = Friend.State.Follow;
-				}
+				state = Friend.State.Follow;
 			}
 			else if (myWanderTimer.Ready (Timer.deltaTime)) {
 				if (myIsWandering)
@@ -51,8 +49,7 @@ public class FriendWanderer : Friend {
 
 	private void StartWander(Vector3 direction, float delay)
 	{
-		Vector3 wanderDirection = direction;
-		MoveTo(transform.position + wanderDirection);
+		MoveTo(transform.position + direction);
 		myWanderTimer.delay = delay;
 	}
 }

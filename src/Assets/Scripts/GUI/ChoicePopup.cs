@@ -45,10 +45,10 @@ public class ChoicePopup : CustomGUIComponent
 	
 	public override void Draw()
 	{
-		Rect fullScreenRect = rect;
-		GUI.DrawTexture(new Rect(0,0, 1920, 1200), overlayTexture);
-		GUI.DrawTexture(fullScreenRect, windowBackground);
-		GUI.BeginGroup(fullScreenRect);
+		Rect windowRect = rect;
+		GUI.DrawTexture(GUIX.fullScreenRect, overlayTexture);
+		GUI.DrawTexture(windowRect, windowBackground);
+		GUI.BeginGroup(windowRect);
 		if(warningIcon)
 		{
 			GUI.DrawTexture(warningIconRect, warningIcon);	
