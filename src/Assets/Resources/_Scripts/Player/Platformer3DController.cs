@@ -460,9 +460,8 @@ public class Platformer3DController : MonoBehaviour, INPCController
             jump.reachedApex = true;
             SendMessage("DidJumpReachApex", SendMessageOptions.DontRequireReceiver);
         }
-        bool jumpButtonHeldDown = jumpButton;
-        bool thisFrame = (jump.jumping && movement.verticalSpeed > 0.0) && jumpButtonHeldDown && transform.position.y < jump.lastStartHeight + jump.extraHeight && !IsTouchingCeiling();
-        if (thisFrame)
+        bool extraPowerJump = (jump.jumping && movement.verticalSpeed > 0.0) && jumpButton && transform.position.y < jump.lastStartHeight + jump.extraHeight && !IsTouchingCeiling();
+        if (extraPowerJump)
             return;
 
         if (myController.isGrounded)
