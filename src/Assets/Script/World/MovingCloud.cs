@@ -10,9 +10,7 @@ public class MovingCloud : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 vector = Vector3.right;
-		
-		transform.Translate(vector * moveSpeed * Timer.deltaTime);
+		transform.Translate(Vector3.right * moveSpeed * Timer.deltaTime);
 
 		if(transform.position.x < -20)
 		{		
