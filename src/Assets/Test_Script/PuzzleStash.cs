@@ -302,13 +302,10 @@ public class PuzzleStash : CustomGUIComponent
 	{
 		UpdateSizeProperties();
 		
-		Vector3 pos;
 		float x = myStartPosition.x + (col*blockSizeInStash);
 		float y = myStartPosition.y + (row*blockSizeInStash);
 		float z = -0.5f;
 
-		pos = new Vector3(x, y, z);
-		
-		return pos;
+		return new Vector3(x, y, z);
 	}
 }
