@@ -45,7 +45,7 @@ public class PuzzleStash : CustomGUIComponent
 	
 	public Vector2 offset;
 	
-	private const int MAX_COL = 11;
+	private const int MAX_COL = PuzzleBoard.NCOL;
 	
 	public Vector2 gap;
 	
