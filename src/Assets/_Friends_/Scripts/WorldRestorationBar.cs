@@ -68,9 +68,9 @@ public class WorldRestorationBar : CustomGUIComponent
 				if(myBarMoveProgress <= 1f) {
 					myMovingBarRect.x = Mathf.Lerp(myBarMoveStart, myBarMoveEnd, myBarMoveProgress);
 
-					Rect ss = effectBubble.rect;
-					ss.x = myBarRect.x + myMovingBarRect.x + myMovingBarRect.width - effectBubble.rect.width + 25;
-					effectBubble.rect = ss;
+					Rect bubbleRect = effectBubble.rect;
+					bubbleRect.x = myBarRect.x + myMovingBarRect.x + myMovingBarRect.width - effectBubble.rect.width + 25;
+					effectBubble.rect = bubbleRect;
 
 					myBarMoveProgress += 1f*Timer.deltaTime;
 					if(myBarMoveProgress > 1f) {
