@@ -402,10 +402,10 @@ public class MainGame : MonoBehaviour
 
 		// heart beat -- disable only
 		GameObject monster = GameObject.FindWithTag("Monster");
-		Component[] components2 = monster.GetComponents(typeof(Behaviour));
-		foreach(Behaviour component2 in components2)
+		Component[] monsterComponents = monster.GetComponents(typeof(Behaviour));
+		foreach(Behaviour monsterComponent in monsterComponents)
 		{
-			component2.enabled = !pause;
+			monsterComponent.enabled = !pause;
 		}
 	}
 }
