@@ -41,7 +41,7 @@ public class Block : MonoBehaviour
             myCrashed = value;
             if (myCrashed && gameObject.active)
             {
-                if ((bool)trailPrefab) Instantiate(trailPrefab, transform.position - Vector3.forward, Quaternion.identity);
+                if (trailPrefab) Instantiate(trailPrefab, transform.position - Vector3.forward, Quaternion.identity);
 
                 //Hide Sprite Here
                 sprite.hidden = true;
