@@ -74,7 +74,7 @@ public class EnterName : MonoBehaviour {
 		try
 		{
 			PlayerPrefsManager.CreateNewPlayer(myUserName);
-			Message playerCreatedMessage = new PlayerCreatedMessage(myUserName);
+			new PlayerCreatedMessage(myUserName);
 			GUIManager.Instance.Remove(this.enterName, 0);
 			StartCoroutine(Exit());
 		}
