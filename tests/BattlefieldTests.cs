@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The battlefield half of a level (jobs 12 to 14 and 18) and its rules, through Play's level scenes.</summary>
+/// <summary>The battlefield half of a level and its rules, through Play's level scenes.</summary>
 public class BattlefieldTests : Driver
 {
 	/// <summary>Where the ground point (x, 0, z) is on the screen, as "x y".</summary>

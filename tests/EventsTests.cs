@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The prologue's tutorial chain, the scripted events of the levels and the first tutorial (jobs 15, 16 and 20), through Play's level scenes.</summary>
+/// <summary>The prologue's tutorial chain, the scripted events of the levels and the first tutorial, through Play's level scenes.</summary>
 public class EventsTests : Driver
 {
 	/// <summary>Where the ground point (x, 0, z) is on the screen, as "x y" (raised by the lift, in world units).</summary>

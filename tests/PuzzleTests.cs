@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The puzzle half of a level (jobs 9 to 11) and the board's rules, through Play's level scene.</summary>
+/// <summary>The puzzle half of a level and the board's rules, through Play's level scene.</summary>
 public class PuzzleTests : Driver
 {
 	/// <summary>Where the board's cell is on the screen, as "x y".</summary>

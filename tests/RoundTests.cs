@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A level's round (job 8), its help and popups (job 17) and the scores sent to Kongregate (job 19), through Play's
+/// A level's round, its help and popups and the scores sent to Kongregate, through Play's
 /// level scenes; then the rules they rest on: the grades, the next level's unlock after a won round, the submitted scores.
 /// On screen: the pause button at (968, 64); the how-to popup's OK at (960, 796) and Help at (535, 682); the help
 /// overlay's Back at (1565, 1000); the scoring page's Replay or Return at (730, 919), Next or Retry at (1190, 919).
