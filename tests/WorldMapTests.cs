@@ -296,7 +296,7 @@ public class WorldMapTests : Driver
 		return GameObject.Find(path).GetComponent<Renderer>().enabled;
 	}
 
-	/// <summary>A blank scene under the name of one that this checkout does not build.</summary>
+	/// <summary>A blank scene under the name of one that Play does not build.</summary>
 	private static void StandIn(string scene, Action build)
 	{
 		if (!Host.SceneNames().Contains(scene)) Engine.RegisterScene(scene, build);
