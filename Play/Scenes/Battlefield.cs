@@ -51,7 +51,7 @@ public static partial class Scenes
 
 		Enemy.Type[] enemyTypes = ourEnemies[env];
 		Friend.Type[] friendTypes = ourFriends[env];
-		bool boss = level == 4;
+		bool boss = level == PlayerPrefsManager.LEVELS_PER_ENV;
 		// the buildings: friends first, then tokens, then an enemy group; the prologue has only its two friends
 		Building.Droppable[] drops = env == 0 ? new[] { Building.Droppable.Friend, Building.Droppable.Friend }
 			: boss ? new[] { Building.Droppable.Friend, Building.Droppable.Enemy, Building.Droppable.Token, Building.Droppable.Friend }

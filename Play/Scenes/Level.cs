@@ -15,9 +15,9 @@ public static partial class Scenes
 	private static void RegisterLevels()
 	{
 		Engine.RegisterScene("Prologue", () => Level(0, 0, false));
-		for (int env = 1; env <= 3; env++)
+		for (int env = 1; env <= PlayerPrefsManager.MAX_ENV; env++)
 		{
-			for (int lvl = 1; lvl <= 4; lvl++)
+			for (int lvl = 1; lvl <= PlayerPrefsManager.LEVELS_PER_ENV; lvl++)
 			{
 				int e = env, l = lvl;
 				Engine.RegisterScene("Level" + env + "-" + lvl, () => Level(e, l, false));
