@@ -193,14 +193,14 @@ public class BattlefieldTests : Driver
 	public void BuildingsEnemiesAndFriendsTakeDamageUntilTheyDie()
 	{
 		StartRound();
-		Building token = Building(2);
-		token.ApplyDamage(4);
-		Assert.Equal(global::Building.State.Hostile, token.CurrentState);
-		token.ApplyDamage(1);
-		Assert.Equal(global::Building.State.Peaceful, token.CurrentState);
+		Building tokenBuilding = Building(2);
+		tokenBuilding.ApplyDamage(4);
+		Assert.Equal(global::Building.State.Hostile, tokenBuilding.CurrentState);
+		tokenBuilding.ApplyDamage(1);
+		Assert.Equal(global::Building.State.Peaceful, tokenBuilding.CurrentState);
 		Assert.Equal(2, Active<Token>().Length);
-		token.ApplyDamage(1);
-		Assert.Equal(0, token.hitPoints);
+		tokenBuilding.ApplyDamage(1);
+		Assert.Equal(0, tokenBuilding.hitPoints);
 
 		Building(1).ApplyDamage(5);
 		Run("wait 0.1");
