@@ -677,36 +677,32 @@ public class PuzzleBoard : MonoBehaviour {
 		int row = block.row;
 		
 		if (row + 1 < NROW) {
-			Block block1 = board [row + 1, col];
-			match = block1;
-			if (block1 != null) {		
+			match = board [row + 1, col];
+			if (match != null) {		
 				if (block.IsMatchFor (match)) {
 					list.Add (match);
 				} // if
 			} // if
 		} // if
 		if (col + 1 < NCOL) {
-			Block block3 = board [row, col + 1];
-			match = block3;
-			if ( block3 != null) {
+			match = board [row, col + 1];
+			if (match != null) {
 				if (block.IsMatchFor (match)) {
 					list.Add (match);
 				} // if
 			} // if
 		} // if
 		if (row > 0) {
-			Block block5 = board [row - 1, col];
-			match = block5;
-			if (block5 != null) {
+			match = board [row - 1, col];
+			if (match != null) {
 				if (block.IsMatchFor (match)) {
 					list.Add (match);
 				} // if
 			} // if
 		} // if
 		if (col > 0) {
-			Block block7 = board [row, col - 1];
-			match = block7;
-			if (block7 != null) {				
+			match = board [row, col - 1];
+			if (match != null) {				
 				if (block.IsMatchFor (match)) {
 					list.Add (match);								
 				} // if
@@ -1152,10 +1148,7 @@ public class PuzzleBoard : MonoBehaviour {
 
 	//===================================================================================
 	public Vector3 GridToWorldSpace(int col, int row) {
-		Vector3 worldPos;
-		Vector3 puzzlePos = GridToPuzzleSpace (col, row);
-		worldPos = puzzlePos;	// GridToPuzzleSpace already starts from the board's corner in the world (startX, startY)
-		return worldPos;
+		return GridToPuzzleSpace (col, row);	// GridToPuzzleSpace already starts from the board's corner in the world (startX, startY)
 	} // GridToWorldSpace
 
 
