@@ -42,9 +42,7 @@ public class GUITooltip : CustomGUIComponent
 	public Vector2 center
 	{
 		get{
-			Vector2 r;
-			Rect rect1 = rect;
-			r = new Vector2(rect1.xMax + rect.xMin, rect.yMax + rect.yMin);
+			Vector2 r = new Vector2(rect.xMax + rect.xMin, rect.yMax + rect.yMin);
 			return r*0.5f;
 		}
 	}

@@ -43,9 +43,7 @@ public class HintBox : CustomGUIComponent
 	public Vector2 center
 	{
 		get{
-			Vector2 r;
-			Rect rect1 = rect;
-			r = new Vector2(rect1.xMax + rect.xMin, rect.yMax + rect.yMin);
+			Vector2 r = new Vector2(rect.xMax + rect.xMin, rect.yMax + rect.yMin);
 			return r*0.5f;
 		}
 	}
@@ -156,7 +154,7 @@ public class HintBox : CustomGUIComponent
 	void DrawArrow()
 	{
 		Vector2 d = pointTo - center;
-		Rect r; r = new Rect();
+		Rect r = new Rect();
 		if(Mathf.Abs(d.x) > Mathf.Abs(d.y)) {
 			if(d.x > 0) {
 				myArrowImage = arrowImage[(int)State.Right];
