@@ -100,7 +100,7 @@ public class HintBox : CustomGUIComponent
 	}
 	
 	public void Expand() {
-		if(popupSound && audio.volume > 0 && audio.volume > 0) {
+		if(popupSound && audio.volume > 0) {
 			audio.PlayOneShot(popupSound);
 		}
 		Vector2 pos;

@@ -87,7 +87,7 @@ public class ImageButton : CustomGUIComponent
 			} else if(OnHover) {
 				if(hoverImage)
 					GUI.DrawTexture(r, hoverImage);
-				if(!_hovered && mouseHoverSound && audio.volume > 0 &&  audio.volume > 0) {
+				if(!_hovered && mouseHoverSound && audio.volume > 0) {
 					audio.PlayOneShot(mouseHoverSound);
 				}
 				_hovered = true;
@@ -99,7 +99,7 @@ public class ImageButton : CustomGUIComponent
 			}
 		} else {
 			if(OnHover) {
-				if(!_hovered && mouseHoverSound && audio.volume > 0 && audio.volume > 0) {
+				if(!_hovered && mouseHoverSound && audio.volume > 0) {
 					audio.PlayOneShot(mouseHoverSound);
 				}
 				_hovered = true;
@@ -109,7 +109,7 @@ public class ImageButton : CustomGUIComponent
 		}
 		if(!isLocked) {
 			if(GUI.Button(r, "", buttonStyle)) {
-				if(mouseDownSound && audio.volume > 0 && audio.volume > 0) {
+				if(mouseDownSound && audio.volume > 0) {
 					audio.PlayOneShot(mouseDownSound);
 				}
 				new ButtonClickedMessage(this);
@@ -117,7 +117,7 @@ public class ImageButton : CustomGUIComponent
 		}
 		else {
 			if(mouseErrorSound && GUI.Button(r, "", buttonStyle)) {
-				if(audio.volume > 0 && audio.volume > 0)
+				if(audio.volume > 0)
 					audio.PlayOneShot(mouseErrorSound);
 			}
 			if(lockedImage)
