@@ -220,7 +220,7 @@ public class MainMenu : CustomGUIComponent
 		yield return null;
 		
 		//placeholders and sample enemies
-		GameObject characterBg = (GameObject)((GameObject)Instantiate(stageBackgrounds[PlayerPrefsManager.CurrentEnv - 1], Vector3.zero, Quaternion.identity)).transform.Find("Background1").gameObject;
+		GameObject characterBg = ((GameObject)Instantiate(stageBackgrounds[PlayerPrefsManager.CurrentEnv - 1], Vector3.zero, Quaternion.identity)).transform.Find("Background1").gameObject;
 		characterBg.transform.position = Vector3.zero;
 		characterBg.transform.rotation = Quaternion.identity;
 		
@@ -310,7 +310,7 @@ public class MainMenu : CustomGUIComponent
 			for(int i = 0; i < myMaxSaveSlots; ++i)
 			{
 					//clone the text button
-				ImageButton b = (ImageButton)gameObject.AddComponent<ImageButton>().Copy(buttonProfileTxtBase);
+				ImageButton b = gameObject.AddComponent<ImageButton>().Copy(buttonProfileTxtBase);
 				
 					//offscreen
 				Rect tmp = b._rect;
@@ -395,7 +395,7 @@ public class MainMenu : CustomGUIComponent
 			for(int i = 0; i < myMaxSaveSlots; ++i)
 			{
 					//clone the text button
-				ImageButton b = (ImageButton)gameObject.AddComponent<ImageButton>().Copy(buttonProfileTxtBase);
+				ImageButton b = gameObject.AddComponent<ImageButton>().Copy(buttonProfileTxtBase);
 				
 					//offscreen
 				Rect tmp = b._rect;
