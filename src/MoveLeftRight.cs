@@ -105,7 +105,7 @@ public class MoveLeftRight : MonoBehaviour
                     // if stay is over then return to the previous state
                     // GoLeft --> GoRight
                     // GoRight --> GoLeft
-                    state = (State) ((prevState == State.GoLeft) ? State.GoRight : State.GoLeft);
+                    state = (prevState == State.GoLeft) ? State.GoRight : State.GoLeft;
                 }
                 
                 break;
