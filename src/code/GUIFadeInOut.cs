@@ -18,7 +18,7 @@ public class GUIFadeInOut : CustomGUIComponent
 	
 	public override void Draw()
 	{
-		float fadeValue = (float)fadeDir*fadeSpeed*Time.deltaTime;
+		float fadeValue = fadeDir*fadeSpeed*Time.deltaTime;
 		alpha += fadeValue;
 		alpha = Mathf.Clamp(alpha, minAlpha, maxAlpha);
 		if(alpha > 0.0f && myTexture) {
