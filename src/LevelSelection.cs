@@ -554,7 +554,7 @@ public class LevelSelection : CustomGUIComponent {
 			int envMask = 0xF << (PlayerPrefsManager.LEVELS_PER_ENV * i);
 			
 			if ((envMask & UnlockBitmask) > 0)
-				myUnlockedEnv |= 1 << (i & 0x1f);
+				myUnlockedEnv |= 1 << i;
 		}
 		
 		// get level lock

@@ -112,7 +112,7 @@ public class HelpUI : CustomGUIComponent {
 			if (GUIManager.Instance.IsLayerEnabled(i) == true)
 			{
 				// have the right layer enabled.
-				myEnabledLayers |= (1 << (i & 31));                 // logic | sets this bit
+				myEnabledLayers |= (1 << i);                 // logic | sets this bit
 			}
 			// disable all layers
 			GUIManager.Instance.SetLayerEnabled(i, false);	
