@@ -744,7 +744,7 @@ public class LevelSelection : CustomGUIComponent {
 		ExitScreen();
 		yield return new WaitForSeconds(2f);
 		
-		if (PlayerPrefsManager.CurrentLevel % 4 == 0 && !PlayerPrefsManager.IsBossDefeated()) { // boss level
+		if (PlayerPrefsManager.CurrentLevel % PlayerPrefsManager.LEVELS_PER_ENV == 0 && !PlayerPrefsManager.IsBossDefeated()) { // boss level
 			BGM.Instance.StopAndDestroy();
 			Application.LoadLevel("Cutscene");
 		}
