@@ -204,7 +204,7 @@ public class HelpUI : CustomGUIComponent {
 	
 	public override void Draw()
 	{
-		Rect overlay = new Rect(0f, 0f, 1920f, 1200f);
+		Rect overlay = GUIX.fullScreenRect;
 		GUI.DrawTexture(overlay, overlayTexture);
 		
 		GUI.DrawTexture(topicBaseRect, topicBase);
