@@ -276,15 +276,15 @@ public class FriendManager : MonoBehaviour
 
     public int GetNumFriendsMovingToPortal()
     {
-        int num = 0;
+        int count = 0;
         foreach (Friend friend in myActiveFriendList)
         {
             if (friend.state == Friend.State.GetIntoPortal)
             {
-                num++;
+                count++;
             }
         }
 
-        return num;
+        return count;
     }
 }
