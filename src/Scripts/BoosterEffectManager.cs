@@ -57,20 +57,20 @@ public class BoosterEffectManager : MonoBehaviour
 	{
 		BoosterTriggeredMessage msg = (BoosterTriggeredMessage)message;
 		
-		BoosterEffect boosterType = null;
+		BoosterEffect boosterPrefab = null;
 		
 		for(int i = 0; i < boosterPrefabs.Length; i ++)
 		{
 			if(boosterPrefabs[i] && boosterPrefabs[i].blockType == msg.type)
 			{
-				boosterType = boosterPrefabs[i];
+				boosterPrefab = boosterPrefabs[i];
 				break;
 			}
 		}
 
-		if(boosterType != null)
+		if(boosterPrefab != null)
 		{
-			BoosterEffect boosterEffect = (BoosterEffect)Instantiate(boosterType);
+			BoosterEffect boosterEffect = (BoosterEffect)Instantiate(boosterPrefab);
 			boosterEffect.transform.parent = transform;
 			
 			// adjust volume (again) so that sound play during booster effect are consistent
