@@ -554,7 +554,7 @@ public class LevelSelection : CustomGUIComponent {
 			int envMask = 0xF << (PlayerPrefsManager.LEVELS_PER_ENV * i);
 			
 			if ((envMask & UnlockBitmask) > 0)
-				myUnlockedEnv |= 1 << (i & 0x1f);
+				myUnlockedEnv |= 1 << i;
 		}
 		
 		// get level lock
@@ -744,7 +744,7 @@ public class LevelSelection : CustomGUIComponent {
 		ExitScreen();
 		yield return new WaitForSeconds(2f);
 		
-		if (PlayerPrefsManager.CurrentLevel % 4 == 0 && !PlayerPrefsManager.IsBossDefeated()) { // boss level
+		if (PlayerPrefsManager.CurrentLevel % PlayerPrefsManager.LEVELS_PER_ENV == 0 && !PlayerPrefsManager.IsBossDefeated()) { // boss level
 			BGM.Instance.StopAndDestroy();
 			Application.LoadLevel("Cutscene");
 		}

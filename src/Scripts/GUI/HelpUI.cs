@@ -112,7 +112,7 @@ public class HelpUI : CustomGUIComponent {
 			if (GUIManager.Instance.IsLayerEnabled(i) == true)
 			{
 				// have the right layer enabled.
-				myEnabledLayers |= (1 << (i & 31));                 // logic | sets this bit
+				myEnabledLayers |= (1 << i);                 // logic | sets this bit
 			}
 			// disable all layers
 			GUIManager.Instance.SetLayerEnabled(i, false);	
@@ -204,7 +204,7 @@ public class HelpUI : CustomGUIComponent {
 	
 	public override void Draw()
 	{
-		Rect overlay = new Rect(0f, 0f, 1920f, 1200f);
+		Rect overlay = GUIX.fullScreenRect;
 		GUI.DrawTexture(overlay, overlayTexture);
 		
 		GUI.DrawTexture(topicBaseRect, topicBase);
